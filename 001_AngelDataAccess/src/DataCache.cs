@@ -2,7 +2,7 @@ using System.Collections;
 using System.Web;
 using System.Web.Caching;
 
-namespace Angel.DataAccess
+namespace RALRAVIA.DataAccess
 {
     public class DataCache
     {

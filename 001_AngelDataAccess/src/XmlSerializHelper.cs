@@ -1,7 +1,7 @@
 using System.IO;
 using System.Xml.Serialization;
 
-namespace Angel.DataAccess
+namespace RALRAVIA.Model
 {
     public class XmlSerializHelper
     {

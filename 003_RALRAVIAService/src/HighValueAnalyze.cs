@@ -1,11 +1,8 @@
-using Newtonsoft.Json;
-using Npgsql;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using RALRAVIA.ExcelHelper;
 using System.Data;
 using System.Web;
 using RALRAVIA.Service;

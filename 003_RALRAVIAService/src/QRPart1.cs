@@ -1,5 +1,4 @@
 using NPOI.SS.UserModel;
-using RALRAVIA.DataAccess.DES;
 using NPOI.SS.Util;
 
 namespace RALRAVIA.Service
