@@ -1,13 +1,70 @@
 using System;
+using System.IO;
+using RALRAVIA.Service;
 
 namespace RALRAVIA.Start
 {
+    /// <summary>
+    /// 报表服务的启动程序：每个命令创建对应的类并调用，打印返回值和输出文件
+    /// </summary>
     class Program
     {
         static int Main(string[] args)
         {
-            Console.WriteLine("hello");
-            return 0;
+            if (args.Length == 0)
+            {
+                Console.WriteLine("commands: cell-gather, cell-input-export, high-value (see README.md)");
+                return 1;
+            }
+            string[] a = args;
+            string result;
+            string written;
+            switch (a[0])
+            {
+                case "cell-gather":
+                    {
+                        // cell-gather OUTDIR CSV FILENAME DISTANCE SCORE
+                        var job = new HighValueCellGather(Dir(a[1]), a[2], a[3], int.Parse(a[4]));
+                        job.cell_list = job.ReadCSV(int.Parse(a[5]));
+                        result = job.Deal_Cell(job.distance);
+                        written = job.outPath + job.fileName;
+                        break;
+                    }
+                case "cell-input-export":
+                    {
+                        // cell-input-export OUTDIR SCORECSV INFOCSV FILENAME LIMIT WAY
+                        var job = new HighValueCellInputExport(Dir(a[1]), a[2], a[3], a[4], int.Parse(a[5]), int.Parse(a[6]));
+                        job.dCellInfo = job.ReadCellInfoCSV();
+                        job.cellScore_list = job.ReadCellScoreCSV();
+                        result = job.Deal_Cell();
+                        written = job.outPath + job.fileName;
+                        break;
+                    }
+                case "high-value":
+                    {
+                        // high-value OUTDIR INPUT FILENAME SCENE
+                        var job = new HighValueAnalyze(Dir(a[1]), a[2], a[3], int.Parse(a[4]));
+                        result = job.ExportComputeToExcel();
+                        written = job.excelOutPath + job.fileName;
+                        break;
+                    }
+                // commands end
+                default:
+                    Console.WriteLine("unknown command: " + a[0]);
+                    return 1;
+            }
+            Console.WriteLine("result: " + (result ?? "(null: done)"));
+            Console.WriteLine("written: " + written);
+            return result == null ? 0 : 2;
+        }
+
+        /// <summary>
+        /// 输出目录：绝对路径并以分隔符结尾（各类直接拼接 outPath + fileName）
+        /// </summary>
+        static string Dir(string path)
+        {
+            string full = Path.GetFullPath(path);
+            return full.EndsWith(Path.DirectorySeparatorChar.ToString()) ? full : full + Path.DirectorySeparatorChar;
         }
     }
 }
