@@ -14,4 +14,9 @@ fi
 ./db.sh
 export MONO_IOMAP=all
 dotnet build RALRAVIA.sln -nologo -v q
-dotnet test tests/RALRAVIA.Tests --no-build -nologo "$@"
+set +e
+dotnet test tests/RALRAVIA.Tests --no-build -nologo "$@" | tee /tmp/ralravia-test.log
+rc=${PIPESTATUS[0]}
+# the plain closing line: N passed, N failed
+sed -nE 's/.*Failed: +([0-9]+), Passed: +([0-9]+), Skipped: +([0-9]+).*/\2 passed, \1 failed, \3 skipped/p' /tmp/ralravia-test.log | tail -1
+exit $rc
