@@ -16,6 +16,10 @@ CREATE USER IF NOT EXISTS 'ralravia'@'127.0.0.1' IDENTIFIED BY 'ralravia';
 GRANT ALL ON ralravia.* TO 'ralravia'@'localhost';
 GRANT ALL ON ralravia.* TO 'ralravia'@'127.0.0.1';
 FLUSH PRIVILEGES;
+-- For MySql.Data 6.9: it fails to connect while SHOW COLLATION lists collations without an id
+-- (MariaDB 10.10+), and it cannot read text sent as utf8mb3, so 'utf8' (CharSet=utf8 in the
+-- connection string) is made to mean utf8mb4 by leaving UTF8_IS_UTF8MB3 out.
+SET GLOBAL old_mode = 'NO_NULL_COLLATION_IDS';
 SQL
 if [ -f 002_RALRAVIADataAccess/QcData/schema.sql ]; then
   mysql -uroot ralravia < 002_RALRAVIADataAccess/QcData/schema.sql

@@ -48,6 +48,27 @@ namespace RALRAVIA.Start
                         written = job.excelOutPath + job.fileName;
                         break;
                     }
+                case "sql":
+                    {
+                        // sql ID [ARG...]: named SQL from QcData/Config, arguments into {0}, {1}...
+                        var service = new RALRAVIA.DataAccess.BaseService();
+                        object[] sqlArgs = new object[a.Length - 2];
+                        Array.Copy(a, 2, sqlArgs, 0, sqlArgs.Length);
+                        System.Data.DataTable table = service.GetResult(service.getSQL(a[1], sqlArgs));
+                        string[] names = new string[table.Columns.Count];
+                        for (int i = 0; i < names.Length; i++)
+                        {
+                            names[i] = table.Columns[i].ColumnName;
+                        }
+                        Console.WriteLine(string.Join("\t", names));
+                        foreach (System.Data.DataRow row in table.Rows)
+                        {
+                            Console.WriteLine(string.Join("\t", row.ItemArray));
+                        }
+                        result = null;
+                        written = "(database)";
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

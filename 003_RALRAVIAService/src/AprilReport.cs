@@ -2,6 +2,7 @@ using Microsoft.Office.Interop.Word;
 using RALRAVIA.DataAccess;
 using RALRAVIA.ExcelHelper;
 using RALRAVIA.Utils;
+using static RALRAVIA.Service.WordOutputUtil;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -157,30 +158,6 @@ namespace RALRAVIA.Service
             this.ParagraphLevelFontStyle = ParagraphLevelFontStyle;
 
             FileLog.WriteLog("QuarterReport构造函数");
-        }
-
-        private void ClearDirectory(string path)
-        {
-            if (!Directory.Exists(path))
-            {
-                Directory.CreateDirectory(path);
-            }
-            string[] fileNameList = Directory.GetFileSystemEntries(path);
-            FileInfo file;
-            foreach (string fileName in fileNameList)
-            {
-                if (File.Exists(fileName))
-                {
-                    file = new FileInfo(fileName);
-                    if (file.Attributes.ToString().IndexOf("ReadOnly") != -1)//文件是只读的，先去掉只读属性
-                    {
-                        file.Attributes = FileAttributes.Normal;
-                    }
-                    File.Delete(fileName);
-                }
-
-            }
-
         }
 
 
@@ -429,13 +406,13 @@ namespace RALRAVIA.Service
                     {
                         int pro_num = Int32.Parse(row_indscore[irowInd]["prO_NUM"].ToString());
                         int rank = Int32.Parse(row_indscore[irowInd]["rank"].ToString());
-                        string orderRel = rank == 0 ? "" : this.ORDER_REL(pro_num, rank);
+                        string orderRel = rank == 0 ? "" : ORDER_REL(pro_num, rank);
                         row_indscore[irowInd]["ORDER_REL"] = orderRel;
                         if (!row_indscore[irowInd]["LAST_PRO_NUM"].ToString().Equals(string.Empty))
                         {
                             int last_pro_num = Int32.Parse(row_indscore[irowInd]["LAST_PRO_NUM"].ToString());
                             int last_rank = Int32.Parse(row_indscore[irowInd]["lasT_RANK"].ToString());
-                            string lastOrderRel = last_rank == 0 ? "" : this.ORDER_REL(last_pro_num, last_rank);
+                            string lastOrderRel = last_rank == 0 ? "" : ORDER_REL(last_pro_num, last_rank);
                             row_indscore[irowInd]["LAST_ORDER_REL"] = lastOrderRel;
                         }
                     }
@@ -954,35 +931,7 @@ namespace RALRAVIA.Service
         }
 
         #region 生成返回文本文件
-        private void writeToTxt(string msg, string fileName)
-        {
-            StreamWriter writer;
-            if (File.Exists(fileName))
-            {
-                writer = File.AppendText(fileName);
-            }
-            else
-            {
-                FileStream fs = File.Create(fileName);
-                writer = new StreamWriter(fs);
-            }
-            writer.WriteLine(msg);
-            writer.Flush();
-            writer.Close();
-        }
         #endregion
-
-        private string NumericToChinese(int index)
-        {
-            string[] list = new string[] { "零", "一", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            return list[index];
-        }
-
-        private string NumericToChinese1(int index)
-        {
-            string[] list = new string[] { "", "", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            return list[index];
-        }
 
         private string ConvertToInt(string origData)
         {
@@ -991,83 +940,6 @@ namespace RALRAVIA.Service
                 return Convert.ToInt32(origData).ToString();
             }
             return "";
-        }
-
-        //小数点处理
-        private string HandleDecimal(string origData)
-        {
-            try
-            {
-                double doublerValue = Convert.ToDouble(origData);
-                if (Math.Abs(doublerValue) < 0.0000001)//针对0.00005时产生0.00005000000000000001类似的问题
-                {
-                    return "0";
-                }
-                string decimalData = string.Empty;
-                double doubleData = Math.Abs(doublerValue);
-                if ((doubleData == Convert.ToDouble(100)) || (doubleData == Convert.ToDouble(0)))
-                {
-                    decimal a = Math.Round((decimal)doublerValue, 0, MidpointRounding.AwayFromZero);
-                    decimalData = a.ToString();
-                }
-                else
-                {
-                    if ((doubleData < 0.005) ||
-                        (doubleData > 99.995 && doubleData < 100))//否则判断0.01与99.99
-                    {
-                        decimal a = Math.Round((decimal)doublerValue, 4, MidpointRounding.AwayFromZero);
-                        decimalData = a.ToString();
-                    }
-                    else//否则，保留小数点后2位
-                    {
-                        double roundValue = Convert.ToDouble(Math.Round((decimal)doublerValue, 2, MidpointRounding.AwayFromZero).ToString());
-                        //针对40.00，40作处理
-                        if (roundValue == Convert.ToDouble(Convert.ToInt32(roundValue)))
-                        {
-                            decimalData = Convert.ToInt32(roundValue).ToString();
-                        }
-                        else
-                        {
-                            decimalData = roundValue.ToString();
-                        }
-                    }
-                }
-                return decimalData;
-            }
-            catch (Exception)
-            {
-                return origData;
-            }
-        }
-
-        //小数点位数保留处理
-        private string HandleDecimal(string origData, int num)
-        {
-            try
-            {
-                double doubleData = Convert.ToDouble(origData);
-                string decimalData = string.Empty;
-                decimalData = Math.Round((decimal)doubleData, num, MidpointRounding.AwayFromZero).ToString();
-                return decimalData;
-            }
-            catch (Exception)
-            {
-                return origData;
-            }
-        }
-
-        //判断是否数字
-        private bool IsNumber(string origData)
-        {
-            try
-            {
-                double doubleData = Convert.ToDouble(origData);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
         }
 
         //X方面得分整体描述构造
@@ -1122,19 +994,6 @@ namespace RALRAVIA.Service
             }
             tempDes = tempDes + province + NumericToChinese(scoreLength) + "方面及综合指数情况如下：";
             return tempDes;
-        }
-
-        //去掉字符串最后一个字符
-        private string DeleteLastCharacter(string oriString)
-        {
-            if (oriString.Length > 0)
-            {
-                return oriString.Remove(oriString.Length - 1, 1);
-            }
-            else
-            {
-                return "";
-            }
         }
 
         /// <summary>
@@ -1315,20 +1174,6 @@ namespace RALRAVIA.Service
             }
             sql = DeleteLastCharacter(sql);
             return sql;
-        }
-
-        private string transformExcelData(string excelData)
-        {
-            string excelValue = "";
-            if (excelData == "\\" || excelData == "-")
-            {
-                excelValue = "";
-            }
-            else
-            {
-                excelValue = excelData;
-            }
-            return excelValue;
         }
 
         /// <summary>
@@ -2519,104 +2364,6 @@ namespace RALRAVIA.Service
         }
 
         /// <summary>
-        /// 根据参评数量和排名给出排名区间描述
-        /// </summary>
-        /// <param name="pro_num">参评数量</param>
-        /// <param name="rank">排名</param>
-        /// <returns></returns>
-        private string ORDER_REL(int pro_num, int rank)
-        {
-            string rankDis = "";
-            if (pro_num >= 26)
-            {
-                if (rank >= 1 && rank <= 5)
-                {
-                    rankDis = "突出";
-                }
-                else if (rank >= 6 && rank <= 10)
-                {
-                    rankDis = "好";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    rankDis = "较好";
-                }
-                else if (rank >= 16 && rank <= 21)
-                {
-                    rankDis = "中等";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    rankDis = "中下";
-                }
-                else
-                {
-                    rankDis = "较低";
-                }
-
-            }
-            else if (pro_num < 26 && pro_num >= 20)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    rankDis = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    rankDis = "中上";
-                }
-                else if (rank >= 10 && rank <= 16)
-                {
-                    rankDis = "中等";
-                }
-                else if (rank >= 17 && rank <= 21)
-                {
-                    rankDis = "中下";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    rankDis = "较低";
-                }
-            }
-            else if (pro_num < 20 && pro_num >= 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    rankDis = "较好";
-                }
-                else if (rank >= 5 && rank <= 10)
-                {
-                    rankDis = "中等";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    rankDis = "中下";
-                }
-                else if (rank >= 16 && rank <= 19)
-                {
-                    rankDis = "较低";
-                }
-
-            }
-            else if (pro_num < 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    rankDis = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    rankDis = "中等";
-                }
-                else if (rank >= 10 && rank <= 13)
-                {
-                    rankDis = "较低";
-                }
-            }
-            return rankDis;
-        }
-
-        /// <summary>
         /// 判断指标的优劣变化
         /// </summary>
         /// <param name="sdiName">指标名称</param>
@@ -2811,121 +2558,7 @@ namespace RALRAVIA.Service
 
             return marginStr;
         }
-        /// <summary>
-        /// 判断指标的变化幅度
-        /// </summary>
-        /// <param name="sdiName"></param>
-        /// <param name="score"></param>
-        /// <param name="lasT_SCORE"></param>
-        /// <param name="unit"></param>
-        /// <returns></returns>
-        private string CHANGE_MARGIN1(string sdiName, double score, double lasT_SCORE, string unit)
-        {
-            string marginStr = "";
-            decimal temp = Math.Round((decimal)Math.Abs(score - lasT_SCORE), 2, MidpointRounding.AwayFromZero);
 
-            if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-            {
-                if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-                {
-                    marginStr = temp.ToString();
-                }
-                else
-                {
-                    marginStr = temp.ToString() + "pp";
-                }
-            }
-            else
-            {
-                marginStr = temp.ToString() + unit;
-            }
-            return marginStr;
-        }
-
-        /// <summary>
-        /// 四轮基础数据排名区间划分
-        /// </summary>
-        /// <param name="rank"></param>
-        /// <returns></returns>
-        private string Rank_Disc(int rank)
-        {
-            string rankDis = "";
-            if (rank >= 1 && rank <= 5)
-            {
-                rankDis = "突出";
-            }
-            else if (rank >= 6 && rank <= 10)
-            {
-                rankDis = "好";
-            }
-            else if (rank >= 11 && rank <= 15)
-            {
-                rankDis = "较好";
-            }
-            else if (rank >= 16 && rank <= 21)
-            {
-                rankDis = "中等";
-            }
-            else if (rank >= 22 && rank <= 26)
-            {
-                rankDis = "中下";
-            }
-            else
-            {
-                rankDis = "较低";
-            }
-            return rankDis;
-        }
-
-        /// <summary>
-        /// 排名变化
-        /// </summary>
-        /// <param name="rank"></param>
-        /// <param name="lastrank"></param>
-        /// <returns></returns>
-        private string Rank_Change(int rank, int lastrank)
-        {
-            string changeStr = "";
-            int rankSub = rank - lastrank;
-            if (rankSub == 0)
-            {
-                changeStr = "持平";
-            }
-            else if (rankSub <= 0)
-            {
-                changeStr = "提升" + Convert.ToString(Math.Abs(rankSub)) + "名";
-            }
-            else if (rankSub > 0)
-            {
-                changeStr = "下降" + Convert.ToString(rankSub) + "名";
-            }
-            return changeStr;
-        }
-
-        /// <summary>
-        /// 综合指数变化
-        /// </summary>
-        /// <param name="score"></param>
-        /// <param name="lastscore"></param>
-        /// <returns></returns>
-        private string Score_Change(double score, double lastscore)
-        {
-            string changeStr = "";
-            double scoreSub = score - lastscore;
-            if (scoreSub == 0)
-            {
-                changeStr = "持平";
-            }
-            else if (scoreSub > 0)
-            {
-                changeStr = "提升" + HandleDecimal(Convert.ToString(scoreSub), 2);
-            }
-            else
-            {
-                changeStr = "下降" + HandleDecimal(Convert.ToString(Math.Abs(scoreSub)), 2);
-            }
-            return changeStr;
-        }
         //维度劣化总结
         private string FourField(DataRow[] row, QRPart1 qrPart1, string rid, string province)
         {

@@ -6,6 +6,7 @@ using System.Data;
 using Microsoft.Office.Interop.Word;
 using RALRAVIA.DataAccess;
 using RALRAVIA.Utils;
+using static RALRAVIA.Service.WordOutputUtil;
 using System.IO;
 using RALRAVIA.Model;
 using System.Text.RegularExpressions;
@@ -160,29 +161,6 @@ namespace RALRAVIA.Service
             Utils.FileLog.WriteLog("QuarterReport构造函数");
         }
         #endregion
-        /// <summary>
-        /// 删除指定文件夹里面的文件
-        /// </summary>
-        /// <param name="path"></param>
-        private void ClearDirectory(string path)
-        {
-            if (!Directory.Exists(path))
-            {
-                Directory.CreateDirectory(path);
-            }
-            //去除文件夹里面的文件
-            string[] fileSystemEntries = Directory.GetFileSystemEntries(path);
-            foreach (string fileName in fileSystemEntries)
-            {
-                if (File.Exists(fileName))
-                {
-                    FileInfo fileInfo = new FileInfo(fileName);
-                    if (fileInfo.Attributes.ToString().IndexOf("ReadOnly") != -1)
-                        fileInfo.Attributes = FileAttributes.Normal;
-                    File.Delete(fileName);
-                }
-            }
-        }
 
         #region 输出各省公司Word
         /// <summary>
@@ -1690,44 +1668,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             return lFinalResult;
         }
 
-        /// <summary>
-        /// Appends to an existing file or creates it. The writer is closed on return so the next
-        /// province can append.
-        /// </summary>
-        private void writeToTxt(string msg, string fileName)
-        {
-            StreamWriter sw;
-            if (File.Exists(fileName))
-                sw = File.AppendText(fileName);
-            else
-            {
-                FileStream fs = File.Create(fileName);
-                sw = new StreamWriter(fs);
-            }
-            sw.WriteLine(msg);
-            sw.Flush();
-            sw.Close();
-        }
-
         
-
-        /// <summary>
-        /// Valid for 0–10 only; "两" is used for 2. Any other index throws.
-        /// </summary>
-        private string NumericToChinese(int index)
-        {
-            string[] arr = new string[] { "零", "一", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            return arr[index];
-        }
-
-        /// <summary>
-        /// Returns "" for 0 and 1 so a count word appears only for two or more items. 3 gives "三".
-        /// </summary>
-        private string NumericToChinese1(int index)
-        {
-            string[] arr = new string[] { "", "", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            return arr[index];
-        }
 
         /// <summary>
         /// 将“300.0”处理成“300”
@@ -1823,19 +1764,6 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             }
 
         }
-        private bool IsNumber(string origData)
-        {
-            try
-            {
-                double origDataDouble = Convert.ToDouble(origData);
-
-                return true;
-            }
-            catch (Exception e)
-            {
-                return false;
-            }
-        }
 
         /// <summary>
         /// 转义拼接到SQL字符串常量中的值
@@ -1917,21 +1845,6 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             return retStr;
         }
 
-        /// <summary>
-        /// Empty input returns "". Otherwise the last character is removed, which is usually a
-        /// trailing separator.
-        /// </summary>
-        private string DeleteLastCharacter(string oriString)
-        {
-            if (oriString.Length > 0)
-            {
-                return oriString.Remove(oriString.Length - 1, 1);
-            }
-            else
-            {
-                return "";
-            }
-        }
         #endregion
 
         #region 输出全网Word
@@ -2186,269 +2099,6 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
 
 
         /// <summary>
-        /// Describes a rank relative to how many provinces reported the indicator, so the same rank
-        /// reads differently depending on pro_num. With 26 or more provinces it uses the Rank_Disc
-        /// bands, except that 中下 stops at 25. Smaller fields use coarser bands. A rank outside the
-        /// bands of its field, for example rank 23 with 20 reporting provinces, returns "".
-        /// </summary>
-        private string ORDER_REL(int pro_num, int rank)
-        {
-            string Order_Rel = "";
-            if (pro_num >= 26)
-            {
-                if (rank >= 1 && rank <= 5)
-                {
-                    Order_Rel = "突出";
-                }
-                else if (rank >= 6 && rank <= 10)
-                {
-                    Order_Rel = "好";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    Order_Rel = "较好";
-                }
-                else if (rank >= 16 && rank <= 21)
-                {
-                    Order_Rel = "中等";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    Order_Rel = "中下";
-                }
-                else
-                {
-                    Order_Rel = "较低";
-                }
-            }
-            else if (pro_num < 26 && pro_num >= 20)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    Order_Rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    Order_Rel = "中上";
-                }
-                else if (rank >= 10 && rank <= 16)
-                {
-                    Order_Rel = "中等";
-                }
-                else if (rank >= 17 && rank <= 21)
-                {
-                    Order_Rel = "中下";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    Order_Rel = "较低";
-                }
-            }
-
-            else if (pro_num < 20 && pro_num >= 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    Order_Rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 10)
-                {
-                    Order_Rel = "中等";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    Order_Rel = "中下";
-                }
-                else if (rank >= 16 && rank <= 19)
-                {
-                    Order_Rel = "较低";
-                }
-            }
-            else if (pro_num < 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    Order_Rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    Order_Rel = "中等";
-                }
-                else if (rank >= 10 && rank <= 13)
-                {
-                    Order_Rel = "较低";
-                }
-            }
-            return Order_Rel;
-        }
-        /// <summary>
-        /// Classifies the change of one indicator between last period and this one. rankChangeFlag
-        /// 0 returns 劣化/提升/持平, and 1 returns the 明显/不大 wording. IISPositive "0" means a higher
-        /// value is better and "1" means a lower value is better. Any other value returns "".
-        /// Callers that switch on the exact words don't count the "(0)"-prefixed results.
-        /// </summary>
-        private string CHANGE_DIS(string sdiName, string changE_LIMIT, double score, double lasT_SCORE, string IISPositive, int rankChangeFlag)
-        {
-            //1为显示劣化明显、改善明显、变化不大
-            //0为显示劣化、提升、持平
-
-            double change_limit = 0.00;
-            string margin = "";
-
-            string wors = rankChangeFlag == 1 ? "劣化明显" : "劣化";
-            string impo = rankChangeFlag == 1 ? "改善明显" : "提升";
-            string basi = rankChangeFlag == 1 ? "变化不大" : "持平";
-
-
-
-            // Names with "%", 满意度 or complaint ratios are compared by absolute difference. All
-            // other names are compared by relative change, score / last - 1.
-            if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-            {
-                if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-                {
-                    if (changE_LIMIT == string.Empty)
-                    {
-                        change_limit = 0.01;
-                    }
-                    else
-                    {
-                        change_limit = Convert.ToDouble(changE_LIMIT);
-                    }
-                }
-                else
-                {
-                    if (changE_LIMIT == string.Empty)
-                    {
-                        // For a percentage name the limit is scaled to points. An empty limit
-                        // gives 1.0, so 95 against 96 is a difference of -1, which is <= -1 and
-                        // reads as 劣化 when higher is better. A limit of "0.02" gives 2 points.
-                        change_limit = 0.01 * 100;
-                    }
-                    else
-                    {
-                        change_limit = Convert.ToDouble(changE_LIMIT) * 100;
-                    }
-                }
-                if (IISPositive == "0")
-                {
-                    if (score - lasT_SCORE <= -change_limit)
-                    {
-                        margin = wors;
-                    }
-                    else if (score - lasT_SCORE >= change_limit)
-                    {
-                        margin = impo;
-                    }
-                    else
-                    {
-                        margin = basi;
-                    }
-                }
-                else if (IISPositive == "1")
-                {
-                    if (score - lasT_SCORE <= -change_limit)
-                    {
-                        margin = impo;
-                    }
-                    else if (score - lasT_SCORE >= change_limit)
-                    {
-                        margin = wors;
-                    }
-                    else
-                    {
-                        margin = basi;
-                    }
-                }
-            }
-            else
-            {
-                if (changE_LIMIT == string.Empty)
-                {
-                    change_limit = 0.01;
-                }
-                else
-                {
-                    change_limit = Convert.ToDouble(changE_LIMIT);
-                }
-                if (IISPositive == "0")
-                {
-                    // A zero last value can't be a divisor, so this branch falls back to the
-                    // absolute difference and tags the result with "(0)". Example: limit 0.05,
-                    // score 110 and last 100 give a ratio of 0.10, which is >= 0.05 and reads as
-                    // 提升 when higher is better.
-                    if (lasT_SCORE != 0)
-                    {
-                        if ((score / lasT_SCORE) - 1 <= -change_limit)
-                        {
-                            margin = wors;
-                        }
-                        else if ((score / lasT_SCORE) - 1 >= change_limit)
-                        {
-                            margin = impo;
-                        }
-                        else
-                        {
-                            margin = basi;
-                        }
-                    }
-                    else// (lasT_SCORE == 0)
-                    {
-                        if (score - lasT_SCORE <= -change_limit)
-                        {
-                            margin = "(0)" + wors;
-                        }
-                        else if (score - lasT_SCORE >= change_limit)
-                        {
-                            margin = "(0)" + impo;
-                        }
-                        else
-                        {
-                            margin = basi;
-                        }
-                    }
-                }
-                else if (IISPositive == "1")
-                {
-                    if (lasT_SCORE != 0)
-                    {
-                        if ((score / lasT_SCORE) - 1 <= -change_limit)
-                        {
-                            margin = impo;
-                        }
-                        else if ((score / lasT_SCORE) - 1 >= change_limit)
-                        {
-                            margin = wors;
-                        }
-                        else
-                        {
-                            margin = basi;
-                        }
-                    }
-                    else// (lasT_SCORE == 0)
-                    {
-                        if (score - lasT_SCORE <= -change_limit)
-                        {
-                            margin = "(0)" + impo;
-                        }
-                        else if (score - lasT_SCORE >= change_limit)
-                        {
-                            margin = "(0)" + wors;
-                        }
-                        else
-                        {
-                            margin = basi;
-                        }
-                    }
-                }
-
-            }
-
-
-            return margin;
-        }
-
-        /// <summary>
         /// Percentage names get the absolute difference plus "pp"; satisfaction and complaint
         /// ratios get it without a suffix. Other names get the relative change in percent. Example:
         /// 110 against 100 gives "10%".
@@ -2483,89 +2133,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             }
             return margin;
         }
-        /// <summary>
-        /// Always the absolute difference rounded to 2 decimals. For example, 3.456 against 3.4
-        /// gives 0.06, followed by the unit unless the name is a percentage or ratio.
-        /// </summary>
-        private string CHANGE_MARGIN1(string sdiName, double score, double lasT_SCORE, string unit)
-        {
-            string margin = "";
-            decimal var = Math.Round((decimal)(Math.Abs((score - lasT_SCORE))), 2, MidpointRounding.AwayFromZero);
-            if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-            {
-                if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-                {
-                    margin = var.ToString();
-                }
-                else
-                {
-                    margin = var.ToString() + "pp";
-                }
-            }
-            else
-            {
-                margin = var.ToString() + unit;
-            }
-            return margin;
-        }
 
-
-        /// <summary>
-        /// Describes a national rank. 1–5 is 突出, 6–10 好, 11–15 较好, 16–21 中等, 22–26 中下. Everything
-        /// else, including 0 and negatives, falls through to 较低.
-        /// </summary>
-        private string Rank_Disc(int rank)
-        {
-            string Rank_Disc = "";
-            if (rank >= 1 && rank <= 5)
-            {
-                Rank_Disc = "突出";
-            }
-            else if (rank >= 6 && rank <= 10)
-            {
-                Rank_Disc = "好";
-            }
-            else if (rank >= 11 && rank <= 15)
-            {
-                Rank_Disc = "较好";
-            }
-            else if (rank >= 16 && rank <= 21)
-            {
-                Rank_Disc = "中等";
-            }
-            else if (rank >= 22 && rank <= 26)
-            {
-                Rank_Disc = "中下";
-            }
-            else
-            {
-                Rank_Disc = "较低";
-            }
-            return Rank_Disc;
-        }
-
-        /// <summary>
-        /// A lower rank number is better, so a negative change is an improvement. Rank 3 against
-        /// last rank 8 gives 提升5名. Rank 12 against 9 gives 下降3名. An equal rank gives 持平.
-        /// </summary>
-        private string Rank_Change(int rank, int lastrank)
-        {
-            string Rank_Change = "";
-            int change = rank - lastrank;
-            if (change == 0)
-            {
-                Rank_Change = "持平";
-            }
-            else if (change <= 0)
-            {
-                Rank_Change = "提升" + Convert.ToString(Math.Abs(change)) + "名";
-            }
-            else
-            {
-                Rank_Change = "下降" + Convert.ToString(change) + "名";
-            }
-            return Rank_Change;
-        }
 
 
         /// <summary>

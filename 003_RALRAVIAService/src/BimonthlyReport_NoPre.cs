@@ -11,6 +11,7 @@ using RALRAVIA.DataAccess;
 using RALRAVIA.ExcelHelper;
 using RALRAVIA.Model;
 using RALRAVIA.Utils;
+using static RALRAVIA.Service.WordOutputUtil;
 using Microsoft.Office.Interop.Word;
 using Ninject;
 
@@ -168,29 +169,6 @@ namespace RALRAVIA.Service
             FileLog.WriteLog("QuarterReport构造函数");
         }
 
-        private void ClearDirectory(String path)
-        {
-            //判断文件夹是否存在
-            if (!Directory.Exists(path))
-            {
-                Directory.CreateDirectory(path);
-            }
-            String[] fileList = System.IO.Directory.GetFileSystemEntries(path);
-
-            foreach (string file in fileList)
-            {
-                if (File.Exists(file))
-                {
-                    FileInfo info = new FileInfo(file);
-
-                    if (info.Attributes.ToString().IndexOf("ReadOnly") != -1)
-                    {
-                        info.Attributes = FileAttributes.Normal;
-                    }
-                    File.Delete(file);
-                }
-            }
-        }
         /** 1.导出晒表里的word
         <param name="export_province">要导出的省份</param>
         **/
@@ -1532,38 +1510,6 @@ namespace RALRAVIA.Service
         }
 
 
-        private void writeToTxt(string msg, string fileName)
-        {
-            StreamWriter sw;
-            if (!File.Exists(fileName))
-            {
-                FileStream fs = File.Create(fileName);
-                sw = new StreamWriter(fs);
-            }
-            else
-            {
-                sw = File.AppendText(fileName);
-            }
-            sw.WriteLine(msg);
-            sw.Flush();
-            sw.Close();
-        }
-
-        //将阿拉伯数字转化为中文数
-        private string NumericToChinese(int index)
-        {
-            string[] chineseArray = { "零", "一", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            // Valid only for 0..10; any other value throws. The table uses "两" for 2.
-            return chineseArray[index];
-        }
-        //用于4方面描述，除了1外，大于1的没有“个”修饰;
-        private string NumericToChinese1(int index)
-        {
-            // For 0 and 1 the count word is left empty, so a single item reads without a number.
-            string[] chineseArray = { "", "", "两", "三", "四", "五", "六", "七", "八", "九", "十" };
-            return chineseArray[index];
-        }
-
         private string ConvertToInt(string origData)
         {
             if (!string.IsNullOrEmpty(origData))
@@ -1681,16 +1627,6 @@ namespace RALRAVIA.Service
             }
             prefixDesc = prefixDesc + province + NumericToChinese(msgLength) + "方面及综合指数情况如下：";
             return prefixDesc;
-        }
-
-        // DELETE THE LAST CHARACTER OF ONE STRING
-        private string DeleteLastCharacter(string oriString)
-        {
-            if (oriString.Length > 0)
-            {
-                return oriString.Remove(oriString.Length - 1, 1);
-            }
-            return "";
         }
 
         /**
@@ -1907,258 +1843,10 @@ namespace RALRAVIA.Service
             return par2;
         }
 
-        private string ORDER_REL(int pro_num, int rank)
-        {
-            string order_rel = "";
-            // The rating bands depend on how many provinces reported. For example, with 26 or
-            // more, rank 7 is "好". In the smaller groups, a rank beyond the last band returns "".
-            if (pro_num >= 26)
-            {
-                if (rank >= 1 && rank <= 5)
-                {
-                    order_rel = "突出";
-                }
-                else if (rank >= 6 && rank <= 10)
-                {
-                    order_rel = "好";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    order_rel = "较好";
-                }
-                else if (rank >= 16 && rank <= 21)
-                {
-                    order_rel = "中等";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    order_rel = "中下";
-                }
-                else
-                {
-                    order_rel = "较低";
-                }
-            }
-            else if (pro_num < 26 && pro_num >= 20)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    order_rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    order_rel = "中上";
-                }
-                else if (rank >= 10 && rank <= 16)
-                {
-                    order_rel = "中等";
-                }
-                else if (rank >= 17 && rank <= 21)
-                {
-                    order_rel = "中下";
-                }
-                else if (rank >= 22 && rank <= 25)
-                {
-                    order_rel = "较低";
-                }
-            }
-            else if (pro_num < 20 && pro_num >= 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    order_rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 10)
-                {
-                    order_rel = "中等";
-                }
-                else if (rank >= 11 && rank <= 15)
-                {
-                    order_rel = "中下";
-                }
-                else if (rank >= 16 && rank <= 19)
-                {
-                    order_rel = "较低";
-                }
-
-            }
-            else if (pro_num < 14)
-            {
-                if (rank >= 1 && rank <= 4)
-                {
-                    order_rel = "较好";
-                }
-                else if (rank >= 5 && rank <= 9)
-                {
-                    order_rel = "中等";
-                }
-                else if (rank >= 10 && rank <= 13)
-                {
-                    order_rel = "较低";
-                }
-            }
-            return order_rel;
-        }
-
 
         #region 变化点判定及描述
 
         #region 单个指标变化情况判定
-
-        private string CHANGE_DIS(string sdiName, string changE_LIMIT, double score, double lasT_SCORE, string IISPositive, int rankChangeFlag)
-        {
-            double changelimit = 0;
-            string changeDis = "";
-            var strDegrade = rankChangeFlag == 1 ? "劣化明显" : "劣化";
-            var strUpgrade = rankChangeFlag == 1 ? "改善明显" : "提升";
-            var strKeep = rankChangeFlag == 1 ? "变化不大" : "持平";
-            // Percentage-type names use absolute change. A change limit from the table is given as
-            // a fraction and is multiplied by 100, so 0.02 means 2 points; the default is 1 point.
-            // Satisfaction and complaint-ratio names use the limit as it stands, defaulting to
-            // 0.01.
-            if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-            {
-                if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-                {
-                    if (changE_LIMIT == string.Empty)
-                    {
-                        changelimit = 0.01;
-                    }
-                    else
-                    {
-                        changelimit = Convert.ToDouble(changE_LIMIT);
-                    }
-                }
-                else
-                {
-                    if (changE_LIMIT == string.Empty)
-                    {
-                        changelimit = 1;
-                    }
-                    else
-                    {
-                        changelimit = Convert.ToDouble(changE_LIMIT) * 100;
-                    }
-                }
-                // In this method "0" marks a positive indicator, where higher is better, and "1"
-                // marks a reverse indicator. Any other value returns an empty string.
-                if (IISPositive == "0")  //正指标
-                {
-                    if ((score - lasT_SCORE) <= -changelimit)
-                    {
-                        changeDis = strDegrade;
-                    }
-                    else if ((score - lasT_SCORE) >= changelimit)
-                    {
-                        changeDis = strUpgrade;
-                    }
-                    else
-                    {
-                        changeDis = strKeep;
-                    }
-                }
-                else if (IISPositive == "1")     //逆指标
-                {
-                    if ((score - lasT_SCORE) <= -changelimit)
-                    {
-                        changeDis = strUpgrade;
-                    }
-                    else if ((score - lasT_SCORE) >= changelimit)
-                    {
-                        changeDis = strDegrade;
-                    }
-                    else
-                    {
-                        changeDis = strKeep;
-                    }
-                }
-
-
-            }
-            else
-            {
-                if (changE_LIMIT == string.Empty)
-                {
-                    changelimit = 0.01;
-                }
-                else
-                {
-                    changelimit = Convert.ToDouble(changE_LIMIT);
-                }
-                if (IISPositive == "0")   //正指标
-                {
-                    // Other indicators use relative change. For example, 105 against 100 is +0.05,
-                    // which counts as 提升 when the limit is 0.05. A last score of 0 falls back to
-                    // absolute change and is marked "(0)".
-                    if (lasT_SCORE != 0)
-                    {
-                        if ((score / lasT_SCORE - 1) <= -changelimit)
-                        {
-                            changeDis = strDegrade;
-                        }
-                        else if ((score / lasT_SCORE - 1) >= changelimit)
-                        {
-                            changeDis = strUpgrade;
-                        }
-                        else
-                        {
-                            changeDis = strKeep;
-                        }
-                    }
-                    else
-                    {
-                        if ((score - lasT_SCORE) <= -changelimit)
-                        {
-                            changeDis = "(0)" + strDegrade;
-                        }
-                        else if ((score - lasT_SCORE) >= changelimit)
-                        {
-                            changeDis = "(0)" + strUpgrade;
-                        }
-                        else
-                        {
-                            changeDis = strKeep;
-                        }
-                    }
-                }
-                else if (IISPositive == "1")     //逆指标
-                {
-                    if (lasT_SCORE != 0)
-                    {
-                        if ((score / lasT_SCORE - 1) <= -changelimit)
-                        {
-                            changeDis = strUpgrade;
-                        }
-                        else if ((score / lasT_SCORE - 1) >= changelimit)
-                        {
-                            changeDis = strDegrade;
-                        }
-                        else
-                        {
-                            changeDis = strKeep;
-                        }
-                    }
-                    else
-                    {
-                        if ((score - lasT_SCORE) <= -changelimit)
-                        {
-                            changeDis = "(0)" + strUpgrade;
-                        }
-                        else if ((score - lasT_SCORE) >= changelimit)
-                        {
-                            changeDis = "(0)" + strDegrade;
-                        }
-                        else
-                        {
-                            changeDis = strKeep;
-                        }
-                    }
-
-                }
-
-            }
-            return changeDis;
-        }
 
         private string CHANGE_MARGIN(string sdiName, double score, double lasT_SCORE)
         {
@@ -2192,80 +1880,7 @@ namespace RALRAVIA.Service
             }
             return changeMargin;
         }
-        private string CHANGE_MARGIN1(string sdiName, double score, double lasT_SCORE, string unit)
-        {
-            string changeMargin = "";
-            var temp = Math.Round((decimal)(Math.Abs(score - lasT_SCORE)), 2, MidpointRounding.AwayFromZero);
-            if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-            {
-                if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
-                {
-                    changeMargin = temp.ToString();
-                }
-                else
-                {
-                    changeMargin = temp.ToString() + "pp";
-                }
 
-            }
-            else
-            {
-                changeMargin = temp.ToString() + unit;
-            }
-            return changeMargin;
-        }
-
-        private string Rank_Disc(int rank)
-        {
-            string rankDisc = "";
-            // Bands: 1–5 突出, 6–10 好, 11–15 较好, 16–21 中等, 22–26 中下. Anything else, including 0 and
-            // negative values, is 较低.
-            if (rank >= 1 && rank <= 5)
-            {
-                rankDisc = "突出";
-            }
-            else if (rank >= 6 && rank <= 10)
-            {
-                rankDisc = "好";
-            }
-            else if (rank >= 11 && rank <= 15)
-            {
-                rankDisc = "较好";
-            }
-            else if (rank >= 16 && rank <= 21)
-            {
-                rankDisc = "中等";
-            }
-            else if (rank >= 22 && rank <= 26)
-            {
-                rankDisc = "中下";
-            }
-            else
-            {
-                rankDisc = "较低";
-            }
-            return rankDisc;
-        }
-
-        private string Rank_Change(int rank, int lastrank)
-        {
-            string rankChange = "";
-            // A negative difference means the rank number went down, which is an improvement.
-            int changeRank = rank - lastrank;
-            if (changeRank == 0)
-            {
-                rankChange = "持平";
-            }
-            else if (changeRank <= 0)
-            {
-                rankChange = "提升" + Convert.ToString(Math.Abs(changeRank)) + "名";
-            }
-            else
-            {
-                rankChange = "下降" + Convert.ToString(changeRank) + "名";
-            }
-            return rankChange;
-        }
         #endregion
 
         #region 指标排名变化描述

@@ -236,6 +236,21 @@ namespace RALRAVIA.Service
             return null;
         }
         /// <summary>
+        /// 设置反馈表的字体和单元格大小
+        /// </summary>
+        /// <param name="rowNum">写入的最后一行</param>
+        /// <param name="colNum">列数</param>
+        public void SetExcelStyleForFeedback(int rowNum, int colNum)
+        {
+            // Covers the block from A1 to the last row written and the last header column, so the
+            // header rows and every data row get the same font and sizes.
+            Range range = worksheet.get_Range(worksheet.Cells[1, 1], worksheet.Cells[rowNum, colNum]);
+            range.Font.Name = "宋体";
+            range.Font.Size = 11;
+            range.ColumnWidth = 25;
+            range.RowHeight = 20;
+        }
+        /// <summary>
         /// 雷达图
         /// </summary>
         /// <param name="row_radar"></param>
