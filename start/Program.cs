@@ -69,6 +69,25 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "may-report":
+                    {
+                        // may-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE REPORTTYPE RID PROVINCE QID
+                        Func<float, bool, RALRAVIA.Utils.fontStyle> mayFont = (size, bold) => new RALRAVIA.Utils.fontStyle
+                        {
+                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
+                        };
+                        var mayPart1 = new QRPart1
+                        {
+                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
+                            TotalRanklimit = "25", DimRanklimit = "25", TotalRankWorselimit = "5", DimRankWorselimit = "5",
+                            IndRanklimit = "25", IndRankWorselimit = "5", ShortBoardlimit = "25", Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
+                        };
+                        var job = new MayReportAutoMerge(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
+                            int.Parse(a[7]), int.Parse(a[8]), mayFont(22, true), mayFont(16, true), mayFont(14, true), mayFont(14, true), mayFont(12, true), mayFont(12, true), mayFont(12, false));
+                        result = job.ExportAllWord(a[9], a[10], mayPart1, a[11]);
+                        written = job.wordOutPath + " " + job.excelTempPath;
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

@@ -5,9 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using ICSharpCode.SharpZipLib.Zip;
-using DBHelpVertica;
-using RALRAVIA.ExcelHelper;
 using MySql.Data.MySqlClient;
 
 namespace RALRAVIA.Service

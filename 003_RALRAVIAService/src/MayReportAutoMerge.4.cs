@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Utils;
-using Model.QE;
-using Model.QE.Enums;
-using WordControl;
 
 namespace RALRAVIA.Service
 {

@@ -1,6 +1,4 @@
-using RALRAVIA.BLL;
 using RALRAVIA.DataAccess;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Model;
 using RALRAVIA.Utils;
 using System;

@@ -1,4 +1,3 @@
-using RALRAVIA.BLL;
 using RALRAVIA.DataAccess;
 using RALRAVIA.Model;
 using RALRAVIA.Utils;

@@ -1,12 +1,10 @@
 using System;
 using System.Data;
 using RALRAVIA.DataAccess;
-using RALRAVIA.ExcelHelper;
 using Constant = RALRAVIA.Utils.Constant;
 using RALRAVIA.Model;
 using System.Text;
 using System.Text.RegularExpressions;
-using RALRAVIA.Model.Message;
 using RALRAVIA.Utils;
 namespace RALRAVIA.Service
 {

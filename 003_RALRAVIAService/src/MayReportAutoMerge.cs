@@ -1,12 +1,9 @@
 using RALRAVIA.Utils;
-using RALRAVIA.BLL;
 using RALRAVIA.DataAccess;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Web;
-using Newtonsoft.Json;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Net.Mime;
 using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
@@ -243,7 +240,7 @@ namespace RALRAVIA.Service
                 {
                     // Every Province name except the two aggregate entries gets its own region
                     // report. The country-wide report is built last, with its final argument true.
-                    foreach (var name in Enum.GetNames(typeof(RALRAVIA.Constant.Province)))
+                    foreach (var name in Enum.GetNames(typeof(RALRAVIA.Utils.Constant.Province)))
                     {
                         if (name != "全部" && name != "全网")
                         {
