@@ -108,3 +108,271 @@ CREATE TABLE TB_QREPORT_FeedbackCollect (
   WorserBusiNum       INT         NULL,
   WorserBusiNames     TEXT        NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: shared report statements (the named SQL in QcData/Config/Common.config)
+-- =====================================================================================
+
+-- A province's value of an indicator: the scoring run (QId) it came from, its data period
+-- (NOP_NUMBER, '' when the province reported no value this round) and its weight in the
+-- dimension (SDIWeights, '0.00' when the indicator is not weighted).
+ALTER TABLE TB_IN_SCORE
+  ADD COLUMN QId        VARCHAR(64) NULL,
+  ADD COLUMN NOP_NUMBER VARCHAR(64) NULL,
+  ADD COLUMN SDIWeights VARCHAR(32) NULL;
+
+-- Indicators: full name, the change below which a value counts as unchanged, and for a
+-- competitor's indicator the own indicator it is compared with (BIndicatorid) and the
+-- competitor (CompType 2 联通, 3 电信; NULL for an own indicator).
+ALTER TABLE TB_Indicator
+  ADD COLUMN Indicatorname VARCHAR(200) NULL,
+  ADD COLUMN CHANGE_LIMIT  VARCHAR(32)  NULL,
+  ADD COLUMN BIndicatorid  VARCHAR(64)  NULL,
+  ADD COLUMN CompType      INT          NULL;
+
+-- Dimensions: the business (四轮) a dimension belongs to, its order within its field
+-- (SDimSortCode) and its order in the whole report (ID).
+ALTER TABLE TB_Dimension
+  ADD COLUMN SBusiId      VARCHAR(64) NULL,
+  ADD COLUMN SDimSortCode INT         NULL,
+  ADD COLUMN ID           INT         NULL;
+
+-- The region flag of a province in the major-event tables ('全网' is written as '0').
+ALTER TABLE CITY
+  ADD COLUMN Flag VARCHAR(16) NULL;
+
+-- Businesses (四轮: B05..B08); names carry the prefix '四轮十维-'.
+CREATE TABLE TB_BUSINESS (
+  SBusiId      VARCHAR(64)  NOT NULL,
+  BusinessName VARCHAR(200) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Score and rank of a province per business in a round; SBUSIID '0000' is the overall score.
+CREATE TABLE TB_BUSI_SCORE (
+  RID      VARCHAR(64) NOT NULL,
+  CITY_NO  VARCHAR(64) NOT NULL,
+  SBUSIID  VARCHAR(64) NOT NULL,
+  SCORE100 VARCHAR(32) NULL,
+  `RANK`   INT         NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Value of a competitor's indicator (TB_Indicator.CompType 2 or 3) in a province and round.
+CREATE TABLE TB_COMP_IN_SCORE (
+  RID         VARCHAR(64) NOT NULL,
+  CITY_NO     VARCHAR(64) NOT NULL,
+  Indicatorid VARCHAR(64) NOT NULL,
+  IData       VARCHAR(64) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Pairs of reports: the central (Type 0) and the regional (Type 1) report of one ID.
+CREATE TABLE TB_REPORT_MAP (
+  ID       VARCHAR(64) NOT NULL,
+  RID      VARCHAR(64) NOT NULL,
+  QID      VARCHAR(64) NULL,
+  Type     VARCHAR(8)  NOT NULL,
+  MonthDes VARCHAR(64) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Business volume per city of a round, read from the basic-data workbook.
+CREATE TABLE APP_CITY_BUSI (
+  RID          VARCHAR(64)  NOT NULL,
+  CITYNAME     VARCHAR(64)  NULL,
+  PROVINCENAME VARCHAR(64)  NULL,
+  BUSIID       VARCHAR(64)  NULL,
+  BUSINAME     VARCHAR(200) NULL,
+  DINAME       VARCHAR(200) NULL,
+  SDIVALUE     VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- International benchmark: one row per benchmarked city (CITYNAME) and indicator (INDEXNAME),
+-- columns in the order the report writes them.
+CREATE TABLE APP_INTER_COMP (
+  `RANK`      VARCHAR(32)  NULL,
+  RID         VARCHAR(64)  NOT NULL,
+  CITYNAME    VARCHAR(200) NULL,
+  DIMSCORE    VARCHAR(64)  NULL,
+  BUSINAME    VARCHAR(200) NULL,
+  INDEXNAME   VARCHAR(200) NULL,
+  PERIODNAME  VARCHAR(64)  NULL,
+  WEIGHT      VARCHAR(64)  NULL,
+  SCORE       VARCHAR(64)  NULL,
+  INATION     VARCHAR(64)  NULL,
+  IDATA       VARCHAR(64)  NULL,
+  IMAX        VARCHAR(64)  NULL,
+  LAST_SCORE  VARCHAR(64)  NULL,
+  LAST_IDATA  VARCHAR(64)  NULL,
+  LAST_RANK   VARCHAR(32)  NULL,
+  ICHANGE     VARCHAR(64)  NULL,
+  RANK_CHANGE VARCHAR(32)  NULL,
+  BUSIID      VARCHAR(64)  NULL,
+  IMIN        VARCHAR(64)  NULL,
+  IOP         VARCHAR(64)  NULL,
+  RIDTYPE     VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Home-broadband comparison per indicator: dimension score and the three operators' scores.
+CREATE TABLE APP_HOME_COMP (
+  RID          VARCHAR(64)  NOT NULL,
+  CITY_NO      VARCHAR(64)  NULL,
+  INDEXNAME    VARCHAR(200) NULL,
+  DimSCORE     VARCHAR(64)  NULL,
+  DISCORE_CMCC VARCHAR(64)  NULL,
+  DISCORE_CUCC VARCHAR(64)  NULL,
+  DISCORE_CTCC VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Business comparison: score, value and best value of an item (SDIName) of a business in a
+-- dimension (DIMNAME).
+CREATE TABLE APP_BUSI_COMP (
+  RID      VARCHAR(64)  NOT NULL,
+  CITY_NO  VARCHAR(64)  NULL,
+  SDIName  VARCHAR(200) NULL,
+  DIMNAME  VARCHAR(200) NULL,
+  BUSINAME VARCHAR(200) NULL,
+  SCORE    VARCHAR(64)  NULL,
+  IDATA    VARCHAR(64)  NULL,
+  BEST_DI  VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- In-network score benchmark per area (AREANAME), city (CITYNAME) and benchmarked unit (CITY_NO).
+CREATE TABLE APP_INTER_NEI_IN_SCORE (
+  RID      VARCHAR(64)  NOT NULL,
+  AREANAME VARCHAR(200) NULL,
+  CITYNAME VARCHAR(200) NULL,
+  CITY_NO  VARCHAR(200) NULL,
+  SCORE    VARCHAR(64)  NULL,
+  IData    VARCHAR(64)  NULL,
+  `RANK`   VARCHAR(32)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+
+-- =====================================================================================
+-- Section: May report (MayReportAutoMerge; named SQL in QcData/Config/MayReport.config).
+-- The feedback of a province report goes to TB_QREPORT_FeedbackCollect (data-access
+-- section). An indicator judged by an interval (the five 区间 indicators of the May report)
+-- has its standard written as 'low~high' in TB_IN_SCORE.SDIStandardScore.
+-- =====================================================================================
+
+-- Date of a round ('yyyy-MM-dd'), compared as text with the dates of the collection plan.
+ALTER TABLE TB_REPORT
+  ADD COLUMN ReportDate VARCHAR(32) NULL;
+
+-- Sub-dimension groups of the business dimensions: SubDims lists the indicator-id prefixes of
+-- a group, joined by '、'.
+CREATE TABLE TB_SubDim_BusiDim (
+  SBSubDimID   VARCHAR(64)  NOT NULL,
+  SBSubDimName VARCHAR(200) NULL,
+  SubDims      TEXT         NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- City indicator set: business and indicator name of a column of the business-volume workbook.
+CREATE TABLE TB_CityIndSet (
+  INDNAME  VARCHAR(200) NOT NULL,
+  BUSIID   VARCHAR(64)  NULL,
+  BUSINAME VARCHAR(200) NULL,
+  DINAME   VARCHAR(200) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Scene scores of a province in a round (IsImportant 1 for an important scene).
+CREATE TABLE APP_SCENE_SCORE (
+  RID         VARCHAR(64)  NOT NULL,
+  CITY_NO     VARCHAR(64)  NOT NULL,
+  SceneID     VARCHAR(64)  NOT NULL,
+  SceneName   VARCHAR(200) NULL,
+  IsImportant INT          NULL,
+  SCORE100    VARCHAR(32)  NULL,
+  `RANK`      INT          NULL,
+  LASTRANK    INT          NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Indicators of a sub-dimension group per province (and '全网', summed over the provinces):
+-- how many there are, how many rank past the short-board limit (ShortIndNum), how many fell
+-- more than the worsening limit (WorseIndNum) and whether the group's mean rank is past the
+-- overall limit (BackFlag; for '全网' the number of such provinces).
+CREATE TABLE APP_BUSIDIM (
+  RID          VARCHAR(64)  NOT NULL,
+  CITY_NO      VARCHAR(64)  NOT NULL,
+  SBSubDimID   VARCHAR(64)  NOT NULL,
+  SBSubDimName VARCHAR(200) NULL,
+  IndNum       INT          NULL,
+  ShortIndNum  INT          NULL,
+  WorseIndNum  INT          NULL,
+  BackFlag     INT          NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Feedback tables of a round: one row per province (CITY_NO) and item (a business, dimension,
+-- sub-dimension group or scene; FTYPE names the table), with score, rank and the previous
+-- period's (none in the '_Prov' variants), and for the groups and scenes the province's count
+-- of problem items (RANKCOUNT).
+CREATE TABLE APP_Feedback (
+  RID          VARCHAR(64)  NOT NULL,
+  CITY_NO      VARCHAR(64)  NOT NULL,
+  FTYPE        VARCHAR(32)  NOT NULL,
+  ITEMID       VARCHAR(64)  NULL,
+  ITEMNAME     VARCHAR(200) NULL,
+  SCORE100     VARCHAR(32)  NULL,
+  LASTSCORE100 VARCHAR(32)  NULL,
+  `RANK`       INT          NULL,
+  LASTRANK     INT          NULL,
+  RANKCHANGE   INT          NULL,
+  ShortNum     INT          NULL,
+  WorseNum     INT          NULL,
+  RANKCOUNT    INT          NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Indicators of a province (or '全网') in a round with their checks: not reaching the
+-- standard (an interval for the 区间 indicators), ranked past the short-board limit, fallen
+-- more than the worsening limit (the staff exam indicators are not ranked: NULL).
+CREATE TABLE APP_NEI_IN_SCORE (
+  RID         VARCHAR(64)  NOT NULL,
+  CITY_NO     VARCHAR(64)  NOT NULL,
+  SDimID      VARCHAR(64)  NULL,
+  SDIId       VARCHAR(64)  NOT NULL,
+  SDIName     VARCHAR(200) NULL,
+  IData       VARCHAR(64)  NULL,
+  LAST_SCORE  VARCHAR(64)  NULL,
+  `RANK`      INT          NULL,
+  LAST_RANK   INT          NULL,
+  NotStandard INT          NULL,
+  IsShort     INT          NULL,
+  IsWorse     INT          NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Major support events (重大保障) scores, columns in the order the report writes them: the
+-- event's city, round, FLAG (0 item row, 1 the event city's own row), the scored city, item,
+-- score and period.
+CREATE TABLE APP_SUPPORT_SCORE (
+  CITY_NO   VARCHAR(64)  NULL,
+  RID       VARCHAR(64)  NOT NULL,
+  FLAG      VARCHAR(8)   NULL,
+  ITEMCITY  VARCHAR(200) NULL,
+  ITEMNAME  VARCHAR(200) NULL,
+  ITEMSCORE VARCHAR(64)  NULL,
+  TOPICDATE VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Collection progress per province sheet, columns in the order the report writes them: round,
+-- province, business (R3), city, item code (ZB), item name, city value, period rate (ZBZQ) and
+-- data month.
+CREATE TABLE APP_Collect_Process (
+  RID       VARCHAR(64)  NOT NULL,
+  CITY_NO   VARCHAR(64)  NULL,
+  R3        VARCHAR(16)  NULL,
+  CITYID    VARCHAR(64)  NULL,
+  ZB        VARCHAR(32)  NULL,
+  ITEMNAME  VARCHAR(200) NULL,
+  CITYSCORE VARCHAR(64)  NULL,
+  ZBZQ      VARCHAR(64)  NULL,
+  DATADATE  VARCHAR(16)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Ability scores per city and sub-dimension, columns in the order the report builds them.
+CREATE TABLE APP_ABILITY_SCORE (
+  RID            VARCHAR(64)  NOT NULL,
+  `RANK`         VARCHAR(32)  NULL,
+  CITY_NO        VARCHAR(64)  NULL,
+  SubDimName     VARCHAR(200) NULL,
+  DimScore       VARCHAR(64)  NULL,
+  DimScoreChange VARCHAR(64)  NULL,
+  DimRankChange  VARCHAR(32)  NULL
+) DEFAULT CHARSET=utf8mb4;

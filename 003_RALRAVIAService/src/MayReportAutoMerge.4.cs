@@ -134,7 +134,7 @@ namespace RALRAVIA.Service
                 string lastDimScore = row_dim[i]["LASTSCORE100"].ToString().HandleDecimal(2);
                 double score1 = 0, score2 = 0;
                 score1 = Convert.ToDouble(curDimScore);
-                score2 = Convert.ToDouble(lastDimScore);
+                score2 = lastDimScore == "" ? 0 : Convert.ToDouble(lastDimScore);
                 string score_diff = string.Empty;
                 // An empty previous score leaves score_diff empty, and that empty text flows into
                 // the change cell.
