@@ -69,6 +69,15 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "feedback-collect":
+                    {
+                        // feedback-collect OUTDIR INPUTDIR TEMPLATE FILENAME QID [--without-tb]
+                        var job = new QuarterReportFeedback_NPOI(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), a[4]);
+                        bool withoutTb = a.Length > 6 && a[6] == "--without-tb";
+                        result = withoutTb ? job.ExportCollectExcelWithoutTB(a[5]) : job.ExportCollectExcel(a[5]);
+                        written = job.excelOutPath + job.fileName + (withoutTb ? " (and APP_FeedbackCollect)" : "");
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

@@ -8,8 +8,6 @@ using DBHelper;
 using System.ComponentModel;
 using RALRAVIA.DataAccess;
 using RALRAVIA.Model;
-using RALRAVIA.FileUtilities;
-using DataCommon;
 
 
 namespace RALRAVIA.Service
