@@ -69,6 +69,43 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "short-report-template":
+                case "short-report-import":
+                case "short-report-store":
+                case "short-report":
+                    {
+                        // short-report-template OUTDIR RID [EXPORTNAME] | short-report-import OUTDIR RID IMPORTXLSX
+                        // short-report-store OUTDIR PRORID HQRID MONTH | short-report OUTDIR RID
+                        var doc = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 22, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = true };
+                        var para = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 12, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic };
+                        string import = a[0] == "short-report-import" ? Path.GetFullPath(a[3]) : "";
+                        string export = a[0] == "short-report-template" && a.Length > 3 ? a[3] : "简报外部人工数据表.xlsx";
+                        var job = new ShortReport(Dir(a[1]), export, import, doc, para);
+                        written = job.wordOutPath;
+                        switch (a[0])
+                        {
+                            case "short-report-template":
+                                result = job.ExportSRTpl(a[2]);
+                                written = job.wordOutPath + job.exportTplName;
+                                break;
+                            case "short-report-import":
+                                // 成功时返回导入的省数
+                                string count = job.InsertExcelDataToDB(a[2]);
+                                int rows;
+                                Console.WriteLine("imported provinces: " + count);
+                                result = int.TryParse(count, out rows) ? null : count;
+                                written = "(database)";
+                                break;
+                            case "short-report-store":
+                                result = job.InsertDataToDB(a[2], a[3], a[4]);
+                                written = "(database)";
+                                break;
+                            default:
+                                result = job.GenerateShortReport(a[2]);
+                                break;
+                        }
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

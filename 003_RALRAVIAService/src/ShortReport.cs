@@ -5,7 +5,6 @@ using System.Text;
 using System.Web;
 using NPOI.HSSF.UserModel;
 
-using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Word;
 using System.Data;
 
