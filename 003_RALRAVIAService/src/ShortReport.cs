@@ -450,13 +450,15 @@ namespace RALRAVIA.Service
 
                         #endregion
                         successCount++;
+                        var56 = PROVINCEAVIL_B05RANK = VAR3001 = PROVINCEAVIL_B05DIM = PROVINCEAVIL_B05DIM1 = PROVINCEAVIL_B05DIM2 = PROVINCEAVIL_B05DIM3 = PROVINCEAVIL_B06DIM = PROVINCEAVIL_B06DIM1 = PROVINCEAVIL_B06DIM2 = PROVINCEAVIL_B06DIM3
+                        = PROVINCEAVIL_B07DIM = PROVINCEAVIL_B07DIM1 = PROVINCEAVIL_B07DIM2 = PROVINCEAVIL_B07DIM3 = PROVINCEAVIL_B08DIM = PROVINCEAVIL_B08DIM1 = PROVINCEAVIL_B08DIM2 = PROVINCEAVIL_B08DIM3 = string.Empty;
                         #endregion
 
                     }
                     
                 }
                 sql_value = WordOutputUtil.DeleteLastCharacter(sql_value);
-                bs.RunSQL(bs.getSQL("Insert_APP_ShortReport", sql_value));
+                bs.RunSQL(bs.getSQL("Insert_APP_ShortReport_Excel", sql_value));
                 
                 InsertShortIndToDB(rid, rid);
                 #endregion
