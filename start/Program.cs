@@ -76,6 +76,8 @@ namespace RALRAVIA.Start
                         bool withoutTb = a.Length > 6 && a[6] == "--without-tb";
                         result = withoutTb ? job.ExportCollectExcelWithoutTB(a[5]) : job.ExportCollectExcel(a[5]);
                         written = job.excelOutPath + job.fileName + (withoutTb ? " (and APP_FeedbackCollect)" : "");
+                        break;
+                    }
                 case "short-report-template":
                 case "short-report-import":
                 case "short-report-store":
