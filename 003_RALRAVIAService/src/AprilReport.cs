@@ -1,6 +1,5 @@
 using Microsoft.Office.Interop.Word;
 using RALRAVIA.DataAccess;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Utils;
 using static RALRAVIA.Service.WordOutputUtil;
 using System;
@@ -455,6 +454,34 @@ namespace RALRAVIA.Service
                 }
                 wordHelper.ExportIndexDetailTable2(table_ind, this.ParagraphLevelFontStyle.Font, 10.5f, rowNum, colNum);
                 #endregion
+
+                // 反馈表：质量短板（指标、维度、业务排名超过限制）与质量劣化（维度、业务排名下降超过限制）
+                List<string> lTotalLessInd = new List<string>();
+                List<string> lDimRankOverLimt = new List<string>();
+                List<string> lBusiRankOverLimt = new List<string>();
+                List<string> lDimRankDown = new List<string>();
+                List<string> lBusiRankDown = new List<string>();
+                foreach (DataRow dr in AllIndicatorByBusi.Select("rank > " + qrPart1.IndRanklimit, "SDimID, SDIId"))
+                {
+                    lTotalLessInd.Add(dr["SDIName"].ToString());
+                }
+                foreach (DataRow dr in dt_dimscore.Select(" SDimID<>'0000' AND RANK > " + qrPart1.DimRanklimit))
+                {
+                    lDimRankOverLimt.Add(dr["DimName"].ToString());
+                }
+                foreach (DataRow dr in dt_buiscore.Select(" SBUSIID<>'0000' AND RANK > " + qrPart1.DimRanklimit))
+                {
+                    lBusiRankOverLimt.Add(dr["BUSIName"].ToString().Replace(busiNamePrefix, ""));
+                }
+                foreach (DataRow dr in dt_dimscore.Select(" SDimID<>'0000' AND LASTRANK IS NOT NULL AND RANK - LASTRANK > " + qrPart1.DimRankWorselimit))
+                {
+                    lDimRankDown.Add(dr["DimName"].ToString());
+                }
+                foreach (DataRow dr in dt_buiscore.Select(" SBUSIID<>'0000' AND LASTRANK IS NOT NULL AND RANK - LASTRANK > " + qrPart1.DimRankWorselimit))
+                {
+                    lBusiRankDown.Add(dr["BUSIName"].ToString().Replace(busiNamePrefix, ""));
+                }
+                GenerateFeedbackExcel(lTotalLessInd, lDimRankOverLimt, lBusiRankOverLimt, lDimRankDown, lBusiRankDown, province, "第" + quarter + "期-" + province + ".xlsx");
 
                 FileLog.WriteLog("第二部分输出结束：" + province);
 
@@ -1017,6 +1044,7 @@ namespace RALRAVIA.Service
 
                 //应用表数据生产
                 AppDataMake(rid, qrPart1);
+                wordHelper.SaveAndClose();
 
             }
             catch (Exception e)
@@ -2267,6 +2295,7 @@ namespace RALRAVIA.Service
             {
                 totalStr = "";
                 int tempLastRise = Convert.ToInt32(cityRows[0]["orderChange"].ToString().Replace("-", "")); //该数值代表进步的排名数
+                bool lastListed = false;
                 for (int i = 1; i < cityRows.Length; i++)
                 {
                     int tempRise = Convert.ToInt32(cityRows[i]["orderChange"].ToString().Replace("-", ""));
@@ -2281,8 +2310,13 @@ namespace RALRAVIA.Service
                         if (i == cityRows.Length - 1)
                         {
                             totalStr += cityRows[i]["CITY_NO"].ToString() + goodType + tempLastRise + "名，";
+                            lastListed = true;
                         }
                     }
+                }
+                if (!lastListed) // 最后一个省份与前一个变化不同（或只有一个省份）时，循环中未写出
+                {
+                    totalStr += cityRows[cityRows.Length - 1]["CITY_NO"].ToString() + goodType + tempLastRise + "名，";
                 }
             }
 
