@@ -71,15 +71,17 @@ namespace RALRAVIA.Start
                     }
                 case "april-report":
                     {
-                        // april-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID
+                        // april-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
                         Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
                         {
                             Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
                         };
+                        string rankLimit = a.Length > 12 ? a[12] : "20";
+                        string worseLimit = a.Length > 13 ? a[13] : "5";
                         var part1 = new QRPart1
                         {
-                            TotalRanklimit = "20", DimRanklimit = "20", TotalRankWorselimit = "5", DimRankWorselimit = "5",
-                            IndRanklimit = "20", IndRankWorselimit = "5", ShortBoardlimit = "20", Monthlimit = "3"
+                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
+                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = "3"
                         };
                         var job = new AprilReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]), int.Parse(a[7]),
                             int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
