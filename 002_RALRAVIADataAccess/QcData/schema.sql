@@ -281,3 +281,83 @@ CREATE TABLE APP_FeedbackCollect (
   WorserBusiNotReportedNum       INT         NULL,
   WorserBusiNotReportedNames     TEXT        NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: short report (the named SQL in QcData/Config/ShortReport.config)
+-- =====================================================================================
+
+-- The challenge value (优秀) of an indicator in a province and round (also added by the quarter
+-- report section; IF NOT EXISTS lets either come first).
+ALTER TABLE TB_IN_SCORE ADD COLUMN IF NOT EXISTS SDIChallengeScore VARCHAR(64) NULL;
+
+-- Short-report data per round and province, all text (the code writes '' for what it lacks).
+-- ShortReport.InsertDataToDB writes the report's columns (RelRankDes .. LowerStandardDes, MonthDes
+-- is the month of the round pair); InsertExcelDataToDB writes the imported workbook's columns
+-- (EXT_DATA1..8 are its columns 1..8, LowerStandardNum the number of indicators under standard,
+-- VAR49..VAR55 values the code always leaves empty, Short_DimName the weak dimensions) and the
+-- same short-board columns of the four businesses.
+CREATE TABLE APP_ShortReport (
+  RID              VARCHAR(64) NOT NULL,
+  CITY_NO          VARCHAR(64) NOT NULL,
+  RelRankDes       VARCHAR(64) NULL,
+  RelRankDes1      TEXT        NULL,
+  Total_score      VARCHAR(32) NULL,
+  Last_score       VARCHAR(32) NULL,
+  Score_Des        VARCHAR(64) NULL,
+  MonthDes         VARCHAR(64) NULL,
+  `Rank`           VARCHAR(16) NULL,
+  Rank_Des         VARCHAR(64) NULL,
+  Compare_Remak    TEXT        NULL,
+  Short_BusiName   TEXT        NULL,
+  Short_BusiDes    TEXT        NULL,
+  Short_B05Name    TEXT        NULL,
+  Short_B05Des     TEXT        NULL,
+  Worser_B05Name   TEXT        NULL,
+  Worser_B05Des    TEXT        NULL,
+  Short_B06Name    TEXT        NULL,
+  Short_B06Des     TEXT        NULL,
+  Worser_B06Name   TEXT        NULL,
+  Worser_B06Des    TEXT        NULL,
+  Short_B07Name    TEXT        NULL,
+  Short_B07Des     TEXT        NULL,
+  Worser_B07Name   TEXT        NULL,
+  Worser_B07Des    TEXT        NULL,
+  Short_B08Name    TEXT        NULL,
+  Short_B08Des     TEXT        NULL,
+  Worser_B08Name   TEXT        NULL,
+  Worser_B08Des    TEXT        NULL,
+  LowerStandardDes TEXT        NULL,
+  EXT_DATA1        TEXT        NULL,
+  EXT_DATA2        TEXT        NULL,
+  EXT_DATA3        TEXT        NULL,
+  EXT_DATA4        TEXT        NULL,
+  EXT_DATA5        TEXT        NULL,
+  EXT_DATA6        TEXT        NULL,
+  EXT_DATA7        TEXT        NULL,
+  EXT_DATA8        TEXT        NULL,
+  LowerStandardNum VARCHAR(16) NULL,
+  VAR49            TEXT        NULL,
+  VAR50            TEXT        NULL,
+  VAR51            TEXT        NULL,
+  VAR52            TEXT        NULL,
+  VAR53            TEXT        NULL,
+  VAR54            TEXT        NULL,
+  VAR55            TEXT        NULL,
+  Short_DimName    TEXT        NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- The indicators under standard shown in a province's short report, with the provinces' average
+-- and best value, the previous value and the rank now and before (0 when there is none).
+CREATE TABLE APP_ShortReportDetail (
+  RID        VARCHAR(64)  NOT NULL,
+  CITY_NO    VARCHAR(64)  NOT NULL,
+  SDIId      VARCHAR(64)  NOT NULL,
+  Busi_Name  VARCHAR(200) NULL,
+  Sdi_Name   VARCHAR(200) NULL,
+  Idata      VARCHAR(64)  NULL,
+  Avg_Idata  VARCHAR(64)  NULL,
+  Best_Idata VARCHAR(64)  NULL,
+  Last_Idata VARCHAR(64)  NULL,
+  `Rank`     INT          NULL,
+  Last_Rank  INT          NULL
+) DEFAULT CHARSET=utf8mb4;

@@ -63,7 +63,8 @@ namespace RALRAVIA.Tests
                 Assert.Equal(6, bs.GetResult(bs.getSQL("Select_QR_Rid_CityNo", Rid, "北京")).Rows.Count);
 
                 // Rank falls and rises of indicators against the previous round.
-                Assert.Equal(new[] { "覆盖率" }, Col(bs.GetResult(bs.getSQL("worserInds", Rid, "广东", "B05D01", "0.00")), "Indicatorname_noneunit"));
+                DataTable worse = bs.GetResult(bs.getSQL("worserInds", Rid, "广东", "B05D01", "0.00"));
+                Assert.Equal(new[] { "覆盖率", "%" }, new[] { worse.Rows.Cast<DataRow>().Single()["Indicatorname_noneunit"], worse.Rows[0]["unit"] });
                 Assert.Equal(new[] { "覆盖率" }, Col(bs.GetResult(bs.getSQL("betterInds", Rid, "上海", "B05D01", "0.00")), "Indicatorname_noneunit"));
                 Assert.Equal(new[] { "覆盖率" }, Col(bs.GetResult(bs.getSQL("IndRankWorse", "0.00", Rid, "广东", "B05D01", 1)), "Indicatorname_noneunit"));
                 Assert.Equal(guangdong, Col(bs.GetDataTableToIDWhere("IndRankBed", "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.RID = '" + Rid
