@@ -69,6 +69,72 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "feedback-collect":
+                    {
+                        // feedback-collect OUTDIR INPUTDIR TEMPLATE FILENAME QID [--without-tb]
+                        var job = new QuarterReportFeedback_NPOI(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), a[4]);
+                        bool withoutTb = a.Length > 6 && a[6] == "--without-tb";
+                        result = withoutTb ? job.ExportCollectExcelWithoutTB(a[5]) : job.ExportCollectExcel(a[5]);
+                        written = job.excelOutPath + job.fileName + (withoutTb ? " (and APP_FeedbackCollect)" : "");
+                        break;
+                    }
+                case "short-report-template":
+                case "short-report-import":
+                case "short-report-store":
+                case "short-report":
+                    {
+                        // short-report-template OUTDIR RID [EXPORTNAME] | short-report-import OUTDIR RID IMPORTXLSX
+                        // short-report-store OUTDIR PRORID HQRID MONTH | short-report OUTDIR RID
+                        var doc = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 22, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = true };
+                        var para = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 12, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic };
+                        string import = a[0] == "short-report-import" ? Path.GetFullPath(a[3]) : "";
+                        string export = a[0] == "short-report-template" && a.Length > 3 ? a[3] : "简报外部人工数据表.xlsx";
+                        var job = new ShortReport(Dir(a[1]), export, import, doc, para);
+                        written = job.wordOutPath;
+                        switch (a[0])
+                        {
+                            case "short-report-template":
+                                result = job.ExportSRTpl(a[2]);
+                                written = job.wordOutPath + job.exportTplName;
+                                break;
+                            case "short-report-import":
+                                // 成功时返回导入的省数
+                                string count = job.InsertExcelDataToDB(a[2]);
+                                int rows;
+                                Console.WriteLine("imported provinces: " + count);
+                                result = int.TryParse(count, out rows) ? null : count;
+                                written = "(database)";
+                                break;
+                            case "short-report-store":
+                                result = job.InsertDataToDB(a[2], a[3], a[4]);
+                                written = "(database)";
+                                break;
+                            default:
+                                result = job.GenerateShortReport(a[2]);
+                                break;
+                        }
+                        break;
+                    }
+                case "april-report":
+                    {
+                        // april-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
+                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
+                        {
+                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
+                        };
+                        string rankLimit = a.Length > 12 ? a[12] : "20";
+                        string worseLimit = a.Length > 13 ? a[13] : "5";
+                        var part1 = new QRPart1
+                        {
+                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
+                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = "3"
+                        };
+                        var job = new AprilReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]), int.Parse(a[7]),
+                            int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
+                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
+                        written = job.wordOutPath + " " + job.excelTempPath;
+                        break;
+                    }
                 case "may-report":
                     {
                         // may-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE REPORTTYPE RID PROVINCE QID
