@@ -6,14 +6,11 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
-using RALRAVIA.BLL;
 using RALRAVIA.DataAccess;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Model;
 using RALRAVIA.Utils;
 using static RALRAVIA.Service.WordOutputUtil;
 using Microsoft.Office.Interop.Word;
-using Ninject;
 
 namespace RALRAVIA.Service
 {
