@@ -71,16 +71,18 @@ namespace RALRAVIA.Start
                     }
                 case "bimonthly-report-nopre":
                     {
-                        // bimonthly-report-nopre OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID
+                        // bimonthly-report-nopre OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
                         Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
                         {
                             Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
                         };
+                        string rankLimit = a.Length > 12 ? a[12] : "25";
+                        string worseLimit = a.Length > 13 ? a[13] : "5";
                         var part1 = new QRPart1
                         {
                             If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = "25", DimRanklimit = "25", TotalRankWorselimit = "5", DimRankWorselimit = "5",
-                            IndRanklimit = "25", IndRankWorselimit = "5", ShortBoardlimit = "25", Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
+                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
+                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
                         };
                         var job = new BimonthlyReport_NoPre(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
                             int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
