@@ -361,3 +361,12 @@ CREATE TABLE APP_ShortReportDetail (
   `Rank`     INT          NULL,
   Last_Rank  INT          NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: bimonthly report without the previous period (BimonthlyReport_NoPre; named SQL in
+-- QcData/Config/BimonthlyReport_NoPre.config and the shared Common.config)
+-- =====================================================================================
+
+-- No tables or columns of its own: its statements and inline SQL read TB_REPORT, TB_DIM_SCORE,
+-- TB_BUSI_SCORE, TB_IN_SCORE, TB_D_I_TABLE, TB_COMP_IN_SCORE, TB_Indicator, TB_Dimension and
+-- TB_BUSINESS of the sections above.
