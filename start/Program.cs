@@ -78,6 +78,31 @@ namespace RALRAVIA.Start
                         written = job.excelOutPath + job.fileName + (withoutTb ? " (and APP_FeedbackCollect)" : "");
                         break;
                     }
+                case "third-month-report":
+                    {
+                        // third-month-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [LIMIT=VALUE...]
+                        // LIMIT：QRPart1 的限值属性名（如 DimRanklimit=2），未给出的取默认值
+                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
+                        {
+                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
+                        };
+                        var part1 = new QRPart1
+                        {
+                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
+                            TotalRanklimit = "20", DimRanklimit = "20", TotalRankWorselimit = "5", DimRankWorselimit = "5",
+                            IndRanklimit = "20", IndRankWorselimit = "5", ShortBoardlimit = "20", Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
+                        };
+                        for (int i = 12; i < a.Length; i++)
+                        {
+                            string[] option = a[i].Split('=');
+                            typeof(QRPart1).GetProperty(option[0]).SetValue(part1, option[1]);
+                        }
+                        var job = new ThirdMonthReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
+                            int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
+                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
+                        written = job.wordOutPath + " " + job.excelTempPath;
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

@@ -281,3 +281,9 @@ CREATE TABLE APP_FeedbackCollect (
   WorserBusiNotReportedNum       INT         NULL,
   WorserBusiNotReportedNames     TEXT        NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: third-month report (ThirdMonthReport; no named SQL of its own: it runs the shared
+-- statements of Common.config and the inline "SELECT LASTRID FROM TB_REPORT", so it reads only the
+-- tables of the data-access and shared-report sections and adds none)
+-- =====================================================================================

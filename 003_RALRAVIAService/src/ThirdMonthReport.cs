@@ -1095,7 +1095,7 @@ namespace RALRAVIA.Service
                     }
                 }
 
-                string last_rank_int = row_dim[i]["LAST_RANK"].ToString();
+                string last_rank_int = row_dim[i]["LASTRANK"].ToString();
                 string last_rank_discri= String.Empty;
                 lastdispective_rank = 0;
                 int rank_change_order = 0;
@@ -1589,6 +1589,7 @@ namespace RALRAVIA.Service
                 //改善明显的省文字描述，输出到word文档中
                 upOrDownDes = "";
                 int upOrDownValue = Convert.ToInt32(rankIncrease[0]["orderChange"].ToString().Replace("-", ""));
+                bool lastListed = false;
                 for (int i = 1; i < rankIncrease.Length; i++)
                 {
                     int orderChange = Convert.ToInt32(rankIncrease[i]["orderChange"].ToString().Replace("-", ""));
@@ -1604,8 +1605,14 @@ namespace RALRAVIA.Service
                         if (i == rankIncrease.Length - 1)
                         {
                             upOrDownDes = upOrDownDes + rankIncrease[i]["CITY_NO"].ToString() + upOrDown + upOrDownValue + "名，";
+                            lastListed = true;
                         }
                     }
+                }
+                //末位省份与前一省份的名次变化不同（或只有一个省份）时，循环中未输出
+                if (!lastListed)
+                {
+                    upOrDownDes = upOrDownDes + rankIncrease[rankIncrease.Length - 1]["CITY_NO"].ToString() + upOrDown + upOrDownValue + "名，";
                 }
             }
             upOrDownDes = DeleteLastCharacter(upOrDownDes) + "。";
