@@ -370,3 +370,7 @@ CREATE TABLE APP_ShortReportDetail (
 -- No tables or columns of its own: its statements and inline SQL read TB_REPORT, TB_DIM_SCORE,
 -- TB_BUSI_SCORE, TB_IN_SCORE, TB_D_I_TABLE, TB_COMP_IN_SCORE, TB_Indicator, TB_Dimension and
 -- TB_BUSINESS of the sections above.
+-- Section: third-month report (ThirdMonthReport; no named SQL of its own: it runs the shared
+-- statements of Common.config and the inline "SELECT LASTRID FROM TB_REPORT", so it reads only the
+-- tables of the data-access and shared-report sections and adds none)
+-- =====================================================================================
