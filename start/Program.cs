@@ -69,6 +69,30 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "quarter-report":
+                    {
+                        // quarter-report OUTDIR RADARDIR YEAR MONTH TYPE RID PROVINCE QID [NAME=VALUE...]（QRPart1 的属性）
+                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold };
+                        var job = new QuarterReport(Dir(a[1]), Dir(a[2]), int.Parse(a[3]), int.Parse(a[4]), int.Parse(a[5]),
+                            font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
+                        var part1 = new QRPart1 { If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
+                            TotalRanklimit = "25", DimRanklimit = "21", TotalRankWorselimit = "5", DimRankWorselimit = "5", IndRanklimit = "25", IndRankWorselimit = "5",
+                            ShortBoardlimit = "10", Monthlimit = (int.Parse(a[4]) % 12 + 1).ToString() };
+                        for (int i = 9; i < a.Length; i++)
+                        {
+                            var prop = typeof(QRPart1).GetProperty(a[i].Split('=')[0]);
+                            string value = a[i].Substring(a[i].IndexOf('=') + 1);
+                            prop.SetValue(part1, prop.PropertyType == typeof(bool) ? (object)bool.Parse(value) : value);
+                        }
+                        // 报告读取的分省指标表（前端放入缓存，键 qid + 省份）
+                        foreach (string province in a[7] == "全部" ? Enum.GetNames(typeof(RALRAVIA.Utils.Constant.Province)) : new[] { a[7] })
+                        {
+                            System.Web.HttpRuntime.Cache.Insert(a[8] + province, QuarterIndicators(a[6], province, a[8]));
+                        }
+                        result = job.ExportAllWord(a[6], a[7], part1, a[8]);
+                        written = a[7] == "全部" ? job.wordOutPath : job.wordOutPath + "\\" + job.year + "年网络与业务质量季度报告-" + (a[7] == "全网" ? "全国" : a[7]) + "册.docx";
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);
@@ -77,6 +101,24 @@ namespace RALRAVIA.Start
             Console.WriteLine("result: " + (result ?? "(null: done)"));
             Console.WriteLine("written: " + written);
             return result == null ? 0 : 2;
+        }
+
+        /// <summary>
+        /// 季度报告某省的指标表：命名SQL Select_QR_Rid_Chn 的默认条件（@rid、@city、@qid）
+        /// </summary>
+        static System.Data.DataTable QuarterIndicators(string rid, string province, string qid)
+        {
+            string sql = new RALRAVIA.DataAccess.BaseService().getSQL("Select_QR_Rid_Chn");
+            var table = new System.Data.DataTable();
+            using (var conn = new MySql.Data.MySqlClient.MySqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["MySqlConnection"].ConnectionString))
+            using (var adapter = new MySql.Data.MySqlClient.MySqlDataAdapter(sql, conn))
+            {
+                adapter.SelectCommand.Parameters.AddWithValue("@rid", rid);
+                adapter.SelectCommand.Parameters.AddWithValue("@city", province);
+                adapter.SelectCommand.Parameters.AddWithValue("@qid", qid);
+                adapter.Fill(table);
+            }
+            return table;
         }
 
         /// <summary>

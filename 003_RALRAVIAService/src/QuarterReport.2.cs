@@ -6,15 +6,9 @@ using RALRAVIA.DataAccess;
 using System.Data;
 using DBHelper;
 using RALRAVIA.Utils;
-using RALRAVIA.BLL;
 using RALRAVIA.Model;
-using System.Web.Mvc;
 using RALRAVIA.Service;
-using RALRAVIA.Service.ExportHelper;
-using Newtonsoft.Json;
 using MySql.Data.MySqlClient;
-using FullReportHelper;
-using Npgsql;
 using System.Data.Odbc;
 
 namespace RALRAVIA.Service
@@ -1701,8 +1695,8 @@ namespace RALRAVIA.Service
                             table2Str[row + 2, 5] = "";
                             table2Str[row + 2, 6] = "";
                             table2Str[row + 2, 7] = SanzhouN_value_LAST;
-                            isReached = SanzhouN_value.Contains("达标");
-                            lastReached = SanzhouN_value_LAST.Contains("达标");
+                            isReached = SanzhouN_value.StartsWith("达标");
+                            lastReached = SanzhouN_value_LAST.StartsWith("达标");
                             if (isReached && !lastReached)
                             {
                                 pxn_type = "提升";

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DBHelpVertica;
 using System.Data;
 using System.IO;
-using RALRAVIA.BLL;
 using RALRAVIA.Model;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;

@@ -4,18 +4,12 @@ using System.Linq;
 using System.Text;
 using DBHelper;
 using System.Data;
-using Newtonsoft.Json.Converters;
 using RALRAVIA.Model;
 using RALRAVIA.DataAccess;
-using Npgsql;
-using NpgsqlTypes;
 using Word = Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.Word;
 using RALRAVIA.Utils;
-using RALRAVIA.Service.ExcelService;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Threading;
-using RALRAVIA.ExcelHelper;
 
 namespace RALRAVIA.Service
 {
@@ -918,7 +912,7 @@ namespace RALRAVIA.Service
                string strTTask = "SELECT TASKID FROM DEVIATE_TASK WHERE RID ='" + rid + "' AND STATUS != 3";
                string taskID = MySqlHelpers.ExecuteScalar(strTTask).ToString();
                string f3StrSql = "SELECT T1.CITY_NO,T1.RULE1_COUNT,T1.RULE2_COUNT,T1.RULE3_COUNT,T1.RULEALL_COUNT,T1.RULE1_DETAIL,T1.RULE2_DETAIL, T1.RULE3_DETAIL, T1.RULEALL_DETAIL FROM DEVIATE_TASK_RESULTEXPORT T1 " +
-              "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE1_COUNT != 0 OR T1.RULE1_COUNT != 0)";
+              "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE2_COUNT != 0 OR T1.RULE3_COUNT != 0)";
                dtFeedback = MySqlHelpers.GetDataTable(f3StrSql);
                //指标背离
                string g3StrSql = "";
@@ -999,7 +993,7 @@ namespace RALRAVIA.Service
                    "UNION SELECT T1.CITY_NO FROM TB_DIM_SCORE T1 JOIN TB_REPORT T2 ON T1.RID = T2.RID LEFT JOIN TB_DIM_SCORE T3 ON T2.LASTRID = T3.RID AND T1.CITY_NO = T3.CITY_NO AND T1.SDimID = T3.SDimID WHERE " +
                    "T1.RID = '" + rid + "' AND T1.SDimID <> '0000' AND T1.CITY_NO <> '全网' AND T1.SCORE100 <> '' AND T1.RANK - T3.RANK - " + Convert.ToInt32(qrPart1.DimRankWorselimit) + " > 0 " +
                    "GROUP BY T1.CITY_NO UNION SELECT T1.CITY_NO FROM DEVIATE_TASK_RESULTEXPORT T1 " +
-                   "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE1_COUNT != 0 OR T1.RULE1_COUNT != 0)";
+                   "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE2_COUNT != 0 OR T1.RULE3_COUNT != 0)";
 
                DataTable f4dt = MySqlHelpers.GetDataTable(f4Sql);
 
@@ -1573,7 +1567,7 @@ namespace RALRAVIA.Service
                string strTestCountryDim = "SELECT CITY_NO, SCORE100 FROM TB_DIM_SCORE WHERE RID = '" + rid + "' AND CITY_NO <> '" + "全网" + "' AND SDimID = '0000' AND SCORE100 <> '' ORDER BY SCORE100-0 DESC";
                DataTable dtCountryDim = MySqlHelpers.GetDataTable(strTestCountryDim);
                DataRow[] rowsCountryDim = dtCountryDim.Select();
-               wordTool.insertXlChart(excelTool.getChart_ForCountry(rowsCountryDim, "qualityAnalysis", ""), "pillar_country");
+               wordTool.insertXlChart(excelTool.getChart_ForCountry(rowsCountryDim, "qualityAnalysis", "图表 1"), "pillar_country");
 
                string strSelectTable8 = "SELECT CASE T2.DimField WHEN 1 THEN '个人业务' WHEN 2 THEN '家庭业务' WHEN 3 THEN '集团业务' WHEN 4 THEN '基础网络' END AS DimFieldName, " +
                    "\tT1.DimName, AVG(T1.SCORE100) AS SCORE100 FROM TB_DIM_SCORE T1 LEFT JOIN TB_Dimension T2 ON T1.SDimID = T2.DimID WHERE T1.RID = '" + rid + "' AND T1.SDimID <> '0000' " +

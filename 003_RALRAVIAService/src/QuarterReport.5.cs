@@ -9,10 +9,8 @@ using System.Web.Security;
 using RALRAVIA.Utils;
 using RALRAVIA.DataAccess;
 using DBHelper;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Model;
 using System.Drawing;
-using RALRAVIA.BLL;
 
 namespace RALRAVIA.Service
 {
@@ -177,19 +175,6 @@ namespace RALRAVIA.Service
             }
 
         }
-
-        /// <summary>
-        /// 转义SQL字符串值
-        /// </summary>
-        /// <param name="value"></param>
-        /// <returns></returns>
-        private static string EscapeSqlValue(string value)
-        {
-            // Backslashes are doubled before quotes so an escaped quote cannot be undone by a
-            // trailing backslash; MySQL treats both as escapes inside quoted strings.
-            return value == null ? null : value.Replace("\\", "\\\\").Replace("'", "''");
-        }
-
         /// <summary>
         /// 取单位
         /// </summary>

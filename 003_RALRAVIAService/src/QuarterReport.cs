@@ -1,11 +1,6 @@
-using RALRAVIA.BLL;
 using RALRAVIA.DataAccess;
-using RALRAVIA.ExcelHelper;
 using RALRAVIA.Model;
-using RALRAVIA.Model.Entity;
 using RALRAVIA.Utils;
-using ICSharpCode.SharpZipLib.Zip;
-using Newtonsoft.Json;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XWPF.UserModel;
@@ -15,7 +10,6 @@ using System.Data;
 using System.IO;
 using System.Threading;
 using System.Web;
-using System.Web.Mvc;
 
 namespace RALRAVIA.Service
 {
@@ -31,7 +25,7 @@ namespace RALRAVIA.Service
         public int radarBeginPRow;
         public int radarBeginCol;
         public int radarNumOfNetIndicator;
-        public const string specialSDIId = "B01D07I02300";
+        public readonly string specialSDIId = "B01D07I02300";
         public int tableColNum;
         public int tableBeginRow;
         public int tableBeginCol;
