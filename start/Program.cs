@@ -90,7 +90,7 @@ namespace RALRAVIA.Start
                             System.Web.HttpRuntime.Cache.Insert(a[8] + province, QuarterIndicators(a[6], province, a[8]));
                         }
                         result = job.ExportAllWord(a[6], a[7], part1, a[8]);
-                        written = a[7] == "全部" ? job.wordOutPath : job.wordOutPath + "\\" + job.year + "年网络与业务质量季度报告-" + (a[7] == "全网" ? "全国" : a[7]) + "册.docx";
+                        written = a[7] == "全部" ? job.wordOutPath : Path.Combine(job.wordOutPath, job.year + "年网络与业务质量季度报告-" + (a[7] == "全网" ? "全国" : a[7]) + "册.docx");
                         break;
                     }
                 // commands end

@@ -1015,7 +1015,7 @@ namespace RALRAVIA.Service
                    string cityName = dr["CITY_NO"].ToString();
                    string descStr = "";
 
-                   string ff4Sql = "INSERT INTO TB_QREPORT_FeedbackCollect VALUES('" + qid + "', '" + rid + "', '" + cityName + "',";
+                   string ff4Sql = "INSERT INTO TB_QREPORT_FeedbackCollect (QId, RID, CITY_NO, ShortboardIndNum, ShortboardIndNames, WorserDimNum, WorserDimNames, DeviateNum, DeviateNames) VALUES('" + qid + "', '" + rid + "', '" + cityName + "',";
                    string conFit = "CITY_NO = '" + cityName + "'";
                    excelTool = new QExcelHelper(wordOutPath + "第四季-" + cityName + ".xlsx");
                    excelTool.OpenExcelForFeedback();
@@ -1382,7 +1382,7 @@ namespace RALRAVIA.Service
                            {
                                avgValue = CHANGE_DIS(strSdiName, iChange_Limit, iData, iLastScore, s, iLev);
                            }
-                           string strRatio = ((System.Data.DataTable) tableIn).Rows[i]["changE_DIS"].ToString().Replace("-", "");
+                           string strRatio = ((System.Data.DataTable)tableSend).Select("sdiId = '" + strInsId + "'")[0]["changE_DIS"].ToString().Replace("-", "");
                            sbCotent.Append("相比上季").Append(avgValue + "，幅度" + strRatio + "。");
                            string str08 = "";
                            if (((System.Data.DataTable)tableIn).Rows[i]["changE_LIMIT"].ToString() == string.Empty)
@@ -1552,7 +1552,7 @@ namespace RALRAVIA.Service
 
                #endregion
                #region 表格格式
-               wordTool.ExportLastTable(tableTemp4, ParagraphLevelFontStyle.Font, 10.5f, rowTemp4, columnTemp4);
+               wordTool.ExportLastTable(tableTemp4, ParagraphLevelFontStyle.Font, 10.5f, rowTemp4 + 1, columnTemp4);
                #endregion
                RALRAVIA.Utils.FileLog.WriteLog("QuarterReport wjTest：附录后表格 结束");
 
