@@ -216,6 +216,24 @@ namespace RALRAVIA.Start
         }
 
         /// <summary>
+        /// 季度报告某省的指标表：命名SQL Select_QR_Rid_Chn 的默认条件（@rid、@city、@qid）
+        /// </summary>
+        static System.Data.DataTable QuarterIndicators(string rid, string province, string qid)
+        {
+            string sql = new RALRAVIA.DataAccess.BaseService().getSQL("Select_QR_Rid_Chn");
+            var table = new System.Data.DataTable();
+            using (var conn = new MySql.Data.MySqlClient.MySqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["MySqlConnection"].ConnectionString))
+            using (var adapter = new MySql.Data.MySqlClient.MySqlDataAdapter(sql, conn))
+            {
+                adapter.SelectCommand.Parameters.AddWithValue("@rid", rid);
+                adapter.SelectCommand.Parameters.AddWithValue("@city", province);
+                adapter.SelectCommand.Parameters.AddWithValue("@qid", qid);
+                adapter.Fill(table);
+            }
+            return table;
+        }
+
+        /// <summary>
         /// 输出目录：绝对路径并以分隔符结尾（各类直接拼接 outPath + fileName）
         /// </summary>
         static string Dir(string path)
