@@ -67,8 +67,9 @@ namespace RALRAVIA.Tests
                 Assert.Equal(new[] { "覆盖率", "%" }, new[] { worse.Rows.Cast<DataRow>().Single()["Indicatorname_noneunit"], worse.Rows[0]["unit"] });
                 Assert.Equal(new[] { "覆盖率" }, Col(bs.GetResult(bs.getSQL("betterInds", Rid, "上海", "B05D01", "0.00")), "Indicatorname_noneunit"));
                 Assert.Equal(new[] { "覆盖率" }, Col(bs.GetResult(bs.getSQL("IndRankWorse", "0.00", Rid, "广东", "B05D01", 1)), "Indicatorname_noneunit"));
-                Assert.Equal(guangdong, Col(bs.GetDataTableToIDWhere("IndRankBed", "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.RID = '" + Rid
-                    + "' AND T1.CITY_NO='广东'AND T1.SDimID='B05D01'AND T1.RANK >=3 ORDER BY T1.RANK "), "Indicatorname_noneunit"));
+                // both rank 3: the caller's ORDER BY T1.RANK leaves their order open
+                Assert.Equal(guangdong.OrderBy(n => n), Col(bs.GetDataTableToIDWhere("IndRankBed", "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.RID = '" + Rid
+                    + "' AND T1.CITY_NO='广东'AND T1.SDimID='B05D01'AND T1.RANK >=3 ORDER BY T1.RANK "), "Indicatorname_noneunit").OrderBy(n => n));
 
                 Assert.Equal(new[] { "北京", "上海", "广东" }, Col(bs.GetResult(bs.getSQL("Select_Busi_DimScoreAndLastScoreOfPro", Rid, "B05D01")), "CITY_NO"));
                 DataRow nu = bs.GetResult(bs.getSQL("notUpdateInd", LastRid, Rid, "B08D01I00100")).Rows[0];
