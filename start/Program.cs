@@ -69,6 +69,27 @@ namespace RALRAVIA.Start
                         written = "(database)";
                         break;
                     }
+                case "bimonthly-report":
+                    {
+                        // bimonthly-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
+                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
+                        {
+                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
+                        };
+                        string rankLimit = a.Length > 12 ? a[12] : "21";
+                        string worseLimit = a.Length > 13 ? a[13] : "5";
+                        var part1 = new QRPart1
+                        {
+                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
+                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
+                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
+                        };
+                        var job = new BimonthlyReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
+                            int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
+                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
+                        written = job.wordOutPath + " " + job.excelTempPath;
+                        break;
+                    }
                 // commands end
                 default:
                     Console.WriteLine("unknown command: " + a[0]);

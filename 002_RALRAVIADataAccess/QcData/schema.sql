@@ -108,3 +108,266 @@ CREATE TABLE TB_QREPORT_FeedbackCollect (
   WorserBusiNum       INT         NULL,
   WorserBusiNames     TEXT        NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: shared report statements (the named SQL in QcData/Config/Common.config)
+-- =====================================================================================
+
+-- A province's value of an indicator: the scoring run (QId) it came from, its data period
+-- (NOP_NUMBER, '' when the province reported no value this round) and its weight in the
+-- dimension (SDIWeights, '0.00' when the indicator is not weighted).
+ALTER TABLE TB_IN_SCORE
+  ADD COLUMN QId        VARCHAR(64) NULL,
+  ADD COLUMN NOP_NUMBER VARCHAR(64) NULL,
+  ADD COLUMN SDIWeights VARCHAR(32) NULL;
+
+-- Indicators: full name, the change below which a value counts as unchanged, and for a
+-- competitor's indicator the own indicator it is compared with (BIndicatorid) and the
+-- competitor (CompType 2 联通, 3 电信; NULL for an own indicator).
+ALTER TABLE TB_Indicator
+  ADD COLUMN Indicatorname VARCHAR(200) NULL,
+  ADD COLUMN CHANGE_LIMIT  VARCHAR(32)  NULL,
+  ADD COLUMN BIndicatorid  VARCHAR(64)  NULL,
+  ADD COLUMN CompType      INT          NULL;
+
+-- Dimensions: the business (四轮) a dimension belongs to, its order within its field
+-- (SDimSortCode) and its order in the whole report (ID).
+ALTER TABLE TB_Dimension
+  ADD COLUMN SBusiId      VARCHAR(64) NULL,
+  ADD COLUMN SDimSortCode INT         NULL,
+  ADD COLUMN ID           INT         NULL;
+
+-- The region flag of a province in the major-event tables ('全网' is written as '0').
+ALTER TABLE CITY
+  ADD COLUMN Flag VARCHAR(16) NULL;
+
+-- Businesses (四轮: B05..B08); names carry the prefix '四轮十维-'.
+CREATE TABLE TB_BUSINESS (
+  SBusiId      VARCHAR(64)  NOT NULL,
+  BusinessName VARCHAR(200) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Score and rank of a province per business in a round; SBUSIID '0000' is the overall score.
+CREATE TABLE TB_BUSI_SCORE (
+  RID      VARCHAR(64) NOT NULL,
+  CITY_NO  VARCHAR(64) NOT NULL,
+  SBUSIID  VARCHAR(64) NOT NULL,
+  SCORE100 VARCHAR(32) NULL,
+  `RANK`   INT         NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Value of a competitor's indicator (TB_Indicator.CompType 2 or 3) in a province and round.
+CREATE TABLE TB_COMP_IN_SCORE (
+  RID         VARCHAR(64) NOT NULL,
+  CITY_NO     VARCHAR(64) NOT NULL,
+  Indicatorid VARCHAR(64) NOT NULL,
+  IData       VARCHAR(64) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Pairs of reports: the central (Type 0) and the regional (Type 1) report of one ID.
+CREATE TABLE TB_REPORT_MAP (
+  ID       VARCHAR(64) NOT NULL,
+  RID      VARCHAR(64) NOT NULL,
+  QID      VARCHAR(64) NULL,
+  Type     VARCHAR(8)  NOT NULL,
+  MonthDes VARCHAR(64) NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Business volume per city of a round, read from the basic-data workbook.
+CREATE TABLE APP_CITY_BUSI (
+  RID          VARCHAR(64)  NOT NULL,
+  CITYNAME     VARCHAR(64)  NULL,
+  PROVINCENAME VARCHAR(64)  NULL,
+  BUSIID       VARCHAR(64)  NULL,
+  BUSINAME     VARCHAR(200) NULL,
+  DINAME       VARCHAR(200) NULL,
+  SDIVALUE     VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- International benchmark: one row per benchmarked city (CITYNAME) and indicator (INDEXNAME),
+-- columns in the order the report writes them.
+CREATE TABLE APP_INTER_COMP (
+  `RANK`      VARCHAR(32)  NULL,
+  RID         VARCHAR(64)  NOT NULL,
+  CITYNAME    VARCHAR(200) NULL,
+  DIMSCORE    VARCHAR(64)  NULL,
+  BUSINAME    VARCHAR(200) NULL,
+  INDEXNAME   VARCHAR(200) NULL,
+  PERIODNAME  VARCHAR(64)  NULL,
+  WEIGHT      VARCHAR(64)  NULL,
+  SCORE       VARCHAR(64)  NULL,
+  INATION     VARCHAR(64)  NULL,
+  IDATA       VARCHAR(64)  NULL,
+  IMAX        VARCHAR(64)  NULL,
+  LAST_SCORE  VARCHAR(64)  NULL,
+  LAST_IDATA  VARCHAR(64)  NULL,
+  LAST_RANK   VARCHAR(32)  NULL,
+  ICHANGE     VARCHAR(64)  NULL,
+  RANK_CHANGE VARCHAR(32)  NULL,
+  BUSIID      VARCHAR(64)  NULL,
+  IMIN        VARCHAR(64)  NULL,
+  IOP         VARCHAR(64)  NULL,
+  RIDTYPE     VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Home-broadband comparison per indicator: dimension score and the three operators' scores.
+CREATE TABLE APP_HOME_COMP (
+  RID          VARCHAR(64)  NOT NULL,
+  CITY_NO      VARCHAR(64)  NULL,
+  INDEXNAME    VARCHAR(200) NULL,
+  DimSCORE     VARCHAR(64)  NULL,
+  DISCORE_CMCC VARCHAR(64)  NULL,
+  DISCORE_CUCC VARCHAR(64)  NULL,
+  DISCORE_CTCC VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- Business comparison: score, value and best value of an item (SDIName) of a business in a
+-- dimension (DIMNAME).
+CREATE TABLE APP_BUSI_COMP (
+  RID      VARCHAR(64)  NOT NULL,
+  CITY_NO  VARCHAR(64)  NULL,
+  SDIName  VARCHAR(200) NULL,
+  DIMNAME  VARCHAR(200) NULL,
+  BUSINAME VARCHAR(200) NULL,
+  SCORE    VARCHAR(64)  NULL,
+  IDATA    VARCHAR(64)  NULL,
+  BEST_DI  VARCHAR(64)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- In-network score benchmark per area (AREANAME), city (CITYNAME) and benchmarked unit (CITY_NO).
+CREATE TABLE APP_INTER_NEI_IN_SCORE (
+  RID      VARCHAR(64)  NOT NULL,
+  AREANAME VARCHAR(200) NULL,
+  CITYNAME VARCHAR(200) NULL,
+  CITY_NO  VARCHAR(200) NULL,
+  SCORE    VARCHAR(64)  NULL,
+  IData    VARCHAR(64)  NULL,
+  `RANK`   VARCHAR(32)  NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: quarter feedback collection (QuarterReportFeedback_NPOI; named SQL in
+-- QcData/Config/QuarterReportFeedback.config; Select_reportRid reads TB_REPORT_MAP of the
+-- shared section)
+-- =====================================================================================
+
+-- Feedback collection of a report version (QId) per province, as ExportCollectExcelWithoutTB
+-- counts it from the province feedback workbooks: per problem category (质量短板指标, 质量短板维度,
+-- 质量短板业务, 质量劣化维度, 质量劣化业务) the problems listed (number, names joined by '，') and
+-- those the province has not analysed yet (NotReported). Named like TB_QREPORT_FeedbackCollect,
+-- whose numbers the other job compares with the workbooks.
+CREATE TABLE APP_FeedbackCollect (
+  QId                            VARCHAR(64) NOT NULL,
+  RID                            VARCHAR(64) NULL,
+  CITY_NO                        VARCHAR(64) NOT NULL,
+  ShortboardIndNum               INT         NULL,
+  ShortboardIndNames             TEXT        NULL,
+  ShortboardIndNotReportedNum    INT         NULL,
+  ShortboardIndNotReportedNames  TEXT        NULL,
+  ShortboardDimNum               INT         NULL,
+  ShortboardDimNames             TEXT        NULL,
+  ShortboardDimNotReportedNum    INT         NULL,
+  ShortboardDimNotReportedNames  TEXT        NULL,
+  ShortboardBusiNum              INT         NULL,
+  ShortboardBusiNames            TEXT        NULL,
+  ShortboardBusiNotReportedNum   INT         NULL,
+  ShortboardBusiNotReportedNames TEXT        NULL,
+  WorserDimNum                   INT         NULL,
+  WorserDimNames                 TEXT        NULL,
+  WorserDimNotReportedNum        INT         NULL,
+  WorserDimNotReportedNames      TEXT        NULL,
+  WorserBusiNum                  INT         NULL,
+  WorserBusiNames                TEXT        NULL,
+  WorserBusiNotReportedNum       INT         NULL,
+  WorserBusiNotReportedNames     TEXT        NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: short report (the named SQL in QcData/Config/ShortReport.config)
+-- =====================================================================================
+
+-- The challenge value (优秀) of an indicator in a province and round (also added by the quarter
+-- report section; IF NOT EXISTS lets either come first).
+ALTER TABLE TB_IN_SCORE ADD COLUMN IF NOT EXISTS SDIChallengeScore VARCHAR(64) NULL;
+
+-- Short-report data per round and province, all text (the code writes '' for what it lacks).
+-- ShortReport.InsertDataToDB writes the report's columns (RelRankDes .. LowerStandardDes, MonthDes
+-- is the month of the round pair); InsertExcelDataToDB writes the imported workbook's columns
+-- (EXT_DATA1..8 are its columns 1..8, LowerStandardNum the number of indicators under standard,
+-- VAR49..VAR55 values the code always leaves empty, Short_DimName the weak dimensions) and the
+-- same short-board columns of the four businesses.
+CREATE TABLE APP_ShortReport (
+  RID              VARCHAR(64) NOT NULL,
+  CITY_NO          VARCHAR(64) NOT NULL,
+  RelRankDes       VARCHAR(64) NULL,
+  RelRankDes1      TEXT        NULL,
+  Total_score      VARCHAR(32) NULL,
+  Last_score       VARCHAR(32) NULL,
+  Score_Des        VARCHAR(64) NULL,
+  MonthDes         VARCHAR(64) NULL,
+  `Rank`           VARCHAR(16) NULL,
+  Rank_Des         VARCHAR(64) NULL,
+  Compare_Remak    TEXT        NULL,
+  Short_BusiName   TEXT        NULL,
+  Short_BusiDes    TEXT        NULL,
+  Short_B05Name    TEXT        NULL,
+  Short_B05Des     TEXT        NULL,
+  Worser_B05Name   TEXT        NULL,
+  Worser_B05Des    TEXT        NULL,
+  Short_B06Name    TEXT        NULL,
+  Short_B06Des     TEXT        NULL,
+  Worser_B06Name   TEXT        NULL,
+  Worser_B06Des    TEXT        NULL,
+  Short_B07Name    TEXT        NULL,
+  Short_B07Des     TEXT        NULL,
+  Worser_B07Name   TEXT        NULL,
+  Worser_B07Des    TEXT        NULL,
+  Short_B08Name    TEXT        NULL,
+  Short_B08Des     TEXT        NULL,
+  Worser_B08Name   TEXT        NULL,
+  Worser_B08Des    TEXT        NULL,
+  LowerStandardDes TEXT        NULL,
+  EXT_DATA1        TEXT        NULL,
+  EXT_DATA2        TEXT        NULL,
+  EXT_DATA3        TEXT        NULL,
+  EXT_DATA4        TEXT        NULL,
+  EXT_DATA5        TEXT        NULL,
+  EXT_DATA6        TEXT        NULL,
+  EXT_DATA7        TEXT        NULL,
+  EXT_DATA8        TEXT        NULL,
+  LowerStandardNum VARCHAR(16) NULL,
+  VAR49            TEXT        NULL,
+  VAR50            TEXT        NULL,
+  VAR51            TEXT        NULL,
+  VAR52            TEXT        NULL,
+  VAR53            TEXT        NULL,
+  VAR54            TEXT        NULL,
+  VAR55            TEXT        NULL,
+  Short_DimName    TEXT        NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- The indicators under standard shown in a province's short report, with the provinces' average
+-- and best value, the previous value and the rank now and before (0 when there is none).
+CREATE TABLE APP_ShortReportDetail (
+  RID        VARCHAR(64)  NOT NULL,
+  CITY_NO    VARCHAR(64)  NOT NULL,
+  SDIId      VARCHAR(64)  NOT NULL,
+  Busi_Name  VARCHAR(200) NULL,
+  Sdi_Name   VARCHAR(200) NULL,
+  Idata      VARCHAR(64)  NULL,
+  Avg_Idata  VARCHAR(64)  NULL,
+  Best_Idata VARCHAR(64)  NULL,
+  Last_Idata VARCHAR(64)  NULL,
+  `Rank`     INT          NULL,
+  Last_Rank  INT          NULL
+) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: bimonthly report (BimonthlyReport)
+-- =====================================================================================
+
+-- No tables or columns of its own: every named statement it runs is shared (Common.config), and its
+-- inline SQL (TB_REPORT.LASTRID; the WHERE texts of IndRankBed and IndRankWorse on TB_IN_SCORE's
+-- NOP_NUMBER, SDIWeights, IData, RID, CITY_NO, SDimID and RANK) reads columns of the sections above.
+-- The radar charts' national average and best scores (AVGSCORE, MAXSCORE) are computed by
+-- Select_DimScore_ByRid and Select_BusiScore_ByRid from TB_DIM_SCORE and TB_BUSI_SCORE.

@@ -1461,13 +1461,13 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             {
 
                 oneProvinceWord.ExportTxt(year + "年第" + quarter + "期" + blankString + province + "排名" +
-                    (type == 2 ? currRank : currDisc) + "。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
+                    (type == 2 ? row_busiRank["RANK"].ToString() : Rank_Disc(Convert.ToInt32(row_busiRank["RANK"]))) + "。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                     ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
             }
             else
             {
                 oneProvinceWord.ExportTxtWithoutChangeline(year + "年第" + quarter + "期" + blankString + province + "排名" +
-                    (type == 2 ? currRank : currDisc) + "，其中，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
+                    (type == 2 ? row_busiRank["RANK"].ToString() : Rank_Disc(Convert.ToInt32(row_busiRank["RANK"]))) + "，其中，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                     ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 if (overRankCount != 0)
                 {
@@ -2004,7 +2004,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, Paragr
                 {
                     int tmpV = Convert.ToInt32(totalRealRows[i]["orderChange"].ToString().Replace("-", ""));
                     // Consecutive provinces with the same change are merged. Changes of 7, 7 and 6
-                    // give "甲、乙上升7名，".
+                    // give "甲、乙上升7名，丙上升6名，".
                     if (tempVar != tmpV)
                     {
                         firstDes = firstDes + totalRealRows[i - 1]["CITY_NO"].ToString() + typeStr + tempVar + "名，";
@@ -2018,6 +2018,12 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, Paragr
                             firstDes = firstDes + totalRealRows[i]["CITY_NO"].ToString() + typeStr + tempVar + "名，";
                         }
                     }
+                }
+                // The last province is written here when the loop left it out: it is the only one,
+                // or its change differs from the one before it.
+                if (totalRealRows.Length == 1 || tempVar != Convert.ToInt32(totalRealRows[totalRealRows.Length - 2]["orderChange"].ToString().Replace("-", "")))
+                {
+                    firstDes = firstDes + totalRealRows[totalRealRows.Length - 1]["CITY_NO"].ToString() + typeStr + tempVar + "名，";
                 }
             }
             firstDes = DeleteLastCharacter(firstDes) + "。";
