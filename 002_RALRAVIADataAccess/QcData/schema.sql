@@ -363,6 +363,105 @@ CREATE TABLE APP_ShortReportDetail (
 ) DEFAULT CHARSET=utf8mb4;
 
 -- =====================================================================================
+-- Section: bimonthly report without the previous period (BimonthlyReport_NoPre; named SQL in
+-- QcData/Config/BimonthlyReport_NoPre.config and the shared Common.config)
+-- =====================================================================================
+
+-- No tables or columns of its own: its statements and inline SQL read TB_REPORT, TB_DIM_SCORE,
+-- TB_BUSI_SCORE, TB_IN_SCORE, TB_D_I_TABLE, TB_COMP_IN_SCORE, TB_Indicator, TB_Dimension and
+-- TB_BUSINESS of the sections above.
+-- Section: third-month report (ThirdMonthReport; no named SQL of its own: it runs the shared
+-- statements of Common.config and the inline "SELECT LASTRID FROM TB_REPORT", so it reads only the
+-- tables of the data-access and shared-report sections and adds none)
+-- =====================================================================================
+-- Section: quarterly report (QuarterReport)
+-- =====================================================================================
+
+-- Settings of an indicator in the quarter report of a scoring run (QId, as in TB_IN_SCORE): its
+-- order within the dimension, whether it is a ratio (changes in points), the scene, definition
+-- and data source of the appendix, a remark, and the clauses the report writes for it
+-- (IF_*: 1 = written; IF_CHN_*, IF_STANDARDCHALLANGE: the whole-network report). Read by
+-- Select_QR_Rid_Chn; an indicator without settings gets no optional clause.
+CREATE TABLE TB_QREPORT_INDSET (
+  QId                      VARCHAR(64)  NOT NULL,
+  SDIId                    VARCHAR(64)  NOT NULL,
+  SDISortCode              INT          NULL,
+  isRatio                  INT          NULL,
+  IScene                   VARCHAR(200) NULL,
+  Indicator_definition     TEXT         NULL,
+  dataOrigin               VARCHAR(200) NULL,
+  REMARK                   TEXT         NULL,
+  IF_ORDER_ABS             INT          NOT NULL DEFAULT 0,
+  IF_ORDER_REL             INT          NOT NULL DEFAULT 0,
+  IF_P_NUMBER              INT          NOT NULL DEFAULT 0,
+  IF_LASTSCORE             INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_DIS1           INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_DIS2           INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_MARGIN1        INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_MARGIN2        INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_COMMON_DIS1    INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_COMMON_DIS2    INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_COMMON_MARGIN1 INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_COMMON_MARGIN2 INT          NOT NULL DEFAULT 0,
+  IF_ORDER_CHANGE          INT          NOT NULL DEFAULT 0,
+  IF_COMPETE               INT          NOT NULL DEFAULT 0,
+  IF_STANDARD              INT          NOT NULL DEFAULT 0,
+  IF_SCORD_ORDER_DIS       INT          NOT NULL DEFAULT 0,
+  IF_CHANGE_COMPARE        INT          NOT NULL DEFAULT 0,
+  IF_REMARK                INT          NOT NULL DEFAULT 0,
+  IF_CHN_KEYIND            INT          NOT NULL DEFAULT 0,
+  IF_CHN_AVG               INT          NOT NULL DEFAULT 0,
+  IF_CHN_LASTAVG           INT          NOT NULL DEFAULT 0,
+  IF_CHN_BEST5             INT          NOT NULL DEFAULT 0,
+  IF_CHN_WORST5            INT          NOT NULL DEFAULT 0,
+  IF_STANDARDCHALLANGE     INT          NOT NULL DEFAULT 0,
+  IF_CHN_CHANGE            INT          NOT NULL DEFAULT 0
+) DEFAULT CHARSET=utf8mb4;
+
+-- Challenge value of an indicator per province (the whole-network report counts the provinces
+-- beyond it, as it counts those short of SDIStandardScore); also added by the short report
+-- section, IF NOT EXISTS lets either come first.
+ALTER TABLE TB_IN_SCORE ADD COLUMN IF NOT EXISTS SDIChallengeScore VARCHAR(64) NULL;
+
+-- The round of the same period a year before (year-on-year clauses of the quarter report).
+ALTER TABLE TB_REPORT ADD COLUMN LASTYEARRID VARCHAR(64) NULL;
+
+-- Deviations (指标背离) of a province in the quarter report's feedback list: the number of rule-1
+-- deviations and their pairs of indicators (QuarterReport writes this table for the whole-network
+-- report: 质量短板 indicators and dimensions together in ShortboardInd*, 质量劣化 dimensions in
+-- WorserDim*).
+ALTER TABLE TB_QREPORT_FeedbackCollect ADD COLUMN DeviateNum INT NULL, ADD COLUMN DeviateNames TEXT NULL;
+
+-- How many provinces improved, worsened or stayed level on an indicator (p_sdiid) of a round
+-- (p_rid) against their previous value (LAST_SCORE): the whole-network report's summary per
+-- indicator. The change is judged as QuarterReport.CHANGE_DIS judges it, p_limit being the
+-- indicator's CHANGE_LIMIT: names with 满意度/万用户投诉比/万投比 by the difference against
+-- p_limit, names with % by the difference against p_limit points (p_limit * 100), others by the
+-- relative change (the difference when the previous value is 0); IISPositive 1 means lower is
+-- better. Provinces without both values, or whose indicator has no direction, are not counted.
+DELIMITER //
+CREATE PROCEDURE SP_CHANGE(IN p_rid VARCHAR(64), IN p_sdiid VARCHAR(64), IN p_limit VARCHAR(32),
+  OUT p_better INT, OUT p_worse INT, OUT p_keep INT)
+BEGIN
+  SELECT IFNULL(SUM(d.chg * d.dir >= d.lim), 0), IFNULL(SUM(d.chg * d.dir <= -d.lim), 0),
+         IFNULL(SUM(d.chg * d.dir < d.lim AND d.chg * d.dir > -d.lim), 0)
+    INTO p_better, p_worse, p_keep
+    FROM (SELECT CASE WHEN T2.IISPositive = 1 THEN -1 ELSE 1 END AS dir,
+                 CASE WHEN T1.SDIName LIKE '%满意度%' OR T1.SDIName LIKE '%万用户投诉比%' OR T1.SDIName LIKE '%万投比%'
+                      THEN p_limit + 0
+                      WHEN T1.SDIName LIKE '%\%%' THEN p_limit * 100
+                      ELSE p_limit + 0 END AS lim,
+                 CASE WHEN T1.SDIName LIKE '%\%%' OR T1.SDIName LIKE '%满意度%' OR T1.SDIName LIKE '%万用户投诉比%'
+                        OR T1.SDIName LIKE '%万投比%' OR T1.LAST_SCORE + 0 = 0
+                      THEN T1.IData - T1.LAST_SCORE
+                      ELSE T1.IData / T1.LAST_SCORE - 1 END AS chg
+            FROM TB_IN_SCORE T1 JOIN TB_Indicator T2 ON T1.SDIId = T2.Indicatorid
+           WHERE T1.RID = p_rid AND T1.SDIId = p_sdiid AND T1.CITY_NO <> '全网' AND T2.IISPositive IN (0, 1)
+             AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.LAST_SCORE REGEXP '^-?[0-9.]+$') d;
+END //
+DELIMITER ;
+
+-- =====================================================================================
 -- Section: bimonthly report (BimonthlyReport)
 -- =====================================================================================
 
