@@ -370,9 +370,13 @@ CREATE TABLE APP_ShortReportDetail (
 -- No tables or columns of its own: its statements and inline SQL read TB_REPORT, TB_DIM_SCORE,
 -- TB_BUSI_SCORE, TB_IN_SCORE, TB_D_I_TABLE, TB_COMP_IN_SCORE, TB_Indicator, TB_Dimension and
 -- TB_BUSINESS of the sections above.
+
+-- =====================================================================================
 -- Section: third-month report (ThirdMonthReport; no named SQL of its own: it runs the shared
 -- statements of Common.config and the inline "SELECT LASTRID FROM TB_REPORT", so it reads only the
 -- tables of the data-access and shared-report sections and adds none)
+-- =====================================================================================
+
 -- =====================================================================================
 -- Section: quarterly report (QuarterReport)
 -- =====================================================================================
@@ -591,3 +595,13 @@ CREATE TABLE APP_ABILITY_SCORE (
   DimScoreChange VARCHAR(64)  NULL,
   DimRankChange  VARCHAR(32)  NULL
 ) DEFAULT CHARSET=utf8mb4;
+
+-- =====================================================================================
+-- Section: bimonthly report (BimonthlyReport)
+-- =====================================================================================
+
+-- No tables or columns of its own: every named statement it runs is shared (Common.config), and its
+-- inline SQL (TB_REPORT.LASTRID; the WHERE texts of IndRankBed and IndRankWorse on TB_IN_SCORE's
+-- NOP_NUMBER, SDIWeights, IData, RID, CITY_NO, SDimID and RANK) reads columns of the sections above.
+-- The radar charts' national average and best scores (AVGSCORE, MAXSCORE) are computed by
+-- Select_DimScore_ByRid and Select_BusiScore_ByRid from TB_DIM_SCORE and TB_BUSI_SCORE.
