@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Microsoft.Office.Interop.Word;
 using RALRAVIA.Service;
+using RALRAVIA.Utils;
 
 namespace RALRAVIA.Start
 {
@@ -85,11 +88,10 @@ namespace RALRAVIA.Start
                     {
                         // short-report-template OUTDIR RID [EXPORTNAME] | short-report-import OUTDIR RID IMPORTXLSX
                         // short-report-store OUTDIR PRORID HQRID MONTH | short-report OUTDIR RID
-                        var doc = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 22, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = true };
-                        var para = new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = 12, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic };
+                        fontStyle[] f = Fonts();
                         string import = a[0] == "short-report-import" ? Path.GetFullPath(a[3]) : "";
                         string export = a[0] == "short-report-template" && a.Length > 3 ? a[3] : "简报外部人工数据表.xlsx";
-                        var job = new ShortReport(Dir(a[1]), export, import, doc, para);
+                        var job = new ShortReport(Dir(a[1]), export, import, f[0], f[6]);
                         written = job.wordOutPath;
                         switch (a[0])
                         {
@@ -116,133 +118,52 @@ namespace RALRAVIA.Start
                         break;
                     }
                 case "april-report":
-                    {
-                        // april-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
-                        {
-                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
-                        };
-                        string rankLimit = a.Length > 12 ? a[12] : "20";
-                        string worseLimit = a.Length > 13 ? a[13] : "5";
-                        var part1 = new QRPart1
-                        {
-                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
-                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = "3"
-                        };
-                        var job = new AprilReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]), int.Parse(a[7]),
-                            int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
-                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
-                        written = job.wordOutPath + " " + job.excelTempPath;
-                        break;
-                    }
+                case "bimonthly-report":
                 case "bimonthly-report-nopre":
-                    {
-                        // bimonthly-report-nopre OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
-                        {
-                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
-                        };
-                        string rankLimit = a.Length > 12 ? a[12] : "25";
-                        string worseLimit = a.Length > 13 ? a[13] : "5";
-                        var part1 = new QRPart1
-                        {
-                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
-                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
-                        };
-                        var job = new BimonthlyReport_NoPre(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
-                            int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
-                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
-                        written = job.wordOutPath + " " + job.excelTempPath;
-                        break;
-                    }
                 case "third-month-report":
+                case "may-report":
                     {
-                        // third-month-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [LIMIT=VALUE...]
-                        // LIMIT：QRPart1 的限值属性名（如 DimRanklimit=2），未给出的取默认值
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
+                        // april-report | bimonthly-report | bimonthly-report-nopre | third-month-report
+                        //   OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [NAME=VALUE...]
+                        // may-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE REPORTTYPE RID PROVINCE QID [NAME=VALUE...]
+                        string outDir = Dir(a[1]), excelDir = Dir(a[2]), external = Path.GetFullPath(a[3]), radarDir = Dir(a[4]);
+                        int year = int.Parse(a[5]), month = int.Parse(a[6]), type = int.Parse(a[7]), origin = int.Parse(a[8]);
+                        fontStyle[] f = Fonts();
+                        QRPart1 part1 = Part1(a, 12, month);
+                        switch (a[0])
                         {
-                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
-                        };
-                        var part1 = new QRPart1
-                        {
-                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = "20", DimRanklimit = "20", TotalRankWorselimit = "5", DimRankWorselimit = "5",
-                            IndRanklimit = "20", IndRankWorselimit = "5", ShortBoardlimit = "20", Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
-                        };
-                        for (int i = 12; i < a.Length; i++)
-                        {
-                            string[] option = a[i].Split('=');
-                            typeof(QRPart1).GetProperty(option[0]).SetValue(part1, option[1]);
+                            case "april-report":
+                                result = new AprilReport(outDir, excelDir, external, radarDir, year, month, type, origin, f[0], f[1], f[2], f[3], f[4], f[5], f[6]).ExportAllWord(a[9], a[10], part1, a[11]);
+                                break;
+                            case "bimonthly-report":
+                                result = new BimonthlyReport(outDir, excelDir, external, radarDir, year, month, type, origin, f[0], f[1], f[2], f[3], f[4], f[5], f[6]).ExportAllWord(a[9], a[10], part1, a[11]);
+                                break;
+                            case "bimonthly-report-nopre":
+                                result = new BimonthlyReport_NoPre(outDir, excelDir, external, radarDir, year, month, type, origin, f[0], f[1], f[2], f[3], f[4], f[5], f[6]).ExportAllWord(a[9], a[10], part1, a[11]);
+                                break;
+                            case "third-month-report":
+                                result = new ThirdMonthReport(outDir, excelDir, external, radarDir, year, month, type, origin, f[0], f[1], f[2], f[3], f[4], f[5], f[6]).ExportAllWord(a[9], a[10], part1, a[11]);
+                                break;
+                            default:
+                                result = new MayReportAutoMerge(outDir, excelDir, external, radarDir, year, month, type, origin, f[0], f[1], f[2], f[3], f[4], f[5], f[6]).ExportAllWord(a[9], a[10], part1, a[11]);
+                                break;
                         }
-                        var job = new ThirdMonthReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
-                            int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
-                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
-                        written = job.wordOutPath + " " + job.excelTempPath;
+                        written = outDir + " " + excelDir;
                         break;
                     }
                 case "quarter-report":
                     {
-                        // quarter-report OUTDIR RADARDIR YEAR MONTH TYPE RID PROVINCE QID [NAME=VALUE...]（QRPart1 的属性）
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle { Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold };
-                        var job = new QuarterReport(Dir(a[1]), Dir(a[2]), int.Parse(a[3]), int.Parse(a[4]), int.Parse(a[5]),
-                            font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
-                        var part1 = new QRPart1 { If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = "25", DimRanklimit = "21", TotalRankWorselimit = "5", DimRankWorselimit = "5", IndRanklimit = "25", IndRankWorselimit = "5",
-                            ShortBoardlimit = "10", Monthlimit = (int.Parse(a[4]) % 12 + 1).ToString() };
-                        for (int i = 9; i < a.Length; i++)
-                        {
-                            var prop = typeof(QRPart1).GetProperty(a[i].Split('=')[0]);
-                            string value = a[i].Substring(a[i].IndexOf('=') + 1);
-                            prop.SetValue(part1, prop.PropertyType == typeof(bool) ? (object)bool.Parse(value) : value);
-                        }
+                        // quarter-report OUTDIR RADARDIR YEAR MONTH TYPE RID PROVINCE QID [NAME=VALUE...]
+                        fontStyle[] f = Fonts();
+                        var job = new QuarterReport(Dir(a[1]), Dir(a[2]), int.Parse(a[3]), int.Parse(a[4]), int.Parse(a[5]), f[0], f[1], f[2], f[3], f[4], f[5], f[6]);
+                        QRPart1 part1 = Part1(a, 9, int.Parse(a[4]));
                         // 报告读取的分省指标表（前端放入缓存，键 qid + 省份）
-                        foreach (string province in a[7] == "全部" ? Enum.GetNames(typeof(RALRAVIA.Utils.Constant.Province)) : new[] { a[7] })
+                        foreach (string province in a[7] == "全部" ? Enum.GetNames(typeof(Constant.Province)) : new[] { a[7] })
                         {
                             System.Web.HttpRuntime.Cache.Insert(a[8] + province, QuarterIndicators(a[6], province, a[8]));
                         }
                         result = job.ExportAllWord(a[6], a[7], part1, a[8]);
                         written = a[7] == "全部" ? job.wordOutPath : Path.Combine(job.wordOutPath, job.year + "年网络与业务质量季度报告-" + (a[7] == "全网" ? "全国" : a[7]) + "册.docx");
-                        break;
-                    }
-                case "may-report":
-                    {
-                        // may-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE REPORTTYPE RID PROVINCE QID
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> mayFont = (size, bold) => new RALRAVIA.Utils.fontStyle
-                        {
-                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
-                        };
-                        var mayPart1 = new QRPart1
-                        {
-                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = "25", DimRanklimit = "25", TotalRankWorselimit = "5", DimRankWorselimit = "5",
-                            IndRanklimit = "25", IndRankWorselimit = "5", ShortBoardlimit = "25", Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
-                        };
-                        var job = new MayReportAutoMerge(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
-                            int.Parse(a[7]), int.Parse(a[8]), mayFont(22, true), mayFont(16, true), mayFont(14, true), mayFont(14, true), mayFont(12, true), mayFont(12, true), mayFont(12, false));
-                        result = job.ExportAllWord(a[9], a[10], mayPart1, a[11]);
-                        written = job.wordOutPath + " " + job.excelTempPath;
-                        break;
-                    }
-                case "bimonthly-report":
-                    {
-                        // bimonthly-report OUTDIR EXCELTEMPDIR EXTERNALDATA RADARDIR YEAR MONTH TYPE DATAORIGINTYPE RID PROVINCE QID [RANKLIMIT [WORSELIMIT]]
-                        Func<float, bool, RALRAVIA.Utils.fontStyle> font = (size, bold) => new RALRAVIA.Utils.fontStyle
-                        {
-                            Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold
-                        };
-                        string rankLimit = a.Length > 12 ? a[12] : "21";
-                        string worseLimit = a.Length > 13 ? a[13] : "5";
-                        var part1 = new QRPart1
-                        {
-                            If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                            TotalRanklimit = rankLimit, DimRanklimit = rankLimit, TotalRankWorselimit = worseLimit, DimRankWorselimit = worseLimit,
-                            IndRanklimit = rankLimit, IndRankWorselimit = worseLimit, ShortBoardlimit = rankLimit, Monthlimit = (int.Parse(a[6]) % 12 + 1).ToString()
-                        };
-                        var job = new BimonthlyReport(Dir(a[1]), Dir(a[2]), Path.GetFullPath(a[3]), Dir(a[4]), int.Parse(a[5]), int.Parse(a[6]),
-                            int.Parse(a[7]), int.Parse(a[8]), font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
-                        result = job.ExportAllWord(a[9], a[10], part1, a[11]);
-                        written = job.wordOutPath + " " + job.excelTempPath;
                         break;
                     }
                 // commands end
@@ -253,6 +174,40 @@ namespace RALRAVIA.Start
             Console.WriteLine("result: " + (result ?? "(null: done)"));
             Console.WriteLine("written: " + written);
             return result == null ? 0 : 2;
+        }
+
+        /// <summary>
+        /// 报告的七种字体（文档标题、一至四级标题、表格、正文）：宋体，标题加粗
+        /// </summary>
+        static fontStyle[] Fonts()
+        {
+            float[] sizes = { 22, 16, 14, 14, 12, 12, 12 };
+            fontStyle[] fonts = new fontStyle[sizes.Length];
+            for (int i = 0; i < sizes.Length; i++)
+            {
+                fonts[i] = new fontStyle { Font = "宋体", FontSize = sizes[i], Color = WdColor.wdColorAutomatic, Font_Bold = i < sizes.Length - 1 };
+            }
+            return fonts;
+        }
+
+        /// <summary>
+        /// 第一部分的配置：各项开启，排名限值 20、劣化限值 5、趋势月为下一月；args[from..] 中的 NAME=VALUE 改写 QRPart1 的同名属性
+        /// </summary>
+        static QRPart1 Part1(string[] args, int from, int month)
+        {
+            var part1 = new QRPart1
+            {
+                If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
+                TotalRanklimit = "20", DimRanklimit = "20", TotalRankWorselimit = "5", DimRankWorselimit = "5",
+                IndRanklimit = "20", IndRankWorselimit = "5", ShortBoardlimit = "20", Monthlimit = (month % 12 + 1).ToString()
+            };
+            for (int i = from; i < args.Length; i++)
+            {
+                PropertyInfo prop = typeof(QRPart1).GetProperty(args[i].Split('=')[0]);
+                string value = args[i].Substring(args[i].IndexOf('=') + 1);
+                prop.SetValue(part1, prop.PropertyType == typeof(bool) ? (object)bool.Parse(value) : value);
+            }
+            return part1;
         }
 
         /// <summary>
