@@ -5,13 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DBHelper;
-using Microsoft.Office.Interop.Word;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -23,57 +22,13 @@ namespace RALRAVIA.Tests
     {
         const string Rid = "APRT_2", LastRid = "APRT_1";
 
-        static fontStyle Font(float size)
-        {
-            return new fontStyle { Font = "宋体", FontSize = size, Color = WdColor.wdColorAutomatic };
-        }
-
         static AprilReport Job(string dir, int type, int dataOriginType)
         {
             string ext = Path.Combine(dir, "external.xlsx");
-            var book = new XSSFWorkbook();
-            foreach (string[] row in new[] { new[] { "Sheet1", "省份", "是否建立质量管理室", "人数" }, new[] { "Sheet2", "省份", "完成率", "异常指标数" } })
-            {
-                ISheet sheet = book.CreateSheet(row[0]);
-                for (int r = 0; r < 2; r++)
-                {
-                    for (int c = 0; c < 3; c++)
-                    {
-                        (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(r == 0 ? row[c + 1] : new[] { "广东", "是", "3" }[c]);
-                    }
-                }
-            }
-            using (var fs = File.Create(ext))
-            {
-                book.Write(fs);
-            }
-            string sep = Path.DirectorySeparatorChar.ToString();
-            return new AprilReport(Path.Combine(dir, "word") + sep, Path.Combine(dir, "excel") + sep, ext, dir + sep, 2024, 4, type, dataOriginType,
+            string[] gd = { "广东", "是", "3" };
+            WriteBook(ext, new[] { new[] { "省份", "是否建立质量管理室", "人数" }, gd }, new[] { new[] { "省份", "完成率", "异常指标数" }, gd });
+            return new AprilReport(Path.Combine(dir, "word") + Sep, Path.Combine(dir, "excel") + Sep, ext, dir + Sep, 2024, 4, type, dataOriginType,
                 Font(22), Font(16), Font(14), Font(14), Font(12), Font(12), Font(12));
-        }
-
-        static QRPart1 Limits()
-        {
-            return new QRPart1
-            {
-                TotalRanklimit = "2", DimRanklimit = "2", TotalRankWorselimit = "0", DimRankWorselimit = "0",
-                IndRanklimit = "2", IndRankWorselimit = "0", ShortBoardlimit = "2", Monthlimit = "3"
-            };
-        }
-
-        static string TempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "aprt_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        static List<string> Paragraphs(string docx)
-        {
-            using (var fs = File.OpenRead(docx))
-            {
-                return new XWPFDocument(fs).Paragraphs.Select(p => p.Text).Where(t => t.Trim() != "").ToList();
-            }
         }
 
         [Theory]
@@ -81,41 +36,34 @@ namespace RALRAVIA.Tests
         [InlineData(1, 0, "集团数据-中国移动四轮十维网络质量评估报告-广东册-相对.docx", "较好", "较好")] // ORDER_REL bands of 3 provinces
         public void Province_WritesIndicatorTableAndFeedbackWorkbook(int type, int dataOriginType, string docName, string rank, string lastRank)
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             ReportFixture.Load(Rid, LastRid);
             try
             {
                 AprilReport job = Job(dir, type, dataOriginType);
-                Assert.Null(job.ExportAllWord(Rid, "广东", Limits(), Rid));
+                Assert.Null(job.ExportAllWord(Rid, "广东", Part1("2", "0", "2", "3", flags: false), Rid));
 
-                using (var fs = File.OpenRead(Path.Combine(dir, "word", docName)))
-                {
-                    var doc = new XWPFDocument(fs);
-                    Assert.Contains(doc.Paragraphs, p => p.Text.Contains("2024年第二期"));
-                    List<string[]> rows = doc.Tables.Single().Rows.Select(r => r.GetTableCells().Select(c => c.GetText()).ToArray()).ToList();
-                    Assert.Equal(2 + 6, rows.Count);
-                    // 覆盖率 of 广东: 88 against 98/95/88 of the three provinces, 96 last round (rank 2 then).
-                    Assert.Equal(new[] { "移动网络", "四轮十维-移动网络-覆盖", "覆盖率(%)", "88", "93.67", "98", "88", "96", "-8", rank, lastRank },
-                        rows.Single(r => r[2] == "覆盖率(%)"));
-                    // 掉线率 is better when lower: the best is the smallest value.
-                    Assert.Equal(new[] { "1.2", "0.83", "0.5", "1.2", "0.9", "0.3" }, rows.Single(r => r[2] == "掉线率(%)").Skip(3).Take(6));
-                }
+                XWPFDocument doc = Open(Path.Combine(dir, "word", docName));
+                Assert.Contains(doc.Paragraphs, p => p.Text.Contains("2024年第二期"));
+                List<string[]> rows = doc.Tables.Single().Rows.Select(r => r.GetTableCells().Select(c => c.GetText()).ToArray()).ToList();
+                Assert.Equal(2 + 6, rows.Count);
+                // 覆盖率 of 广东: 88 against 98/95/88 of the three provinces, 96 last round (rank 2 then).
+                Assert.Equal(new[] { "移动网络", "四轮十维-移动网络-覆盖", "覆盖率(%)", "88", "93.67", "98", "88", "96", "-8", rank, lastRank },
+                    rows.Single(r => r[2] == "覆盖率(%)"));
+                // 掉线率 is better when lower: the best is the smallest value.
+                Assert.Equal(new[] { "1.2", "0.83", "0.5", "1.2", "0.9", "0.3" }, rows.Single(r => r[2] == "掉线率(%)").Skip(3).Take(6));
 
-                using (var fs = File.OpenRead(Path.Combine(dir, "excel", "第二期-广东.xlsx")))
-                {
-                    ISheet sheet = new XSSFWorkbook(fs).GetSheetAt(0);
-                    Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
-                    var items = Enumerable.Range(2, sheet.LastRowNum - 1).Select(r => sheet.GetRow(r))
-                        .Select(r => r.GetCell(0).StringCellValue + "|" + r.GetCell(1).StringCellValue + "|" + r.GetCell(2).StringCellValue).ToArray();
-                    // Rank 3 of 3 is past every limit of 2; only 覆盖 and 移动网络 fell (rank 2 last round).
-                    string[] dims = { "移动网络-覆盖", "移动网络-速率", "家宽业务-时延", "政企业务-专线", "新业务-感知" };
-                    string[] expected = new[] { "覆盖率(%)", "掉线率(%)", "下载速率(Mbps)", "家宽时延(ms)", "专线可用率(%)", "感知满意度(分)" }.Select(i => "广东|" + i + "|质量短板指标")
-                        .Concat(dims.Select(d => "广东|四轮十维-" + d + "|质量短板维度"))
-                        .Concat(new[] { "移动网络", "家宽业务", "政企业务", "新业务" }.Select(b => "广东|" + b + "|质量短板业务"))
-                        .Concat(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|移动网络|质量劣化业务" }).ToArray();
-                    Assert.Equal(expected, items);
-                    Assert.Equal(25 * 256, sheet.GetColumnWidth(1)); // SetExcelStyleForFeedback
-                }
+                ISheet sheet = Sheet(Path.Combine(dir, "excel", "第二期-广东.xlsx"));
+                Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
+                var items = FeedbackRows(sheet);
+                // Rank 3 of 3 is past every limit of 2; only 覆盖 and 移动网络 fell (rank 2 last round).
+                string[] dims = { "移动网络-覆盖", "移动网络-速率", "家宽业务-时延", "政企业务-专线", "新业务-感知" };
+                string[] expected = new[] { "覆盖率(%)", "掉线率(%)", "下载速率(Mbps)", "家宽时延(ms)", "专线可用率(%)", "感知满意度(分)" }.Select(i => "广东|" + i + "|质量短板指标")
+                    .Concat(dims.Select(d => "广东|四轮十维-" + d + "|质量短板维度"))
+                    .Concat(new[] { "移动网络", "家宽业务", "政企业务", "新业务" }.Select(b => "广东|" + b + "|质量短板业务"))
+                    .Concat(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|移动网络|质量劣化业务" }).ToArray();
+                Assert.Equal(expected, items);
+                Assert.Equal(25 * 256, sheet.GetColumnWidth(1)); // SetExcelStyleForFeedback
             }
             finally
             {
@@ -127,34 +75,21 @@ namespace RALRAVIA.Tests
         [Fact]
         public void WholeNetwork_LoadsBusinessVolumeOfTheBaseWorkbookAndSavesTheSummaryDocument()
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             string template = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "template", "副本全国基础数据（社会、设备、业务、感知）.xlsx");
-            Directory.CreateDirectory(Path.GetDirectoryName(template));
-            var book = new XSSFWorkbook();
-            ISheet sheet = book.CreateSheet("业务量");
             string[][] cells =
             {
                 new[] { "城市", "省份", "移动网络", "", "家宽业务", "物联业务" },
                 new[] { "", "", "流量", "用户数", "宽带用户", "连接数" },
                 new[] { "杭州", "浙江", "100", "-", "30", "5" },
             };
-            for (int r = 0; r < cells.Length; r++)
-            {
-                for (int c = 0; c < cells[r].Length; c++)
-                {
-                    (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(cells[r][c]);
-                }
-            }
-            using (var fs = File.Create(template))
-            {
-                book.Write(fs);
-            }
+            WriteBook(template, new[] { "业务量" }, new[] { cells });
             ReportFixture.Load(Rid, LastRid);
             MySqlHelpers.ExecuteNonQuery("INSERT INTO APP_CITY_BUSI (RID, CITYNAME, DINAME, SDIVALUE) VALUES ('" + Rid + "', '旧', '旧', '1')");
             try
             {
                 AprilReport job = Job(dir, 1, 0);
-                Assert.Null(job.ExportAllWord(Rid, "全网", Limits(), Rid));
+                Assert.Null(job.ExportAllWord(Rid, "全网", Part1("2", "0", "2", "3", flags: false), Rid));
 
                 Assert.True(File.Exists(Path.Combine(dir, "word", "2024年网络与业务质量季度报告-柱状图及汇总表格.docx")));
                 DataTable busi = MySqlHelpers.GetDataTable("SELECT CITYNAME, PROVINCENAME, BUSIID, BUSINAME, DINAME, SDIVALUE FROM APP_CITY_BUSI WHERE RID = '" + Rid + "' ORDER BY BUSIID, DINAME");
@@ -173,7 +108,7 @@ namespace RALRAVIA.Tests
         [Fact]
         public void DeviateDetailHandle_SplitsAtWhitespaceAndAddsTheDeviationPhrase()
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             Assert.Equal("覆盖率改善，掉线率劣化，两季指标变化存在背离。时延改善，速率劣化，两季指标变化存在背离。",
                 Job(dir, 1, 1).deviateDetailHandle("覆盖率改善,掉线率劣化  时延改善,速率劣化;"));
             Directory.Delete(dir, true);
@@ -182,7 +117,7 @@ namespace RALRAVIA.Tests
         [Fact]
         public void GetUnit_IsTheNameWithoutTheUnitlessName()
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             Assert.Equal("(Mbps)", Job(dir, 1, 1).GetUnit("下载速率(Mbps)", "下载速率"));
             Directory.Delete(dir, true);
         }
@@ -190,21 +125,12 @@ namespace RALRAVIA.Tests
         [Fact]
         public void TotalIndexChangeDes_GroupsEqualChangesAndDescribesTheIndicatorsOfTheMovedDimensions()
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             ReportFixture.Load(Rid, LastRid);
             try
             {
                 AprilReport job = Job(dir, 1, 1);
-                var rank = new DataTable();
-                foreach (string c in new[] { "CITY_NO", "RANK", "LAST_RANK", "orderChange" })
-                {
-                    rank.Columns.Add(c, c == "CITY_NO" ? typeof(string) : typeof(int));
-                }
-                var dim = new DataTable();
-                foreach (string c in new[] { "CITY_NO", "SDimID", "DimName", "RANK", "lastRank", "rankChange" })
-                {
-                    dim.Columns.Add(c, c == "RANK" || c == "lastRank" || c == "rankChange" ? typeof(int) : typeof(string));
-                }
+                DataTable rank = Table("CITY_NO,RANK:i,LAST_RANK:i,orderChange:i"), dim = Table("CITY_NO,SDimID,DimName,RANK:i,lastRank:i,rankChange:i");
                 rank.Rows.Add("上海", 2, 9, 7);
                 rank.Rows.Add("北京", 1, 8, 7);
                 rank.Rows.Add("广东", 3, 9, 6);
@@ -243,7 +169,7 @@ namespace RALRAVIA.Tests
         [Fact]
         public void CompetitorComparison_NamesTheStrongerCompetitorWhereMobileIsWorse()
         {
-            string dir = TempDir();
+            string dir = TempDir("aprt_");
             ReportFixture.Load(Rid, LastRid);
             try
             {

@@ -5,13 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DBHelper;
-using Microsoft.Office.Interop.Word;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -22,39 +21,13 @@ namespace RALRAVIA.Tests
     public class BimonthlyReportTests
     {
         const string Rid = "BMRT_2", LastRid = "BMRT_1";
-        static readonly string Sep = Path.DirectorySeparatorChar.ToString();
-
-        static fontStyle Font(float size)
-        {
-            return new fontStyle { Font = "宋体", FontSize = size, Color = WdColor.wdColorAutomatic };
-        }
 
         /// <summary>报告对象：输出到 dir 下的 word、excel，外部数据表（广东：已建质量管理室 3 人，完成率 0.9876，异常指标 2 个）写在 dir 中</summary>
         static BimonthlyReport Job(string dir, int month, int type, int dataOriginType)
         {
             string ext = Path.Combine(dir, "external.xlsx");
-            var book = new XSSFWorkbook();
-            string[][][] sheets =
-            {
-                new[] { new[] { "省份", "是否建立质量管理室", "备注", "人数" }, new[] { "广东", "是", "", "3" } },
-                new[] { new[] { "省份", "完成率", "异常指标数" }, new[] { "广东", "0.9876", "2" } },
-            };
-            for (int s = 0; s < sheets.Length; s++)
-            {
-                ISheet sheet = book.CreateSheet("Sheet" + (s + 1));
-                for (int r = 0; r < 2; r++)
-                {
-                    IRow row = sheet.CreateRow(r);
-                    for (int c = 0; c < sheets[s][r].Length; c++)
-                    {
-                        row.CreateCell(c).SetCellValue(sheets[s][r][c]);
-                    }
-                }
-            }
-            using (var fs = File.Create(ext))
-            {
-                book.Write(fs);
-            }
+            WriteBook(ext, new[] { new[] { "省份", "是否建立质量管理室", "备注", "人数" }, new[] { "广东", "是", "", "3" } },
+                new[] { new[] { "省份", "完成率", "异常指标数" }, new[] { "广东", "0.9876", "2" } });
             return new BimonthlyReport(Path.Combine(dir, "word") + Sep, Path.Combine(dir, "excel") + Sep, ext,
                 AppDomain.CurrentDomain.BaseDirectory + "template" + Sep, 2024, month, type, dataOriginType,
                 Font(22), Font(16), Font(14), Font(14), Font(12), Font(12), Font(12));
@@ -63,7 +36,7 @@ namespace RALRAVIA.Tests
         /// <summary>不写报告时的报告对象（输出目录随即删除）</summary>
         static BimonthlyReport Plain(int month)
         {
-            string dir = TempDir();
+            string dir = TempDir("bmrt_");
             try
             {
                 return new BimonthlyReport(dir + Sep, dir + Sep, "", "", 2024, month, 1, 1, Font(22), Font(16), Font(14), Font(14), Font(12), Font(12), Font(12));
@@ -77,33 +50,7 @@ namespace RALRAVIA.Tests
         /// <summary>各节都输出；排名第 2 以后为短板，比上期下降即为劣化</summary>
         static QRPart1 Limits()
         {
-            return new QRPart1
-            {
-                If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                TotalRanklimit = "2", DimRanklimit = "2", TotalRankWorselimit = "0", DimRankWorselimit = "0",
-                IndRanklimit = "2", IndRankWorselimit = "0", ShortBoardlimit = "2", Monthlimit = "5"
-            };
-        }
-
-        static string TempDir()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "bmrt_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        /// <summary>各表的行（单元格文字以 | 相连）</summary>
-        static List<string> Rows(XWPFDocument doc)
-        {
-            return doc.Tables.SelectMany(t => t.Rows).Select(r => string.Join("|", r.GetTableCells().Select(c => c.GetText()))).ToList();
-        }
-
-        static XWPFDocument Open(string path)
-        {
-            using (var fs = File.OpenRead(path))
-            {
-                return new XWPFDocument(fs);
-            }
+            return Part1("2", "0", "2", "5");
         }
 
         [Theory]
@@ -111,7 +58,7 @@ namespace RALRAVIA.Tests
         [InlineData(1, "集团+省报数据", "移动网络|汇总||||3|2|-1")] // 总部+省报数据：排名在后三列
         public void Province_WritesScoresRanksChangesRadarsAndFeedbackWorkbook(int dataOriginType, string prefix, string busiRow)
         {
-            string dir = TempDir();
+            string dir = TempDir("bmrt_");
             ReportFixture.Load(Rid, LastRid);
             // 广东 速率 维度本期排名 1（业务 移动网络 仍为 3）：业务的排名句写业务的名次，不写其末个维度的
             MySqlHelpers.ExecuteNonQuery("UPDATE TB_DIM_SCORE SET `RANK` = 1 WHERE RID = '" + Rid + "' AND CITY_NO = '广东' AND SDimID = 'B05D02'");
@@ -137,22 +84,18 @@ namespace RALRAVIA.Tests
                 Assert.Contains("移动网络|四轮十维-移动网络-覆盖|覆盖率(%)|88|93.67|98|88|96|3|2|-1", rows);
                 // 掉线率越小越好：最优为最小值
                 Assert.Contains("移动网络|四轮十维-移动网络-覆盖|掉线率(%)|1.2|0.83|0.5|1.2|0.9|3|3|0", rows);
-                Assert.Equal(2, doc.Paragraphs.Sum(p => p.Runs.Sum(r => r.GetEmbeddedPictures().Count))); // 业务、维度雷达图
+                Assert.Equal(2, Pictures(doc)); // 业务、维度雷达图
 
-                using (var fs = File.OpenRead(Path.Combine(dir, "excel", "第二期-广东.xlsx")))
-                {
-                    ISheet sheet = new XSSFWorkbook(fs).GetSheetAt(0);
-                    Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
-                    string[] items = Enumerable.Range(2, sheet.LastRowNum - 1).Select(r => sheet.GetRow(r))
-                        .Select(r => r.GetCell(0).StringCellValue + "|" + r.GetCell(1).StringCellValue + "|" + r.GetCell(2).StringCellValue).ToArray();
-                    string[] dims = { "移动网络-覆盖", "家宽业务-时延", "政企业务-专线", "新业务-感知" };
-                    string[] expected = new[] { "覆盖率", "掉线率" }.Select(i => "广东|" + i + "|质量短板指标")
-                        .Concat(dims.Select(d => "广东|四轮十维-" + d + "|质量短板维度"))
-                        .Concat(new[] { "移动网络", "家宽业务", "政企业务", "新业务" }.Select(b => "广东|" + b + "|质量短板业务"))
-                        .Concat(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|移动网络|质量劣化业务" }).ToArray();
-                    Assert.Equal(expected, items);
-                    Assert.Equal(25 * 256, sheet.GetColumnWidth(1)); // SetExcelStyleForFeedback
-                }
+                ISheet sheet = Sheet(Path.Combine(dir, "excel", "第二期-广东.xlsx"));
+                Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
+                string[] items = FeedbackRows(sheet);
+                string[] dims = { "移动网络-覆盖", "家宽业务-时延", "政企业务-专线", "新业务-感知" };
+                string[] expected = new[] { "覆盖率", "掉线率" }.Select(i => "广东|" + i + "|质量短板指标")
+                    .Concat(dims.Select(d => "广东|四轮十维-" + d + "|质量短板维度"))
+                    .Concat(new[] { "移动网络", "家宽业务", "政企业务", "新业务" }.Select(b => "广东|" + b + "|质量短板业务"))
+                    .Concat(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|移动网络|质量劣化业务" }).ToArray();
+                Assert.Equal(expected, items);
+                Assert.Equal(25 * 256, sheet.GetColumnWidth(1)); // SetExcelStyleForFeedback
             }
             finally
             {
@@ -164,7 +107,7 @@ namespace RALRAVIA.Tests
         [Fact]
         public void WholeNetwork_ListsProvincesUnderStandardAndTopAndBottomThreePerDimension()
         {
-            string dir = TempDir();
+            string dir = TempDir("bmrt_");
             ReportFixture.Load(Rid, LastRid);
             // 三省之外另加三省的 覆盖 维度得分（北京 94、上海 89、广东 79），满六省才写前三与后三
             MySqlHelpers.ExecuteNonQuery("INSERT INTO TB_DIM_SCORE (RID, CITY_NO, SDimID, DimName, SCORE100, `RANK`) VALUES ('" + Rid + "', '浙江', 'B05D01', '四轮十维-移动网络-覆盖', '85', 3), ('"
@@ -175,10 +118,10 @@ namespace RALRAVIA.Tests
 
                 XWPFDocument doc = Open(Path.Combine(dir, "word", "2024年网络与业务质量季度报告-柱状图及汇总表格.docx"));
                 Assert.Equal(new[] { "省份|未达到基准值指标个数|未达到基准值指标名称", "广东|2|覆盖率、掉线率" }, Rows(doc));
-                List<string> text = doc.Paragraphs.Select(p => p.Text).Where(t => t.Trim() != "").ToList();
+                List<string> text = Paragraphs(doc);
                 Assert.Equal(new[] { "移动网络-覆盖", "前三省：北京94、上海89、浙江85，后三省：山东60、江苏70、广东79。",
                     "移动网络-速率", "家宽业务-时延", "政企业务-专线", "新业务-感知" }, text);
-                Assert.Equal(5, doc.Paragraphs.Sum(p => p.Runs.Sum(r => r.GetEmbeddedPictures().Count))); // 每个维度一张柱状图
+                Assert.Equal(5, Pictures(doc)); // 每个维度一张柱状图
             }
             finally
             {
@@ -232,20 +175,11 @@ namespace RALRAVIA.Tests
             "四轮十维-移动网络-覆盖评分排名第9。覆盖率88%，排名第3，相比上期96%劣化8pp。")]
         public void TotalIndexChangeDes_NamesProvincesByChangeThenTheirDimensionsAndIndicators(bool up, string head, string provinces, string first, string dimension)
         {
-            string dir = TempDir();
+            string dir = TempDir("bmrt_");
             ReportFixture.Load(Rid, LastRid);
             try
             {
-                var change = new DataTable();
-                foreach (string c in new[] { "CITY_NO", "RANK", "LAST_RANK", "orderChange" })
-                {
-                    change.Columns.Add(c, c == "CITY_NO" ? typeof(string) : typeof(int));
-                }
-                var dims = new DataTable();
-                foreach (string c in new[] { "CITY_NO", "SDimID", "DimName", "RANK", "lastRank", "rankChange" })
-                {
-                    dims.Columns.Add(c, c == "RANK" || c == "lastRank" || c == "rankChange" ? typeof(int) : typeof(string));
-                }
+                DataTable change = Table("CITY_NO,RANK:i,LAST_RANK:i,orderChange:i"), dims = Table("CITY_NO,SDimID,DimName,RANK:i,lastRank:i,rankChange:i");
                 if (up)
                 {
                     change.Rows.Add("广东", 3, 9, 6);
@@ -266,7 +200,7 @@ namespace RALRAVIA.Tests
                 Plain(4).TotalIndexChangeDes(word, change, dims, "5", up, Rid);
                 word.SaveAndClose();
 
-                List<string> text = Open(path).Paragraphs.Select(p => p.Text).Where(t => t.Trim() != "").ToList();
+                List<string> text = Paragraphs(path);
                 // 名次变化相同的省份相连（同值者的先后不定），最后一个省份也列出
                 Assert.Matches("^" + head + provinces + "$", text[0]);
                 int at = text.FindIndex(t => t.EndsWith((up ? "上海" : "广东") + first));

@@ -1,15 +1,13 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Microsoft.Office.Interop.Word;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -21,7 +19,7 @@ namespace RALRAVIA.Tests
     public class BimonthlyReport_NoPreTests : IDisposable
     {
         const string Rid = "BMNP_2", LastRid = "BMNP_1";
-        readonly string dir = Path.Combine(Path.GetTempPath(), "bmnopre_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        readonly string dir = TempPath("bmnopre_");
 
         public void Dispose()
         {
@@ -32,79 +30,30 @@ namespace RALRAVIA.Tests
             }
         }
 
-        static fontStyle Font(float size)
-        {
-            return new fontStyle { Font = "宋体", FontSize = size, Color = WdColor.wdColorAutomatic };
-        }
-
         BimonthlyReport_NoPre Report(int month, int dataOriginType = 1)
         {
-            return new BimonthlyReport_NoPre(dir + "word" + Path.DirectorySeparatorChar, dir + "excel" + Path.DirectorySeparatorChar, dir + "external.xlsx",
+            return new BimonthlyReport_NoPre(dir + "word" + Sep, dir + "excel" + Sep, dir + "external.xlsx",
                 TemplateDir(), 2024, month, 1, dataOriginType, Font(22), Font(16), Font(14), Font(14), Font(12), Font(12), Font(12));
         }
 
-        /// <summary>随主代码提供的雷达图模板所在目录（003_RALRAVIAService/template/，以分隔符结尾）</summary>
-        static string TemplateDir()
+        /// <summary>限值：综合与单维排名在 2 名之后、退步超过 0 名即算短板与劣化（夹具只有三省；不出雷达图开关，无短板限值）</summary>
+        static QRPart1 Limits()
         {
-            var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(d.FullName, "003_RALRAVIAService", "template", "Radar.xlsx")))
-            {
-                d = d.Parent;
-            }
-            return Path.Combine(d.FullName, "003_RALRAVIAService", "template") + Path.DirectorySeparatorChar;
-        }
-
-        /// <summary>限值：综合与单维排名在 2 名之后、退步超过 0 名即算短板与劣化（夹具只有三省）</summary>
-        static QRPart1 Part1()
-        {
-            return new QRPart1
-            {
-                If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Short = true, If_Worse = true, If_Depart = true,
-                TotalRanklimit = "2", DimRanklimit = "2", TotalRankWorselimit = "0", DimRankWorselimit = "0",
-                IndRanklimit = "3", IndRankWorselimit = "1", Monthlimit = "5"
-            };
+            return Part1("3", "1", null, "5", radar: false);
         }
 
         /// <summary>外部数据：Sheet1 人员管理（省份、是否建质量管理室、-、人数），Sheet2 指标填报（省份、完成率、异常个数）</summary>
         void WriteExternal(params string[] provinces)
         {
-            Directory.CreateDirectory(dir);
-            var wb = new XSSFWorkbook();
-            ISheet pm = wb.CreateSheet("Sheet1"), ind = wb.CreateSheet("Sheet2");
-            string[][] pmRows = new[] { new[] { "省份", "质量管理室", "备注", "人数" } }.Concat(provinces.Select(p => new[] { p, "是", "", "4" })).ToArray();
-            string[][] indRows = new[] { new[] { "省份", "完成率", "异常" } }.Concat(provinces.Select(p => new[] { p, "0.95", "2" })).ToArray();
-            foreach (var (sheet, rows) in new[] { (pm, pmRows), (ind, indRows) })
-            {
-                for (int r = 0; r < rows.Length; r++)
-                {
-                    IRow row = sheet.CreateRow(r);
-                    for (int c = 0; c < rows[r].Length; c++)
-                    {
-                        row.CreateCell(c).SetCellValue(rows[r][c]);
-                    }
-                }
-            }
-            using (var fs = File.Create(dir + "external.xlsx"))
-            {
-                wb.Write(fs);
-            }
+            WriteBook(dir + "external.xlsx", new[] { new[] { "省份", "质量管理室", "备注", "人数" } }.Concat(provinces.Select(p => new[] { p, "是", "", "4" })).ToArray(),
+                new[] { new[] { "省份", "完成率", "异常" } }.Concat(provinces.Select(p => new[] { p, "0.95", "2" })).ToArray());
         }
 
         /// <summary>docx 的全部段落与表格单元格文字</summary>
         static string DocText(string path)
         {
-            using (var stream = File.OpenRead(path))
-            {
-                var doc = new XWPFDocument(stream);
-                return string.Join("\n", doc.Paragraphs.Select(p => p.Text)) + "\n"
-                    + string.Join("\n", doc.Tables.SelectMany(t => t.Rows).Select(r => string.Join("|", r.GetTableCells().Select(c => c.GetText()))));
-            }
-        }
-
-        /// <summary>正文中插入的图片个数</summary>
-        static int Pictures(XWPFDocument doc)
-        {
-            return doc.Paragraphs.SelectMany(p => p.Runs).Sum(r => r.GetEmbeddedPictures().Count);
+            XWPFDocument doc = Open(path);
+            return string.Join("\n", Texts(doc)) + "\n" + string.Join("\n", Rows(doc));
         }
 
         [Theory]
@@ -116,7 +65,7 @@ namespace RALRAVIA.Tests
             WriteExternal("广东");
             var report = Report(4, dataOriginType);
 
-            Assert.Null(report.ExportAllWord(Rid, "广东", Part1(), Rid));
+            Assert.Null(report.ExportAllWord(Rid, "广东", Limits(), Rid));
 
             string docx = report.wordOutPath + prefix + "中国移动四轮十维网络质量评估报告-广东册-相对.docx";
             string text = DocText(docx);
@@ -135,26 +84,20 @@ namespace RALRAVIA.Tests
             string[] busiRow = text.Split('\n').First(l => l.StartsWith("四轮十维-移动网络|汇总|")).Split('|');
             Assert.Equal("突出", busiRow[rankCol]);
             Assert.Equal("", busiRow[5 - rankCol]);
-            using (var fs = File.OpenRead(docx))
-            {
-                Assert.Equal(2, Pictures(new XWPFDocument(fs)));   // 业务、维度两张雷达图
-            }
+            Assert.Equal(2, Pictures(Open(docx)));   // 业务、维度两张雷达图
 
             // 反馈表：每个短板指标、维度、业务与劣化维度、业务一行
-            using (var fs = File.OpenRead(report.excelTempPath + "第二期-广东.xlsx"))
-            {
-                ISheet sheet = new XSSFWorkbook(fs).GetSheetAt(0);
-                Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
-                var rows = Enumerable.Range(2, sheet.LastRowNum - 1).Select(r => string.Join("|", Enumerable.Range(0, 3).Select(c => sheet.GetRow(r).GetCell(c).StringCellValue))).ToArray();
-                Assert.Equal(new[] { "广东|覆盖率|质量短板指标", "广东|掉线率|质量短板指标" }, rows.Take(2));
-                Assert.Contains("广东|四轮十维-家宽业务-时延|质量短板维度", rows);
-                Assert.Contains("广东|四轮十维-政企业务|质量短板业务", rows);
-                Assert.Equal(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|四轮十维-移动网络|质量劣化业务" }, rows.Skip(rows.Length - 2));
-                Assert.Equal(2 + 5 + 4 + 2, rows.Length);
-                // SetExcelStyleForFeedback：列宽 25、行高 20
-                Assert.Equal(25 * 256, sheet.GetColumnWidth(4));
-                Assert.Equal(20, sheet.GetRow(sheet.LastRowNum).HeightInPoints);
-            }
+            ISheet sheet = Sheet(report.excelTempPath + "第二期-广东.xlsx");
+            Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
+            var rows = FeedbackRows(sheet);
+            Assert.Equal(new[] { "广东|覆盖率|质量短板指标", "广东|掉线率|质量短板指标" }, rows.Take(2));
+            Assert.Contains("广东|四轮十维-家宽业务-时延|质量短板维度", rows);
+            Assert.Contains("广东|四轮十维-政企业务|质量短板业务", rows);
+            Assert.Equal(new[] { "广东|四轮十维-移动网络-覆盖|质量劣化维度", "广东|四轮十维-移动网络|质量劣化业务" }, rows.Skip(rows.Length - 2));
+            Assert.Equal(2 + 5 + 4 + 2, rows.Length);
+            // SetExcelStyleForFeedback：列宽 25、行高 20
+            Assert.Equal(25 * 256, sheet.GetColumnWidth(4));
+            Assert.Equal(20, sheet.GetRow(sheet.LastRowNum).HeightInPoints);
         }
 
         [Fact]
@@ -163,30 +106,12 @@ namespace RALRAVIA.Tests
             ReportFixture.Load(Rid, LastRid);
             var report = Report(6);
 
-            Assert.Null(report.ExportAllWord(Rid, "全网", Part1(), Rid));
+            Assert.Null(report.ExportAllWord(Rid, "全网", Limits(), Rid));
 
             string docx = report.wordOutPath + "2024年网络与业务质量季度报告-柱状图及汇总表格.docx";
             string text = DocText(docx);
             Assert.Contains("省份|未达到基准值指标个数|未达到基准值指标名称\n广东|2|覆盖率、掉线率", text);
-            using (var fs = File.OpenRead(docx))
-            {
-                Assert.Equal(5, Pictures(new XWPFDocument(fs)));   // 四轮业务的五个维度各一张柱状图
-            }
-        }
-
-        static DataTable Table(string columns, params object[][] rows)
-        {
-            var dt = new DataTable();
-            foreach (string c in columns.Split(','))
-            {
-                string[] nt = c.Split(':');
-                dt.Columns.Add(nt[0], nt.Length > 1 ? typeof(int) : typeof(string));
-            }
-            foreach (object[] r in rows)
-            {
-                dt.Rows.Add(r);
-            }
-            return dt;
+            Assert.Equal(5, Pictures(Open(docx)));   // 四轮业务的五个维度各一张柱状图
         }
 
         [Fact]

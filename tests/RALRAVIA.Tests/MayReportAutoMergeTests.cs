@@ -1,17 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using DBHelper;
-using Microsoft.Office.Interop.Word;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
-using NPOI.XWPF.UserModel;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -23,8 +20,7 @@ namespace RALRAVIA.Tests
     public class MayReportAutoMergeTests : IDisposable
     {
         const string Rid = "MAYT_2", LastRid = "MAYT_1", Qid = "MAYT_Q";
-        static readonly string Sep = Path.DirectorySeparatorChar.ToString();
-        readonly string dir = Path.Combine(Path.GetTempPath(), "mayt_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        readonly string dir = TempPath("mayt_");
 
         public MayReportAutoMergeTests()
         {
@@ -41,55 +37,19 @@ namespace RALRAVIA.Tests
             }
         }
 
-        static fontStyle Font(float size)
-        {
-            return new fontStyle { Font = "宋体", FontSize = size, Color = WdColor.wdColorAutomatic };
-        }
-
         /// <summary>外部数据表（Sheet1 班组建设、Sheet2 指标填报）与报表对象</summary>
         MayReportAutoMerge Job(int month, int type, int reportType)
         {
-            Directory.CreateDirectory(dir);
-            var book = new XSSFWorkbook();
-            foreach (string[][] rows in new[] { new[] { new[] { "省份", "质量管理室", "", "人数" }, new[] { "广东", "否", "", "1" }, new[] { "上海", "是", "", "2" } },
-                new[] { new[] { "省份", "完成率", "异常指标数" }, new[] { "广东", "0.8", "4" }, new[] { "上海", "0.9", "0" } } })
-            {
-                ISheet sheet = book.CreateSheet("Sheet" + (book.NumberOfSheets + 1));
-                for (int r = 0; r < rows.Length; r++)
-                {
-                    for (int c = 0; c < rows[r].Length; c++)
-                    {
-                        (sheet.GetRow(r) ?? sheet.CreateRow(r)).CreateCell(c).SetCellValue(rows[r][c]);
-                    }
-                }
-            }
-            using (var fs = File.Create(dir + "external.xlsx"))
-            {
-                book.Write(fs);
-            }
+            WriteBook(dir + "external.xlsx", new[] { new[] { "省份", "质量管理室", "", "人数" }, new[] { "广东", "否", "", "1" }, new[] { "上海", "是", "", "2" } },
+                new[] { new[] { "省份", "完成率", "异常指标数" }, new[] { "广东", "0.8", "4" }, new[] { "上海", "0.9", "0" } });
             return new MayReportAutoMerge(dir + "word" + Sep, dir + "excel" + Sep, dir + "external.xlsx", AppDomain.CurrentDomain.BaseDirectory + "template" + Sep,
                 2024, month, type, reportType, Font(22), Font(16), Font(14), Font(14), Font(12), Font(12), Font(12));
         }
 
+        /// <summary>限值（不出雷达图）</summary>
         static QRPart1 Limits()
         {
-            return new QRPart1
-            {
-                If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Short = true, If_Worse = true, If_Depart = true,
-                TotalRanklimit = "2", DimRanklimit = "2", TotalRankWorselimit = "0", DimRankWorselimit = "0",
-                IndRanklimit = "3", IndRankWorselimit = "1", ShortBoardlimit = "2", Monthlimit = "6"
-            };
-        }
-
-        /// <summary>docx 的段落文字（非空）与各表格的行（单元格以“|”相连）</summary>
-        static List<string> Doc(string path)
-        {
-            using (var fs = File.OpenRead(path))
-            {
-                var doc = new XWPFDocument(fs);
-                return doc.Paragraphs.Select(p => p.Text).Where(t => t.Trim() != "")
-                    .Concat(doc.Tables.SelectMany(t => t.Rows).Select(r => string.Join("|", r.GetTableCells().Select(c => c.GetText())))).ToList();
-            }
+            return Part1("3", "1", "2", "6", radar: false);
         }
 
         static string Field(MayReportAutoMerge job, string name)
@@ -120,13 +80,10 @@ namespace RALRAVIA.Tests
             Assert.Contains("总部数据：2024年第二期新业务数据暂缺。", text);
             Assert.Contains("移动网络|四轮十维-移动网络-覆盖|覆盖率(%)|88|93.67|98|88|96|-8|3|2", text);
 
-            using (var fs = File.OpenRead(dir + "excel" + Sep + "第二期-广东.xlsx"))
-            {
-                ISheet sheet = new XSSFWorkbook(fs).GetSheetAt(0);
-                Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
-                Assert.Equal(new[] { "广东", "覆盖率", "质量短板指标" }, Enumerable.Range(0, 3).Select(c => sheet.GetRow(2).GetCell(c).StringCellValue));
-                Assert.Equal(2 + 2 + 5 + 4 + 1 + 1, sheet.LastRowNum + 1);
-            }
+            ISheet sheet = Sheet(dir + "excel" + Sep + "第二期-广东.xlsx");
+            Assert.Equal("第二期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
+            Assert.Equal(new[] { "广东", "覆盖率", "质量短板指标" }, Enumerable.Range(0, 3).Select(c => sheet.GetRow(2).GetCell(c).StringCellValue));
+            Assert.Equal(2 + 2 + 5 + 4 + 1 + 1, sheet.LastRowNum + 1);
             DataTable row = MySqlHelpers.GetDataTable("SELECT * FROM TB_QREPORT_FeedbackCollect WHERE QId = '" + Qid + "' AND RID = '" + Rid + "' AND CITY_NO = '广东'");
             Assert.Equal(1, row.Rows.Count);
             Assert.Equal("2|覆盖率，掉线率|5|4|1|四轮十维-移动网络-覆盖|1|移动网络", string.Join("|", new[] { "ShortboardIndNum", "ShortboardIndNames", "ShortboardDimNum",
@@ -143,10 +100,7 @@ namespace RALRAVIA.Tests
             Assert.Contains("省份|未达到基准值指标个数|未达到基准值指标名称", text);
             Assert.Contains("广东|2|覆盖率、掉线率", text);
             Assert.Equal(new[] { "移动网络-覆盖", "移动网络-速率", "家宽业务-时延", "政企业务-专线", "新业务-感知" }, text.Where(t => t.Contains("-")));
-            using (var fs = File.OpenRead(path))
-            {
-                Assert.Equal(5, new XWPFDocument(fs).Paragraphs.Sum(p => p.Runs.Sum(r => r.GetEmbeddedPictures().Count)));
-            }
+            Assert.Equal(5, Pictures(Open(path)));
         }
 
         /// <summary>混合数据（reportType 2）：总部数据取本期，总部及省报数据取配对的分省报告（此处无上期）</summary>
@@ -235,20 +189,7 @@ namespace RALRAVIA.Tests
         public void TotalIndexChangeDes_WordsRankChanges(bool upFlag, string summary, string detail)
         {
             var job = Job(5, 1, 0);
-            var rankChange = new DataTable();
-            rankChange.Columns.Add("CITY_NO");
-            foreach (string c in new[] { "RANK", "LAST_RANK", "orderChange" })
-            {
-                rankChange.Columns.Add(c, typeof(int));
-            }
-            var dims = new DataTable();
-            dims.Columns.Add("CITY_NO");
-            dims.Columns.Add("SDimID");
-            dims.Columns.Add("DimName");
-            foreach (string c in new[] { "RANK", "lastRank", "rankChange" })
-            {
-                dims.Columns.Add(c, typeof(int));
-            }
+            DataTable rankChange = Table("CITY_NO,RANK:i,LAST_RANK:i,orderChange:i"), dims = Table("CITY_NO,SDimID,DimName,RANK:i,lastRank:i,rankChange:i");
             foreach (object[] r in new[] { new object[] { "北京", 1, 8 }, new object[] { "上海", 2, 9 }, new object[] { "江苏", 4, 10 }, new object[] { "广东", 9, 2 } })
             {
                 rankChange.Rows.Add(r[0], r[1], r[2], (int)r[2] - (int)r[1]);

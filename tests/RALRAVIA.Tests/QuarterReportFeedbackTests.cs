@@ -8,6 +8,7 @@ using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using RALRAVIA.Service;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -21,8 +22,7 @@ namespace RALRAVIA.Tests
         const string Qid = "QRFB_T";
         const string Rid = "QRFB_RID";
         const string Title = "4季度各省网络与业务质量评估反馈情况";
-        static readonly string Sep = Path.DirectorySeparatorChar.ToString();
-        readonly string dir = Path.Combine(Path.GetTempPath(), "ralravia-qrfb-" + Guid.NewGuid().ToString("N")) + Sep;
+        readonly string dir = TempPath("ralravia-qrfb-");
 
         public QuarterReportFeedbackTests()
         {
@@ -43,20 +43,6 @@ namespace RALRAVIA.Tests
             Exec("DELETE FROM TB_REPORT_MAP WHERE QID = @p0", Qid);
         }
 
-        static void Exec(string sql, params object[] values)
-        {
-            using (var conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySqlConnection"].ConnectionString))
-            using (var cmd = new MySqlCommand(sql, conn))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                conn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
-
         static DataTable Query(string sql)
         {
             var dt = new DataTable();
@@ -68,49 +54,19 @@ namespace RALRAVIA.Tests
         }
 
         /// <summary>
-        /// 随主代码提供的模板（003_RALRAVIAService/template/）
-        /// </summary>
-        static string Template()
-        {
-            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
-            {
-                string path = Path.Combine(d.FullName, "003_RALRAVIAService", "template", "QuarterReportFeedback.xlsx");
-                if (File.Exists(path))
-                {
-                    return path;
-                }
-            }
-            throw new FileNotFoundException("QuarterReportFeedback.xlsx");
-        }
-
-        /// <summary>
         /// 一省的反馈表（如报告所写、省公司所填）：第1行标题（A1，其后四格空），第2行表头，
         /// 其后每行“问题点|问题分类|问题分析”，A列为省份（problem 以“-”开头时A列留空）
         /// </summary>
         void Feedback(string folder, string province, params string[] rows)
         {
-            var book = new XSSFWorkbook();
-            ISheet sheet = book.CreateSheet("Sheet1");
-            string[][] all = new[] { new[] { Title, "", "", "", "" }, new[] { "省份", "问题点", "问题分类", "问题分析", "整改措施" } }
+            WriteBook(dir + folder + Sep + province + ".xlsx", new[] { new[] { Title, "", "", "", "" }, new[] { "省份", "问题点", "问题分类", "问题分析", "整改措施" } }
                 .Concat(rows.Select(r => r.Split('|')).Select(p => new[] { p[0].StartsWith("-") ? "" : province, p[0].TrimStart('-'), p[1], p[2], p[2] == "" ? "" : "整改" }))
-                .ToArray();
-            for (int r = 0; r < all.Length; r++)
-            {
-                IRow row = sheet.CreateRow(r);
-                for (int c = 0; c < 5; c++)
-                {
-                    row.CreateCell(c).SetCellValue(all[r][c]);
-                }
-            }
-            using (var fs = File.Create(dir + folder + Sep + province + ".xlsx"))
-            {
-                book.Write(fs);
-            }
+                .ToArray());
         }
 
         QuarterReportFeedback_NPOI Job(string folder = "in")
         {
-            return new QuarterReportFeedback_NPOI(dir + "out" + Sep, dir + folder + Sep, Template(), "汇总.xlsx");
+            return new QuarterReportFeedback_NPOI(dir + "out" + Sep, dir + folder + Sep, TemplateDir("QuarterReportFeedback.xlsx") + "QuarterReportFeedback.xlsx", "汇总.xlsx");
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using RALRAVIA.DataAccess;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -25,8 +26,7 @@ namespace RALRAVIA.Tests
         const string Rid = "QR9_T2";
         const string LastRid = "QR9_T1";
         const string Task = "QR9_TASK";
-        static readonly string Sep = Path.DirectorySeparatorChar.ToString();
-        readonly string dir = Path.Combine(Path.GetTempPath(), "ralravia-qr-" + Guid.NewGuid().ToString("N")) + Sep;
+        readonly string dir = TempPath("ralravia-qr-");
 
         public void Dispose()
         {
@@ -58,20 +58,6 @@ namespace RALRAVIA.Tests
                 + "VALUES (@p0, '广东', 1, 0, 0, 1, '覆盖率改善1pp,掉线率劣化0.3pp;', '0', '0', '0'), (@p0, '上海', 0, 1, 0, 1, '0', '下载速率改善2%,家宽时延劣化4%;', '0', '0')", Task);
         }
 
-        static void Exec(string sql, params object[] values)
-        {
-            using (var conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySqlConnection"].ConnectionString))
-            using (var cmd = new MySqlCommand(sql, conn))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                conn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
-
         /// <summary>
         /// 前端所做的：省份的指标表（Select_QR_Rid_Chn 的默认条件）放入缓存，键 qid + 省份
         /// </summary>
@@ -91,42 +77,31 @@ namespace RALRAVIA.Tests
 
         QuarterReport Report(int month)
         {
-            string radar = null;
-            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); radar == null && d != null; d = d.Parent)
-            {
-                string path = Path.Combine(d.FullName, "003_RALRAVIAService", "template");
-                radar = File.Exists(Path.Combine(path, "Radar.xlsx")) ? path + Sep : null;
-            }
-            Func<float, bool, fontStyle> font = (size, bold) => new fontStyle { Font = "宋体", FontSize = size, Color = Microsoft.Office.Interop.Word.WdColor.wdColorAutomatic, Font_Bold = bold };
-            return new QuarterReport(dir, radar, 2024, month, 1, font(22, true), font(16, true), font(14, true), font(14, true), font(12, true), font(12, true), font(12, false));
+            return new QuarterReport(dir, TemplateDir(), 2024, month, 1, Font(22, true), Font(16, true), Font(14, true), Font(14, true), Font(12, true), Font(12, true), Font(12, false));
         }
 
-        static QRPart1 Part1(string total, string dim, string totalWorse, string dimWorse)
+        static QRPart1 Limits(string total, string dim, string totalWorse, string dimWorse)
         {
-            return new QRPart1 { If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                TotalRanklimit = total, DimRanklimit = dim, TotalRankWorselimit = totalWorse, DimRankWorselimit = dimWorse, IndRanklimit = "3", IndRankWorselimit = "1", ShortBoardlimit = "10", Monthlimit = "7" };
+            return Part1("3", "1", "10", "7", total: total, dim: dim, totalWorse: totalWorse, dimWorse: dimWorse);
         }
 
         /// <summary>.docx 的段落（表格每行一段，单元格以 | 相连）</summary>
         static List<string> Lines(string path)
         {
-            using (var stream = File.OpenRead(path))
+            XWPFDocument doc = Open(path);
+            var lines = new List<string>();
+            foreach (IBodyElement e in doc.BodyElements)
             {
-                var doc = new XWPFDocument(stream);
-                var lines = new List<string>();
-                foreach (IBodyElement e in doc.BodyElements)
+                if (e is XWPFParagraph)
                 {
-                    if (e is XWPFParagraph)
-                    {
-                        lines.Add(((XWPFParagraph)e).Text);
-                    }
-                    else if (e is XWPFTable)
-                    {
-                        lines.AddRange(((XWPFTable)e).Rows.Select(r => string.Join("|", r.GetTableCells().Select(c => c.GetText()))));
-                    }
+                    lines.Add(((XWPFParagraph)e).Text);
                 }
-                return lines;
+                else if (e is XWPFTable)
+                {
+                    lines.AddRange(((XWPFTable)e).Rows.Select(r => string.Join("|", r.GetTableCells().Select(c => c.GetText()))));
+                }
             }
+            return lines;
         }
 
         static object Call(object target, string method, params object[] args)
@@ -150,7 +125,7 @@ namespace RALRAVIA.Tests
                 CacheIndicators("广东");
                 QuarterReport report = Report(6);
 
-                Assert.Null(report.ExportAllWord(Rid, "广东", Part1("25", "21", "5", "5"), Rid));
+                Assert.Null(report.ExportAllWord(Rid, "广东", Limits("25", "21", "5", "5"), Rid));
 
                 List<string> lines = Lines(dir + "2024年网络与业务质量季度报告-广东册.docx");
                 // 综合排名 3（上期 2）；维度“覆盖”3（上期 2），其余维度本期上期均为 3
@@ -181,7 +156,7 @@ namespace RALRAVIA.Tests
                 + "(@p1, '天津', '0000', '综合', '96', 1), (@p1, '河北', '0000', '综合', '60', 7)", Rid, LastRid);
             QuarterReport report = Report(6);
 
-            Assert.Null(report.ExportAllWord(Rid, "全网", Part1("2", "2", "0", "0"), Rid));
+            Assert.Null(report.ExportAllWord(Rid, "全网", Limits("2", "2", "0", "0"), Rid));
 
             List<string> lines = Lines(dir + "2024年网络与业务质量季度报告-全国册.docx");
             Assert.Contains("本季全国覆盖率93.67%（上季度95%），掉线率0.83%（上季度0.73%）。", lines);
@@ -215,7 +190,7 @@ namespace RALRAVIA.Tests
                 QuarterReport report = Report(6);
 
                 // 分省册本身（ExportAllWord 另在其后等待 30 秒）
-                Call(report, "ExportWord", "广东", 1, Rid, Part1(total, dim, totalWorse, dimWorse), Rid, false);
+                Call(report, "ExportWord", "广东", 1, Rid, Limits(total, dim, totalWorse, dimWorse), Rid, false);
 
                 List<string> lines = Lines(dir + "2024年网络与业务质量季度报告-广东册.docx");
                 string worse = lines[lines.IndexOf("2、质量劣化") + 1];

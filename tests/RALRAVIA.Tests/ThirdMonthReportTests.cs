@@ -4,13 +4,12 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Microsoft.Office.Interop.Word;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using NPOI.XWPF.UserModel;
 using RALRAVIA.Service;
 using RALRAVIA.Utils;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -23,8 +22,7 @@ namespace RALRAVIA.Tests
     {
         const string Rid = "TMR_T";
         const string LastRid = "TMR_T_L";
-        static readonly string Sep = Path.DirectorySeparatorChar.ToString();
-        readonly string dir = Path.Combine(Path.GetTempPath(), "ralravia-tmr-" + Guid.NewGuid().ToString("N")) + Sep;
+        readonly string dir = TempPath("ralravia-tmr-");
 
         public ThirdMonthReportTests()
         {
@@ -38,90 +36,27 @@ namespace RALRAVIA.Tests
             Directory.Delete(dir, true);
         }
 
-        static fontStyle Font(float size, bool bold)
-        {
-            return new fontStyle { Font = "宋体", FontSize = size, Color = WdColor.wdColorAutomatic, Font_Bold = bold };
-        }
-
         /// <summary>报告：输出到 dir/out/，临时 Excel 在 dir/tmp/，外部数据 dir/ext.xlsx，雷达图模板目录取自主代码</summary>
         ThirdMonthReport Report(int month, int type, int dataOriginType)
         {
-            string radar = null;
-            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); radar == null && d != null; d = d.Parent)
-            {
-                string t = Path.Combine(d.FullName, "003_RALRAVIAService", "template");
-                radar = File.Exists(Path.Combine(t, "Radar.xlsx")) ? t + Sep : null;
-            }
-            return new ThirdMonthReport(dir + "out" + Sep, dir + "tmp" + Sep, dir + "ext.xlsx", radar, 2024, month, type, dataOriginType,
+            return new ThirdMonthReport(dir + "out" + Sep, dir + "tmp" + Sep, dir + "ext.xlsx", TemplateDir(), 2024, month, type, dataOriginType,
                 Font(22, true), Font(16, true), Font(14, true), Font(14, true), Font(12, true), Font(12, true), Font(12, false));
-        }
-
-        static QRPart1 Part1()
-        {
-            return new QRPart1
-            {
-                If_UpSpace = true, If_DimTable = true, If_FourField = true, If_Radar = true, If_Short = true, If_Worse = true, If_Depart = true,
-                TotalRanklimit = "2", DimRanklimit = "2", TotalRankWorselimit = "0", DimRankWorselimit = "0",
-                IndRanklimit = "3", IndRankWorselimit = "1", ShortBoardlimit = "2", Monthlimit = "7"
-            };
         }
 
         /// <summary>外部数据：Sheet1 班组建设（省份、是否建立质量管理室、负责人、专职人数），Sheet2 指标填报（省份、完成率、异常个数）</summary>
         void WriteExternalData()
         {
-            var wb = new XSSFWorkbook();
-            object[][][] sheets =
-            {
-                new[] { new object[] { "省份", "是否建立质量管理室", "负责人", "专职人员数量" }, new object[] { "广东", "是", "王五", 5.0 } },
-                new[] { new object[] { "省份", "指标完成率", "异常指标个数" }, new object[] { "广东", 0.96, 2.0 } },
-            };
-            for (int s = 0; s < sheets.Length; s++)
-            {
-                ISheet sheet = wb.CreateSheet("Sheet" + (s + 1));
-                for (int r = 0; r < sheets[s].Length; r++)
-                {
-                    IRow row = sheet.CreateRow(r);
-                    for (int c = 0; c < sheets[s][r].Length; c++)
-                    {
-                        object v = sheets[s][r][c];
-                        if (v is double)
-                            row.CreateCell(c).SetCellValue((double)v);
-                        else
-                            row.CreateCell(c).SetCellValue((string)v);
-                    }
-                }
-            }
-            using (var fs = File.Create(dir + "ext.xlsx"))
-            {
-                wb.Write(fs);
-            }
-        }
-
-        static XWPFDocument Docx(string path)
-        {
-            using (var fs = File.OpenRead(path))
-            {
-                return new XWPFDocument(fs);
-            }
-        }
-
-        static List<string> Texts(XWPFDocument doc)
-        {
-            return doc.Paragraphs.Select(p => p.Text).ToList();
-        }
-
-        static int Pictures(XWPFDocument doc)
-        {
-            return doc.Paragraphs.SelectMany(p => p.Runs).Sum(r => r.GetEmbeddedPictures().Count);
+            WriteBook(dir + "ext.xlsx", new[] { new object[] { "省份", "是否建立质量管理室", "负责人", "专职人员数量" }, new object[] { "广东", "是", "王五", 5.0 } },
+                new[] { new object[] { "省份", "指标完成率", "异常指标个数" }, new object[] { "广东", 0.96, 2.0 } });
         }
 
         [Fact]
         public void ProvinceBookHoldsScoresRanksChangesAndFeedbackShortBoards()
         {
             WriteExternalData();
-            Assert.Null(Report(6, 1, 1).ExportAllWord(Rid, "广东", Part1(), Rid));
+            Assert.Null(Report(6, 1, 1).ExportAllWord(Rid, "广东", Part1("3", "1", "2", "7"), Rid));
 
-            XWPFDocument doc = Docx(dir + "out" + Sep + "集团+省报数据-某运营商四轮十维网络质量评估报告-广东册-相对.docx");
+            XWPFDocument doc = Open(dir + "out" + Sep + "集团+省报数据-某运营商四轮十维网络质量评估报告-广东册-相对.docx");
             List<string> texts = Texts(doc);
             // 综合排名 3（上期 2）；覆盖维度 3（上期 2）
             Assert.Contains("广东2024年第三期四轮十维网络质量评估结果全国排名突出，相比上季评分排名下降1名。", texts.First(t => t.StartsWith("广东2024年")));
@@ -136,15 +71,9 @@ namespace RALRAVIA.Tests
             Assert.Equal(new[] { "88", "93.67", "98", "88", "96", "较好", "较好", "-1" }, row.GetTableCells().Skip(3).Select(c => c.GetText()));
             Assert.Equal(2, Pictures(doc));  // 业务与维度雷达图
 
-            IWorkbook feedback;
-            using (var fs = File.OpenRead(dir + "tmp" + Sep + "第三期-广东.xlsx"))
-            {
-                feedback = new XSSFWorkbook(fs);
-            }
-            ISheet sheet = feedback.GetSheetAt(0);
+            ISheet sheet = Sheet(dir + "tmp" + Sep + "第三期-广东.xlsx");
             Assert.Equal("第三期各省网络与业务质量评估反馈情况", sheet.GetRow(0).GetCell(0).StringCellValue);
-            var rows = Enumerable.Range(2, sheet.LastRowNum - 1).Select(i => sheet.GetRow(i))
-                .Select(r => r.GetCell(0).StringCellValue + "|" + r.GetCell(1).StringCellValue + "|" + r.GetCell(2).StringCellValue).ToArray();
+            var rows = FeedbackRows(sheet);
             string[] dims = { "四轮十维-移动网络-覆盖", "四轮十维-移动网络-速率", "四轮十维-家宽业务-时延", "四轮十维-政企业务-专线", "四轮十维-新业务-感知" };
             var expected = new[] { "覆盖率|质量短板指标", "掉线率|质量短板指标" }
                 .Concat(dims.Select(d => d + "|质量短板维度"))
@@ -157,9 +86,9 @@ namespace RALRAVIA.Tests
         [Fact]
         public void WholeNetworkBookListsProvincesUnderStandardAndChartsEachDimension()
         {
-            Assert.Null(Report(12, 2, 0).ExportAllWord(Rid, "全网", Part1(), Rid));
+            Assert.Null(Report(12, 2, 0).ExportAllWord(Rid, "全网", Part1("3", "1", "2", "7"), Rid));
 
-            XWPFDocument doc = Docx(dir + "out" + Sep + "2024年网络与业务质量季度报告-柱状图及汇总表格.docx");
+            XWPFDocument doc = Open(dir + "out" + Sep + "2024年网络与业务质量季度报告-柱状图及汇总表格.docx");
             XWPFTable table = doc.Tables[0];
             Assert.Equal(2, table.Rows.Count);
             Assert.Equal(new[] { "广东", "2", "覆盖率、掉线率" }, table.Rows[1].GetTableCells().Select(c => c.GetText()));
@@ -203,26 +132,13 @@ namespace RALRAVIA.Tests
         [Fact]
         public void TotalIndexChangeGroupsProvincesByChangeAndExplainsThemByIndicators()
         {
-            var ranks = new DataTable();
-            ranks.Columns.Add("CITY_NO");
-            foreach (string c in new[] { "RANK", "LAST_RANK", "orderChange" })
-            {
-                ranks.Columns.Add(c, typeof(int));
-            }
+            DataTable ranks = Table("CITY_NO,RANK:i,LAST_RANK:i,orderChange:i");
             ranks.Rows.Add("甲", 2, 10, 8);
             ranks.Rows.Add("乙", 1, 9, 8);
             ranks.Rows.Add("丙", 3, 9, 6);
             ranks.Rows.Add("上海", 2, 3, 1);
             ranks.Rows.Add("广东", 3, 2, -1);
-            var dims = new DataTable();
-            foreach (string c in new[] { "CITY_NO", "SDimID", "DimName" })
-            {
-                dims.Columns.Add(c);
-            }
-            foreach (string c in new[] { "RANK", "lastRank", "rankChange" })
-            {
-                dims.Columns.Add(c, typeof(int));
-            }
+            DataTable dims = Table("CITY_NO,SDimID,DimName,RANK:i,lastRank:i,rankChange:i");
             dims.Rows.Add("上海", "B05D01", "四轮十维-移动网络-覆盖", 2, 3, 1);
             dims.Rows.Add("广东", "B05D01", "四轮十维-移动网络-覆盖", 3, 2, -1);
 
@@ -233,7 +149,7 @@ namespace RALRAVIA.Tests
             report.TotalIndexChangeDes(word, ranks, dims, "0", false, Rid);
             word.SaveAndClose();
 
-            List<string> texts = Texts(Docx(dir + "change.docx"));
+            List<string> texts = Texts(Open(dir + "change.docx"));
             // 名次变化相同的省份以“、”相连（同值者的先后由排序决定）
             Assert.Contains(texts, t => t == "综合排名进步5名以上的省份包括：甲、乙上升8名，丙上升6名，上海上升1名。"
                 || t == "综合排名进步5名以上的省份包括：乙、甲上升8名，丙上升6名，上海上升1名。");
