@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
 using Maticsoft.Model;
-using MySql.Data.MySqlClient;
 using RALRAVIA.DataAccess;
 using Xunit;
+using static RALRAVIA.Tests.ReportTestKit;
 
 namespace RALRAVIA.Tests
 {
@@ -18,23 +17,6 @@ namespace RALRAVIA.Tests
     public class DataAccessTests
     {
         const string Id = "DataAccess_Report_LastRid";
-
-        /// <summary>
-        /// 测试自己的行：值经参数传入
-        /// </summary>
-        static void Exec(string sql, params object[] values)
-        {
-            using (var conn = new MySqlConnection(ConfigurationManager.ConnectionStrings["MySqlConnection"].ConnectionString))
-            using (var cmd = new MySqlCommand(sql, conn))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                conn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
 
         static DataTable Table(string columns, params string[] rows)
         {
