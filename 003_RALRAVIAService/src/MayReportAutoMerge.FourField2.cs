@@ -22,6 +22,7 @@ namespace RALRAVIA.Service
         private void FourField2(WordHelper oneProvinceWord, DataRow[] row, QRPart1 qrPart1, string rid, string province, string busiRank, string busiLastRank)
         {
             StringBuilder tempStoneOrRoseByInd = new StringBuilder();//处理下滑的指标
+            string dataOriginTxt = reportType == 2 ? "总部及省报数据" : this.dataOriginTxt;//混合报告中此处描述的是总部及省报数据
             BaseService service = new BaseService();
             string busiName = row[0]["BusinessName"].ToString().Replace(busiNamePrefix, "");
             oneProvinceWord.ExportTxt("◆" + busiName, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);

@@ -115,6 +115,8 @@ namespace RALRAVIA.Tests
             Assert.Contains("汇总|79|81|-2|3|2", text);
             Assert.Contains("汇总|81||||", text);
             Assert.Contains("覆盖|81||||", text);
+            // 四轮展开描述取配对的分省报告，以“总部及省报数据”开头
+            Assert.Contains("总部及省报数据中，移动网络速率1维度全网排名位于后10名。", text);
             Assert.Equal(1, MySqlHelpers.GetDataTable("SELECT * FROM TB_QREPORT_FeedbackCollect WHERE QId = '" + LastRid + "' AND RID = '" + LastRid + "'").Rows.Count);
         }
 
