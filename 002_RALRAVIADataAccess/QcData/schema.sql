@@ -92,20 +92,21 @@ CREATE TABLE DEVIATE_TASK_RESULTEXPORT (
 ) DEFAULT CHARSET=utf8mb4;
 
 -- Feedback of a quarter report per province: number and names per problem category, as
--- QuarterReportFeedback_NPOI reads them (SELECT *, by column name).
+-- QuarterReportFeedback_NPOI reads them (SELECT *, by column name). A count that a writer leaves
+-- out (the quarterly report names only some) is 0, as the collection converts each count.
 CREATE TABLE TB_QREPORT_FeedbackCollect (
   QId                 VARCHAR(64) NOT NULL,
   RID                 VARCHAR(64) NULL,
   CITY_NO             VARCHAR(64) NOT NULL,
-  ShortboardIndNum    INT         NULL,
+  ShortboardIndNum    INT         NULL DEFAULT 0,
   ShortboardIndNames  TEXT        NULL,
-  ShortboardDimNum    INT         NULL,
+  ShortboardDimNum    INT         NULL DEFAULT 0,
   ShortboardDimNames  TEXT        NULL,
-  ShortboardBusiNum   INT         NULL,
+  ShortboardBusiNum   INT         NULL DEFAULT 0,
   ShortboardBusiNames TEXT        NULL,
-  WorserDimNum        INT         NULL,
+  WorserDimNum        INT         NULL DEFAULT 0,
   WorserDimNames      TEXT        NULL,
-  WorserBusiNum       INT         NULL,
+  WorserBusiNum       INT         NULL DEFAULT 0,
   WorserBusiNames     TEXT        NULL
 ) DEFAULT CHARSET=utf8mb4;
 

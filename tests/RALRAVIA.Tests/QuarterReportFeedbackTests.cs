@@ -129,17 +129,23 @@ namespace RALRAVIA.Tests
         {
             Record("北京", 3, "指标A，指标B，指标C", 0, "", 0, "", 1, "维度X", 0, "");
             Record("上海", 0, "", 0, "", 2, "业务Y，业务Z", 0, "", 0, "");
+            // 广东 as the quarterly report writes it: nine columns, the other counts left to the table
+            Exec("INSERT INTO TB_QREPORT_FeedbackCollect (QId, RID, CITY_NO, ShortboardIndNum, ShortboardIndNames, WorserDimNum, WorserDimNames, DeviateNum, DeviateNames) "
+                + "VALUES (@p0, @p1, '广东', 1, '指标G', 0, '', 0, '')", Qid, Rid);
             TwoProvinces();
+            Feedback("in", "广东", "指标G|质量短板指标|");
 
             Assert.Null(Job().ExportCollectExcel(Qid));
 
             Assert.Equal(Title, Cell("31省汇总", 0, 0));
-            Assert.Equal(TwoProvincesMerged, Merged(Rows("31省汇总")));
+            Assert.Equal(TwoProvincesMerged.Concat(new[] { "广东|指标G|质量短板指标|" }), Merged(Rows("31省汇总")));
             // per category: count and names of the record, those without an analysis yet (count, names)
             Assert.Equal(new[] { "北京", "3", "指标A，指标B，指标C", "2", "指标B，指标C", "0", "", "", "", "0", "", "", "",
                 "1", "维度X", "0", "", "0", "", "", "" }, Stat("北京"));
             Assert.Equal(new[] { "上海", "0", "", "", "", "0", "", "", "", "2", "业务Y，业务Z", "1", "业务Y",
                 "0", "", "", "", "0", "", "", "" }, Stat("上海"));
+            Assert.Equal(new[] { "广东", "1", "指标G", "1", "指标G", "0", "", "", "", "0", "", "", "",
+                "0", "", "", "", "0", "", "", "" }, Stat("广东"));
             Assert.Equal(Title, Cell("反馈情况统计", 0, 0));
         }
 
