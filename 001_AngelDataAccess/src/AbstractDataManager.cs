@@ -6,6 +6,8 @@ namespace Angel.DataAccess
 {
     public abstract class AbstractDataManager
     {
+        private static readonly object reportLock = new object();
+
         /// <summary>
         /// Builds one lookup from every file in xmldb, keyed by TabId; a TabId repeated across
         /// files makes Add throw and leaves the partial list cached.
@@ -14,13 +16,15 @@ namespace Angel.DataAccess
         {
             string cacheName = "report";
             Dictionary<string, Dimention> list = new Dictionary<string, Dimention>();
+            lock (reportLock)
+            {
             object cacheObj = DataCache.GetCache(cacheName);
             // An empty cached dictionary counts as missing, so a load that found no tables is
             // retried on the next call.
             if (cacheObj == null || ((Dictionary<string, Dimention>)cacheObj).Count == 0)
             {
-                // The empty list is cached before loading, so concurrent callers can get this same
-                // dictionary while it is still being filled.
+                // The empty list is cached before loading; concurrent callers wait on the lock
+                // until it has been filled.
                 DataCache.SetCache(cacheName, list, DateTime.Now.AddMinutes(180), TimeSpan.Zero);
                 string rootDir = AppDomain.CurrentDomain.BaseDirectory + "xmldb\\";
                 System.IO.DirectoryInfo root = new System.IO.DirectoryInfo(rootDir);
@@ -44,6 +48,7 @@ namespace Angel.DataAccess
             else
             {
                 list = (Dictionary<string, Dimention>)DataCache.GetCache(cacheName);
+            }
             }
             return list;
         }
