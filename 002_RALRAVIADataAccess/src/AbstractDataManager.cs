@@ -9,6 +9,8 @@ namespace RALRAVIA.DataAccess
 {
     public abstract class AbstractDataManager
     {
+        private static readonly object ReportLock = new object();
+
         /// <summary>
         /// Merges the TAB dimensions of every file in the config folder into one map keyed by TabId
         /// and caches it under "report" for three hours.
@@ -17,12 +19,14 @@ namespace RALRAVIA.DataAccess
         {
             string key = "report";
             Dictionary<string, Dimention> bigDimentio = new Dictionary<string, Dimention>();
+            lock (ReportLock)
+            {
             object obj = DataCache.GetCache(key);
             if (obj == null || ((Dictionary<string, Dimention>)obj).Count == 0)
             {
-                // The empty dictionary is cached before the files are read, so concurrent callers
-                // in this window get the same instance while it is still being filled; an empty
-                // result makes the next call reload.
+                // The empty dictionary is cached before the files are read; concurrent callers
+                // wait on the lock until it is filled, and an empty result makes the next call
+                // reload.
                 DataCache.SetCache(key, bigDimentio, DateTime.Now.AddMinutes(180), TimeSpan.Zero);
                 string path = System.AppDomain.CurrentDomain.BaseDirectory + "QcData\\Config\\";
                 DirectoryInfo directInfo = new DirectoryInfo(path);
@@ -48,6 +52,7 @@ namespace RALRAVIA.DataAccess
             else
             {
                 bigDimentio = (Dictionary<string, Dimention>)DataCache.GetCache(key);
+            }
             }
             return bigDimentio;
         }
