@@ -1521,9 +1521,9 @@ namespace RALRAVIA.Service
             try
             {
                 double dData = Convert.ToDouble(origData);
-                // Any value below 1e-7, including every negative value, is shown as "0". That is
-                // why the Math.Abs branches below never see a negative number.
-                bool isNearlyZero = dData < 1e-7;
+                // Any value whose magnitude is below 1e-7 is shown as "0". Negative values keep
+                // their sign and go through the Math.Abs branches below.
+                bool isNearlyZero = Math.Abs(dData) < 1e-7;
                 if (isNearlyZero)
                 {
                     return "0";
