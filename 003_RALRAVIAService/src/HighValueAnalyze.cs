@@ -590,7 +590,7 @@ namespace RALRAVIA.Service
         {
             double jd_coverage;
             string ret = "";
-            if ((lt_coverage == "" && dx_coverage == "") || ((lt_coverage == "0" && dx_coverage == "0")))
+            if ((lt_coverage == "" || lt_coverage == "0") && (dx_coverage == "" || dx_coverage == "0"))
             {
                 ret = "无";
                 return ret;
