@@ -67,7 +67,7 @@ namespace RALRAVIA.Service
         {
             // Columns are fixed by position: 0 ECI, 1 eNodeB id, 2 longitude, 3 latitude, 4 score;
             // a row with fewer than five fields throws IndexOutOfRangeException.
-            FileStream fs = new FileStream(cellInputPath, FileMode.Open, FileAccess.ReadWrite);
+            FileStream fs = new FileStream(cellInputPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             StreamReader sr = new StreamReader(fs, Encoding.UTF8);
             //记录每次读取的一行记录
             string strLine = "";
