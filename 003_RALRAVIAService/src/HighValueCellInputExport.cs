@@ -96,6 +96,11 @@ namespace RALRAVIA.Service
                         continue;
                     }
                     aryLine = strLine.Split(',');
+                    if (aryLine.Length <= Math.Max(Math.Max(ECICOL, NODEIDCOL), Math.Max(LONCOL, LATCOL)))
+                    {
+                        FileLog.WriteLog("ReadCellInfoCSV: row with too few columns skipped in " + cellInfoInputPath + ": " + strLine);
+                        continue;
+                    }
 
                     CellGatherInput_Info cellinfo = new CellGatherInput_Info();
                     cellinfo.eci = aryLine[ECICOL].ToString();
