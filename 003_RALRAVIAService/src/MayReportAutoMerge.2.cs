@@ -386,7 +386,7 @@ namespace RALRAVIA.Service
 
                             GenerateBusiDimTable_merge(rSel_BusiDimScore, rSel_BusiScore[0], null, iSBusiId, helper, province, qrPart1, 0);
                         }
-                        if (rSel_BusiDimScore_Last.Length != 0 && rSel_BusiScore_Last.Length != 0)
+                        if (rSel_BusiDimScore_Last.Length != 0 && rSel_BusiScore_Last.Length != 0 && rSel_BusiScore.Length != 0)
                         {
                             string busiName_Hq_Last = rSel_BusiDimScore_Last[0]["BusinessName"].ToString().Replace(busiNamePrefix, "");
                             helper.ExportTxtWithoutFirstLineIndent(++num + "、" + busiName_Hq_Last + "（总部及省报数据）", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
@@ -607,7 +607,7 @@ namespace RALRAVIA.Service
 
                     #region "网络与业务质量综合指数位于全网后"
                     // A numeric rank past TotalRanklimit marks the overall index as a short board.
-                    if (Convert.ToInt32(rowResult_Sum[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
+                    if (rowResult_Sum.Length != 0 && !string.IsNullOrEmpty(rowResult_Sum[0]["RANK"].ToString()) && Convert.ToInt32(rowResult_Sum[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
                     {
                         // The wording counts back from 31. For example, a limit of 25 prints
                         // "位于全网后6名".
@@ -696,7 +696,7 @@ namespace RALRAVIA.Service
                     #region "判断网络与业务质量综合指数劣化超过N名"
                     // Both ranks must be present. A worsening means the rank number grew by more
                     // than the limit; for example, 12 to 18 with a limit of 5 is reported.
-                    if ((!string.IsNullOrEmpty(rowResult_Sum[0]["RANK"].ToString())) && (!string.IsNullOrEmpty(rowResult_Sum[0]["LASTRANK"].ToString())) && (Convert.ToInt32(rowResult_Sum[0]["RANK"]) - Convert.ToInt32(rowResult_Sum[0]["LASTRANK"]) > Convert.ToInt32(qrPart1.TotalRankWorselimit)))
+                    if (rowResult_Sum.Length != 0 && (!string.IsNullOrEmpty(rowResult_Sum[0]["RANK"].ToString())) && (!string.IsNullOrEmpty(rowResult_Sum[0]["LASTRANK"].ToString())) && (Convert.ToInt32(rowResult_Sum[0]["RANK"]) - Convert.ToInt32(rowResult_Sum[0]["LASTRANK"]) > Convert.ToInt32(qrPart1.TotalRankWorselimit)))
                     {
                         ServiceDescribe = "网络与业务质量综合指数劣化超过" + qrPart1.TotalRankWorselimit + "名";
                         helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
