@@ -459,9 +459,8 @@ namespace RALRAVIA.Service
                         wordHelper.ExportTxt(stb.ToString(), ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                         stb.Clear();
                     }
-                    // Convert.ToInt32 on an empty YD_RANK throws. The exception lands in the catch
-                    // below.
-                    if (Convert.ToInt32(YD_RANK) > Convert.ToInt32(qrPart1.TotalRanklimit))
+                    // An empty YD_RANK skips this line, since there is no overall rank to compare.
+                    if (YD_RANK != "" && Convert.ToInt32(YD_RANK) > Convert.ToInt32(qrPart1.TotalRanklimit))
                     {
                         sTemp = ("网络与业务质量综合指数位于全网后" + Convert.ToString(QuanQuShu - Convert.ToInt32(qrPart1.TotalRanklimit)) + "名");
                         wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -525,7 +524,7 @@ namespace RALRAVIA.Service
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     // Worsening means the rank number grows. For example, last rank 5 and current
                     // rank 12 give 7, which is flagged when TotalRankWorselimit is below 7.
-                    if ((!string.IsNullOrEmpty(drBusiScoreYdAll[0]["RANK"].ToString())) && (!string.IsNullOrEmpty(drBusiScoreYdAll[0]["LASTRANK"].ToString())))
+                    if (drBusiScoreYdAll.Length != 0 && (!string.IsNullOrEmpty(drBusiScoreYdAll[0]["RANK"].ToString())) && (!string.IsNullOrEmpty(drBusiScoreYdAll[0]["LASTRANK"].ToString())))
                     {
                         if (Convert.ToInt32(drBusiScoreYdAll[0]["RANK"]) - Convert.ToInt32(drBusiScoreYdAll[0]["LASTRANK"]) > Convert.ToInt32(qrPart1.TotalRankWorselimit))
                         {
