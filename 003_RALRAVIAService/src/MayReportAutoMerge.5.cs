@@ -426,13 +426,15 @@ namespace RALRAVIA.Service
                 //执行国际对标
                 AppDataMake_CompAndMajorEvent(rid, lastRid, bs);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FileLog.WriteLog("Exception：" + rid + ex.Message.ToString());
+                throw;
             }
             finally
             {
-                // Frees the workbook even when the steps above fail. Errors are swallowed, so a
-                // failure leaves no record here.
+                // Frees the workbook even when the steps above fail. Errors are logged and thrown
+                // again to the caller.
                 if (excelNPOITool != null && excelNPOITool.workbook != null)
                     excelNPOITool.CloseExcel();
             }
@@ -704,8 +706,10 @@ namespace RALRAVIA.Service
                         dimScore = excelNPOITool.getCellValue(sheetName, r, 1 + (c - 1) * 2);
                         thisRank = excelNPOITool.getCellValue(sheetName, r, 2 + (c - 1) * 2);
                         // Only a matching row from the previous report gives changes. The change
-                        // variables are not reset between cells, so a cell with no match keeps the
-                        // last computed change.
+                        // variables are reset for each cell, so a cell with no match stores empty
+                        // changes.
+                        dimScoreChange = string.Empty;
+                        dimRankChange = string.Empty;
                         if (!string.IsNullOrEmpty(lastRid))
                         {
                             DataTable dtResult = bs.GetResult(bs.getSQL("Select_lastRidData_AbilityScore", new object[] { lastRid, cityNo, subDimName }));
@@ -829,13 +833,14 @@ namespace RALRAVIA.Service
                         + EscapeSqlValue(busiWeight) + "','SubDimWeight','" + EscapeSqlValue(subDimWeight) + "'),";
                     // The last row has no following group change to flush its subtotal, so the
                     // remaining placeholders are filled here. If the last sheet row is blank, the
-                    // continue above skips this step and "SubDimWeight" stays in the SQL.
+                    // continue above skips this step and the fill after the loop covers it.
                     if (r == rowCount)
                     {
                         strFillalSQL = strFillalSQL.Replace("SubDimWeight", thisSubDimWeight.ToString());
                     }
                 }
             }
+            strFillalSQL = strFillalSQL.Replace("SubDimWeight", thisSubDimWeight.ToString());
 
             return DeleteLastCharacter(strFillalSQL);
         }
@@ -939,17 +944,16 @@ namespace RALRAVIA.Service
                             {
                                 int plan = Convert.ToInt32(planInformationNum);
                                 int real = Convert.ToInt32(realInformationNum);
-                                // When plan is less than real, or the report date equals the end
-                                // date, no branch sets result, so the previous row's status is
-                                // carried over.
-                                if (plan == real)
+                                // Real reaching or exceeding plan counts as finished; on the end
+                                // date itself the item is still in progress.
+                                if (plan <= real)
                                 {
                                     finishNum += 1;
                                     result = "已完成";
                                 }
                                 else if (plan > real)
                                 {
-                                    if (currentDate.CompareTo(endDate) < 0)//进行中
+                                    if (currentDate.CompareTo(endDate) <= 0)//进行中
                                     {
                                         progressNum += 1;
                                         result = "进行中";
