@@ -217,6 +217,12 @@ namespace RALRAVIA.Service
                                 // 获取当前指标的具体信息
                                 if (!string.IsNullOrEmpty(indName))
                                 {
+                                    BUSIID = string.Empty;
+                                    BUSINAME = string.Empty;
+                                    DINAME = string.Empty;
+                                    lastRidSDIVALUE = string.Empty;
+                                    sdichange = string.Empty;
+
                                     var saveBaseInfo = wordTableService.GetResult(wordTableService.getSQL("Select_IndInfo_CityIndSet", indName));
 
                                     if (saveBaseInfo != null)
@@ -248,7 +254,7 @@ namespace RALRAVIA.Service
                                         }
                                     }
 
-                                    allInsertInfo += "('" + rid + "','" + CITYNAME + "','" + provincename + "','" + BUSIID + "','" + BUSINAME + "','" + DINAME + "','" + SDIVALUE + "','" + lastRidSDIVALUE + "','" + sdichange + "'" + "),";
+                                    allInsertInfo += "('" + rid + "','" + EscapeSqlValue(CITYNAME) + "','" + EscapeSqlValue(provincename) + "','" + EscapeSqlValue(BUSIID) + "','" + EscapeSqlValue(BUSINAME) + "','" + EscapeSqlValue(DINAME) + "','" + EscapeSqlValue(SDIVALUE) + "','" + EscapeSqlValue(lastRidSDIVALUE) + "','" + EscapeSqlValue(sdichange) + "'" + "),";
                                 }
                             }
 
@@ -263,9 +269,12 @@ namespace RALRAVIA.Service
                         }
                     }
 
-                    allInsertInfo = WordOutputUtil.DeleteLastCharacter(allInsertInfo);
+                    if (!string.IsNullOrEmpty(allInsertInfo))
+                    {
+                        allInsertInfo = WordOutputUtil.DeleteLastCharacter(allInsertInfo);
 
-                    wordTableService.RunSQL(wordTableService.getSQL("Insert_APP_CITY_BUSI", allInsertInfo));
+                        wordTableService.RunSQL(wordTableService.getSQL("Insert_APP_CITY_BUSI", allInsertInfo));
+                    }
                 }
 
                 return null;
@@ -408,7 +417,7 @@ namespace RALRAVIA.Service
                         EXTRA_FIELD_3 = excelNPOITool.getCellValue(sheetName, row, columnIndex++);
                         EXTRA_FIELD_3 = WordOutputUtil.transformExcelData(EXTRA_FIELD_3);
 
-                        allInsertInfo += "('" + cityName + "','" + provinceName + "','" + isCMCC + "','" + BROADBAND_NETWORK_END_USER_COUNT + "','" + FIXED_MOBILE_PENETRATION_RATE + "','" + HD_IPTV_RATE + "','" + mobileUserProportion + "','" + mobileUserTargetScore + "','" + LTE_TARGET_SCORE + "','" + mobileLTENetworkSort + "','" + fixedUserProportion + "','" + fixedUserTargetScore + "','" + fixedNetworkSort + "','" + DATA_PROPORTION + "','" + DATA_TARGET_SCORE + "','" + DATA_NETWORK_SORT + "','" + VIDEO_PROPORTION + "','" + VIDEO_TARGET_SCORE + "','" + VIDEO_NETWORK_SORT + "','" + OTHER_TARGET_SCORE + "','" + OTHER_NETWORK_SORT + "','" + INTERNAL_TARGET_SCORE + "','" + EXTERNAL_TARGET_SCORE + "','" + REGIONAL_SORT + "','" + EXTRA_FIELD_1 + "','" + EXTRA_FIELD_2 + "','" + EXTRA_FIELD_3 + "'" + "),";
+                        allInsertInfo += "('" + EscapeSqlValue(cityName) + "','" + EscapeSqlValue(provinceName) + "','" + EscapeSqlValue(isCMCC) + "','" + EscapeSqlValue(BROADBAND_NETWORK_END_USER_COUNT) + "','" + EscapeSqlValue(FIXED_MOBILE_PENETRATION_RATE) + "','" + EscapeSqlValue(HD_IPTV_RATE) + "','" + EscapeSqlValue(mobileUserProportion) + "','" + EscapeSqlValue(mobileUserTargetScore) + "','" + EscapeSqlValue(LTE_TARGET_SCORE) + "','" + EscapeSqlValue(mobileLTENetworkSort) + "','" + EscapeSqlValue(fixedUserProportion) + "','" + EscapeSqlValue(fixedUserTargetScore) + "','" + EscapeSqlValue(fixedNetworkSort) + "','" + EscapeSqlValue(DATA_PROPORTION) + "','" + EscapeSqlValue(DATA_TARGET_SCORE) + "','" + EscapeSqlValue(DATA_NETWORK_SORT) + "','" + EscapeSqlValue(VIDEO_PROPORTION) + "','" + EscapeSqlValue(VIDEO_TARGET_SCORE) + "','" + EscapeSqlValue(VIDEO_NETWORK_SORT) + "','" + EscapeSqlValue(OTHER_TARGET_SCORE) + "','" + EscapeSqlValue(OTHER_NETWORK_SORT) + "','" + EscapeSqlValue(INTERNAL_TARGET_SCORE) + "','" + EscapeSqlValue(EXTERNAL_TARGET_SCORE) + "','" + EscapeSqlValue(REGIONAL_SORT) + "','" + EscapeSqlValue(EXTRA_FIELD_1) + "','" + EscapeSqlValue(EXTRA_FIELD_2) + "','" + EscapeSqlValue(EXTRA_FIELD_3) + "'" + "),";
                     }
                 }
             }
@@ -505,7 +514,7 @@ namespace RALRAVIA.Service
                                     R3 = firstR3[firstR3Index];
                                     ZB = R3 + secondR3[article - 1];
 
-                                    allInsertInfo += "('" + rid + "','" + sheetName + "','" + R3 + "','" + CITYID + "','" + ZB + "','" + INDEX + "','" + CITYSCORE + "','" + ZBZQ + "','" + DATE + "'" + "),";
+                                    allInsertInfo += "('" + rid + "','" + EscapeSqlValue(sheetName) + "','" + EscapeSqlValue(R3) + "','" + EscapeSqlValue(CITYID) + "','" + EscapeSqlValue(ZB) + "','" + EscapeSqlValue(INDEX) + "','" + EscapeSqlValue(CITYSCORE) + "','" + EscapeSqlValue(ZBZQ) + "','" + EscapeSqlValue(DATE) + "'" + "),";
                                 }
                             }
 
@@ -560,7 +569,7 @@ namespace RALRAVIA.Service
 
                     DISCORE = excelNPOITool.getCellValue(sheetName1, row, 4);
 
-                    allInsertInfo += "('" + rid + "','" + CITYNAME + "','" + DEPTNAME + "','" + DITYPENAME + "','" + DINAME + "','" + DISCORE + "'),";
+                    allInsertInfo += "('" + rid + "','" + EscapeSqlValue(CITYNAME) + "','" + EscapeSqlValue(DEPTNAME) + "','" + EscapeSqlValue(DITYPENAME) + "','" + EscapeSqlValue(DINAME) + "','" + EscapeSqlValue(DISCORE) + "'),";
                 }
             }
 
@@ -619,14 +628,14 @@ namespace RALRAVIA.Service
 
                         ERR_VALUE = excelNPOITool.getCellValue(sheetName, row, 1 + (i - 1) * 2);
 
-                        allInsertInfo += "('" + RATENAME + "','" + rid + "','" + RIDID + "','" + RATETYPE + "','" + ERR_VALUE + "'),";
+                        allInsertInfo += "('" + EscapeSqlValue(RATENAME) + "','" + rid + "','" + EscapeSqlValue(RIDID) + "','" + EscapeSqlValue(RATETYPE) + "','" + EscapeSqlValue(ERR_VALUE) + "'),";
                     }
 
                     var totalERR_VALUE = excelNPOITool.getCellValue(sheetName, row, 1 + AllBusinessList.Count * 2);
 
                     var totalRATENAME = excelNPOITool.getCellValue(sheetName, row, 2 + AllBusinessList.Count * 2);
 
-                    allInsertInfo += "('" + totalRATENAME + "','" + rid + "','" + RIDID + "','总分','" + totalERR_VALUE + "'),";
+                    allInsertInfo += "('" + EscapeSqlValue(totalRATENAME) + "','" + rid + "','" + EscapeSqlValue(RIDID) + "','总分','" + EscapeSqlValue(totalERR_VALUE) + "'),";
                 }
             }
 
@@ -738,6 +747,14 @@ namespace RALRAVIA.Service
                         PERIODNAME = tempDate.ToString("yyyy年M月");
                     }
 
+                    DIMSCORE = string.Empty;
+                    lastCMCCSCORE = string.Empty;
+                    lastCUCCSCORE = string.Empty;
+                    lastCTCCSCORE = string.Empty;
+                    CMCCDIMSCORE = string.Empty;
+                    CUCCDIMSCORE = string.Empty;
+                    CTCCDIMSCORE = string.Empty;
+
                     if (!string.IsNullOrEmpty(lastRidStr))
                     {
                         var lastRidInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_HOME_COMP", lastRidStr, INDEXNAME));
@@ -765,7 +782,7 @@ namespace RALRAVIA.Service
                         }
                     }
 
-                    allInsertInfo += "('" + rid + "','全网','" + BUSINAME + "','" + INDEXNAME + "','" + PERIODNAME + "','" + SCORE + "','" + CMCCSCORE + "','" + CUCCSCORE + "','" + CTCCSCORE + "','" + DIMSCORE + "','" + lastCMCCSCORE + "','" + lastCUCCSCORE + "','" + lastCTCCSCORE + "','" + CMCCDIMSCORE + "','" + CUCCDIMSCORE + "','" + CTCCDIMSCORE + "','" + OTHERCITY + "','" + BUSIID + "','" + REGIONALSORT + "','" + RIDTYPE + "'" + "),";
+                    allInsertInfo += "('" + rid + "','全网','" + EscapeSqlValue(BUSINAME) + "','" + EscapeSqlValue(INDEXNAME) + "','" + EscapeSqlValue(PERIODNAME) + "','" + EscapeSqlValue(SCORE) + "','" + EscapeSqlValue(CMCCSCORE) + "','" + EscapeSqlValue(CUCCSCORE) + "','" + EscapeSqlValue(CTCCSCORE) + "','" + EscapeSqlValue(DIMSCORE) + "','" + EscapeSqlValue(lastCMCCSCORE) + "','" + EscapeSqlValue(lastCUCCSCORE) + "','" + EscapeSqlValue(lastCTCCSCORE) + "','" + EscapeSqlValue(CMCCDIMSCORE) + "','" + EscapeSqlValue(CUCCDIMSCORE) + "','" + EscapeSqlValue(CTCCDIMSCORE) + "','" + EscapeSqlValue(OTHERCITY) + "','" + EscapeSqlValue(BUSIID) + "','" + EscapeSqlValue(REGIONALSORT) + "','" + EscapeSqlValue(RIDTYPE) + "'" + "),";
                 }
             }
 
@@ -843,7 +860,7 @@ namespace RALRAVIA.Service
                         CMCCSCORE = excelNPOITool.getCellValue(sheetName, row, 3 + (column - 1) * 6);
                         RIDType = excelNPOITool.getCellValue(sheetName, row, 4 + (column - 1) * 6);
 
-                        allInsertInfo += "('" + rid + "','" + t + "','" + CITYNAME + "','" + BUSIID + "','" + DIMSCORE + "','" + PERIODNAME + "','" + INDEXNAME + "','" + SCORE + "','" + CMCCSCORE + "','" + CUCCSCORE + "','" + CTCCSCORE + "','" + CMCCDIMSCORE + "','" + CUCCDIMSCORE + "','" + CTCCDIMSCORE + "','" + OTHERCITY + "','" + REGIONALSORT + "','" + SORTCHANGE + "','" + REMARK + "','','" + RIDType + "'" + "),";
+                        allInsertInfo += "('" + rid + "','" + EscapeSqlValue(t) + "','" + EscapeSqlValue(CITYNAME) + "','" + EscapeSqlValue(BUSIID) + "','" + EscapeSqlValue(DIMSCORE) + "','" + EscapeSqlValue(PERIODNAME) + "','" + EscapeSqlValue(INDEXNAME) + "','" + EscapeSqlValue(SCORE) + "','" + EscapeSqlValue(CMCCSCORE) + "','" + EscapeSqlValue(CUCCSCORE) + "','" + EscapeSqlValue(CTCCSCORE) + "','" + EscapeSqlValue(CMCCDIMSCORE) + "','" + EscapeSqlValue(CUCCDIMSCORE) + "','" + EscapeSqlValue(CTCCDIMSCORE) + "','" + EscapeSqlValue(OTHERCITY) + "','" + EscapeSqlValue(REGIONALSORT) + "','" + EscapeSqlValue(SORTCHANGE) + "','" + EscapeSqlValue(REMARK) + "','','" + EscapeSqlValue(RIDType) + "'" + "),";
                     }
                 }
             }
@@ -972,7 +989,16 @@ namespace RALRAVIA.Service
                         }
 
                         SCORE = excelNPOITool.getCellValue(sheetName2, sheetTwo_row, 1 + (sheetOne_row - 1) * 3);
-                        Convert.ToDouble(SCORE);
+                        if (!string.IsNullOrEmpty(SCORE))
+                        {
+                            Convert.ToDouble(SCORE);
+                        }
+
+                        lastRidSCORE = string.Empty;
+                        lastRidIDATA = string.Empty;
+                        lastRidRANK = string.Empty;
+                        ICHANGE = string.Empty;
+                        RANGE = string.Empty;
 
                         var lastRidSaveInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_INTER_COMP", lastRid, CITYNAME, INDEXNAME));
 
@@ -998,12 +1024,12 @@ namespace RALRAVIA.Service
                         // 对于非中国移动的其他城市，只保存部分数据
                         if (CITYNAME != "中国移动")
                         {
-                            allInsertInfo += "('','" + rid + "','" + CITYNAME + "','" + DIMSCORE + "','" + BUSINAME + "','" + INDEXNAME + "','" + PERIODNAME + "','" + WEIGHT + "','" + SCORE + "','" + INATION + "','" + IDATA + "','" + IMAX + "','" + lastRidSCORE + "','" + lastRidIDATA + "','" + lastRidRANK + "','" + ICHANGE + "','','','','','" + RIDTYPE + "'" + "),";
+                            allInsertInfo += "('','" + rid + "','" + EscapeSqlValue(CITYNAME) + "','" + EscapeSqlValue(DIMSCORE) + "','" + EscapeSqlValue(BUSINAME) + "','" + EscapeSqlValue(INDEXNAME) + "','" + EscapeSqlValue(PERIODNAME) + "','" + EscapeSqlValue(WEIGHT) + "','" + EscapeSqlValue(SCORE) + "','" + EscapeSqlValue(INATION) + "','" + EscapeSqlValue(IDATA) + "','" + EscapeSqlValue(IMAX) + "','" + EscapeSqlValue(lastRidSCORE) + "','" + EscapeSqlValue(lastRidIDATA) + "','" + EscapeSqlValue(lastRidRANK) + "','" + EscapeSqlValue(ICHANGE) + "','','','','','" + EscapeSqlValue(RIDTYPE) + "'" + "),";
                         }
                         // 对于中国移动的数据，其他都有值
                         else
                         {
-                            allInsertInfo += "(" + RANK + ",'" + rid + "','" + CITYNAME + "','" + DIMSCORE + "','" + BUSINAME + "','" + INDEXNAME + "','" + PERIODNAME + "','" + WEIGHT + "','" + SCORE + "','" + INATION + "','" + IDATA + "','" + IMAX + "','" + lastRidSCORE + "','" + lastRidIDATA + "','" + lastRidRANK + "','" + ICHANGE + "','" + RANGE + "','" + BUSIID + "','" + IMIN + "','" + IOP + "','" + RIDTYPE + "'" + "),";
+                            allInsertInfo += "(" + (string.IsNullOrEmpty(RANK) ? "''" : RANK) + ",'" + rid + "','" + EscapeSqlValue(CITYNAME) + "','" + EscapeSqlValue(DIMSCORE) + "','" + EscapeSqlValue(BUSINAME) + "','" + EscapeSqlValue(INDEXNAME) + "','" + EscapeSqlValue(PERIODNAME) + "','" + EscapeSqlValue(WEIGHT) + "','" + EscapeSqlValue(SCORE) + "','" + EscapeSqlValue(INATION) + "','" + EscapeSqlValue(IDATA) + "','" + EscapeSqlValue(IMAX) + "','" + EscapeSqlValue(lastRidSCORE) + "','" + EscapeSqlValue(lastRidIDATA) + "','" + EscapeSqlValue(lastRidRANK) + "','" + EscapeSqlValue(ICHANGE) + "','" + EscapeSqlValue(RANGE) + "','" + EscapeSqlValue(BUSIID) + "','" + EscapeSqlValue(IMIN) + "','" + EscapeSqlValue(IOP) + "','" + EscapeSqlValue(RIDTYPE) + "'" + "),";
                         }
                     }
                 }
