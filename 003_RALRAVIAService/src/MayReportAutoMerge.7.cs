@@ -88,6 +88,7 @@ namespace RALRAVIA.Service
                         break;
                     }
                     //查询历史数据
+                    lastScore = lastIData = lastBEST_DI = scoreChange = string.Empty;
                     DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_BUSI_COMP", new object[] { lastRid, cellNameValue, branchCompanyZb, "全网", dimName }));
                     if (lastData.Rows.Count != 0)
                     {
@@ -109,15 +110,15 @@ namespace RALRAVIA.Service
                         string week3 = period;
                         if (!string.IsNullOrEmpty(period) && Regex.IsMatch(period, "^-?[0-9.]+$"))
                         {
-                            DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToInt32(period));
+                            DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToDouble(period));
                             week3 = dtFrom1900.ToString("yyyy年M月");
                         }
 
-                        strSql = strSql + "('" + indicatorName + "','" + rid + "','全网','" + week3 + "','" + cellNameValue + "','" + dimName + "','" + colName + "','" + branchCompanyZb + "','" + week + "','" + itemScore + "','" + week1 + "','" + week2 + "','" + lastScore + "','" + lastIData + "','" + lastBEST_DI + "','" + rankTemp + "','" + cityNo + "','" + scoreChange + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(indicatorName) + "','" + rid + "','全网','" + EscapeSqlValue(week3) + "','" + EscapeSqlValue(cellNameValue) + "','" + EscapeSqlValue(dimName) + "','" + EscapeSqlValue(colName) + "','" + EscapeSqlValue(branchCompanyZb) + "','" + EscapeSqlValue(week) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(week1) + "','" + EscapeSqlValue(week2) + "','" + EscapeSqlValue(lastScore) + "','" + EscapeSqlValue(lastIData) + "','" + EscapeSqlValue(lastBEST_DI) + "','" + EscapeSqlValue(rankTemp) + "','" + EscapeSqlValue(cityNo) + "','" + EscapeSqlValue(scoreChange) + "'),";
                     }
                     else
                     {
-                        strSql = strSql + "('','" + rid + "','全网','','" + cellNameValue + "','" + dimName + "','','" + branchCompanyZb + "','','" + itemScore + "','','','','" + lastIData + "','','','" + cityNo + "','" + scoreChange + "'),";
+                        strSql = strSql + "('','" + rid + "','全网','','" + EscapeSqlValue(cellNameValue) + "','" + EscapeSqlValue(dimName) + "','','" + EscapeSqlValue(branchCompanyZb) + "','','" + EscapeSqlValue(itemScore) + "','','','','" + EscapeSqlValue(lastIData) + "','','','" + EscapeSqlValue(cityNo) + "','" + EscapeSqlValue(scoreChange) + "'),";
                     }
                 }
             }
@@ -205,6 +206,7 @@ namespace RALRAVIA.Service
                     paramNum = excelNPOITool.getCellValue(sheetName2, colC, rowC);
 
                     //查询历史数据
+                    last_IData = last_downAdjTopNumber = last_RankTemp = paramNumChange = rankChange = string.Empty;
                     DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_INTER_NEI_IN_SCORE", new object[] { lastRid, paramName, cityName, cityNoChin }));
                     if (lastData.Rows.Count != 0)
                     {
@@ -238,11 +240,11 @@ namespace RALRAVIA.Service
                             adjustTime1 = dtFrom1900.ToString("yyyy年M月");
                         }
 
-                        strSql = strSql + "('" + cellIdFlag + "','" + rid + "','" + cityNoChin + "','" + pci + "','" + paramName + "','" + cityName + "','" + adjustTime1 + "','" + paramNum + "','" + adjustTime + "','" + freBandValues + "','" + downAdjTopNumber + "','" + setBand40020 + "','" + last_IData + "','" + last_downAdjTopNumber + "','" + last_RankTemp + "','" + paramNumChange + "','" + rankChange + "','" + cityNoE + "','" + iRIp + "','" + ltePlanId + "','" + lowerTilt + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(cellIdFlag) + "','" + rid + "','" + EscapeSqlValue(cityNoChin) + "','" + EscapeSqlValue(pci) + "','" + EscapeSqlValue(paramName) + "','" + EscapeSqlValue(cityName) + "','" + EscapeSqlValue(adjustTime1) + "','" + EscapeSqlValue(paramNum) + "','" + EscapeSqlValue(adjustTime) + "','" + EscapeSqlValue(freBandValues) + "','" + EscapeSqlValue(downAdjTopNumber) + "','" + EscapeSqlValue(setBand40020) + "','" + EscapeSqlValue(last_IData) + "','" + EscapeSqlValue(last_downAdjTopNumber) + "','" + EscapeSqlValue(last_RankTemp) + "','" + EscapeSqlValue(paramNumChange) + "','" + EscapeSqlValue(rankChange) + "','" + EscapeSqlValue(cityNoE) + "','" + EscapeSqlValue(iRIp) + "','" + EscapeSqlValue(ltePlanId) + "','" + EscapeSqlValue(lowerTilt) + "'),";
                     }
                     else
                     {
-                        strSql = strSql + "('','" + rid + "','" + cityNoChin + "','','" + paramName + "','" + cityName + "','','" + paramNum + "','','" + freBandValues + "','" + downAdjTopNumber + "','" + setBand40020 + "','','" + last_downAdjTopNumber + "','','" + paramNumChange + "','','','','','" + lowerTilt + "'),";
+                        strSql = strSql + "('','" + rid + "','" + EscapeSqlValue(cityNoChin) + "','','" + EscapeSqlValue(paramName) + "','" + EscapeSqlValue(cityName) + "','','" + EscapeSqlValue(paramNum) + "','','" + EscapeSqlValue(freBandValues) + "','" + EscapeSqlValue(downAdjTopNumber) + "','" + EscapeSqlValue(setBand40020) + "','','" + EscapeSqlValue(last_downAdjTopNumber) + "','','" + EscapeSqlValue(paramNumChange) + "','','','','','" + EscapeSqlValue(lowerTilt) + "'),";
                     }
 
                 }
@@ -298,12 +300,12 @@ namespace RALRAVIA.Service
 
                     if (cityNo == "全网")
                     {
-                        strSql = strSql + "('" + cityNo + "','" + comment + "','" + finishTime + "','" + rid + "','" + topicDate + "','0'),";
+                        strSql = strSql + "('" + EscapeSqlValue(cityNo) + "','" + EscapeSqlValue(comment) + "','" + EscapeSqlValue(finishTime) + "','" + rid + "','" + EscapeSqlValue(topicDate) + "','0'),";
                     }
                     else
                     {
                         //市级需要和区域做区分
-                        strSql = strSql + "('" + cityNo + "','" + comment + "','" + finishTime + "','" + rid + "','" + topicDate + "','" + flag + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(cityNo) + "','" + EscapeSqlValue(comment) + "','" + EscapeSqlValue(finishTime) + "','" + rid + "','" + EscapeSqlValue(topicDate) + "','" + EscapeSqlValue(flag) + "'),";
                     }
                 }
 
@@ -617,12 +619,12 @@ namespace RALRAVIA.Service
                     itemScore = excelNPOITool.getCellValue(sheetName, row, 1);
                     if (returnValue == "城市")
                     {
-                        strSql = strSql + "('" + provinceName + "','" + rid + "','0','" + returnValue + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
-                        strSql = strSql + "('" + provinceName + "','" + rid + "','1','" + provinceName + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','0','" + EscapeSqlValue(returnValue) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','1','" + EscapeSqlValue(provinceName) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
                     }
                     else
                     {
-                        strSql = strSql + "('" + provinceName + "','" + rid + "','0','" + returnValue + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
+                        strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','0','" + EscapeSqlValue(returnValue) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
 
                     }
                     continue;
@@ -637,12 +639,12 @@ namespace RALRAVIA.Service
 
                         if (returnValue == "城市")
                         {
-                            strSql = strSql + "('" + provinceName + "','" + rid + "','0','" + returnValue + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
-                            strSql = strSql + "('" + provinceName + "','" + rid + "','1','" + provinceName + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
+                            strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','0','" + EscapeSqlValue(returnValue) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
+                            strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','1','" + EscapeSqlValue(provinceName) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
                         }
                         else
                         {
-                            strSql = strSql + "('" + provinceName + "','" + rid + "','0','" + returnValue + "','" + itemName + "','" + itemScore + "','" + topicDate1 + "'),";
+                            strSql = strSql + "('" + EscapeSqlValue(provinceName) + "','" + rid + "','0','" + EscapeSqlValue(returnValue) + "','" + EscapeSqlValue(itemName) + "','" + EscapeSqlValue(itemScore) + "','" + EscapeSqlValue(topicDate1) + "'),";
                         }
                     }
                 }
