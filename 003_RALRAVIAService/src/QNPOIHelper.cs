@@ -254,10 +254,10 @@ namespace RALRAVIA.Service
                     case "System.Int32":
                     case "System.Int64":
                     case "System.Byte":
-                        // Int64 values also go through int.TryParse, so a value above
-                        // Int32.MaxValue, e.g. 3000000000, fails to parse and is written as 0.
-                        int intV = 0;
-                        int.TryParse(cellValue, out intV);
+                        // All integer types are parsed as long, so Int64 values keep their range.
+                        // A failed parse writes 0.
+                        long intV = 0;
+                        long.TryParse(cellValue, out intV);
                         row.CreateCell(colNum).SetCellValue(intV);
                         break;
                     case "System.Decimal":
