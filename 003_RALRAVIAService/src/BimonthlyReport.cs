@@ -1687,8 +1687,8 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             }
         }
         /// <summary>
-        /// Formats a number for report text. Anything below 1e-7, which includes every negative
-        /// value, becomes "0". Exactly 100 prints as an integer. Values under 0.005, or between
+        /// Formats a number for report text. Anything whose magnitude is below 1e-7 becomes "0";
+        /// a negative value keeps its sign. Exactly 100 prints as an integer. Values under 0.005, or between
         /// 99.995 and 100, keep 4 decimals so they don't round to 0 or 100. Everything else is
         /// rounded half away from zero to 2 decimals, and the ".00" is dropped when the result is
         /// whole. Examples: 12.345 gives "12.35", 12.0 gives "12", 0.0031 gives "0.0031", 99.9981
@@ -1700,9 +1700,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             {
                 double origDataDouble = Convert.ToDouble(origData);
                 // orig data < 1e-7 return 0
-                bool less1e7 = origDataDouble < 0.0000001;
-                // This test is signed, not on the absolute value, so -3.2 also prints as "0". The
-                // later absData checks only ever see positive values.
+                bool less1e7 = Math.Abs(origDataDouble) < 0.0000001;
                 if (less1e7)
                 {
                     return "0";
