@@ -1446,7 +1446,7 @@ namespace RALRAVIA.Service
                 string timeDes = timeDesT;
                 if (!string.IsNullOrEmpty(timeDesT) && Regex.IsMatch(timeDesT, @"^-?[0-9.]+$"))
                 {
-                    DateTime outValue = DateTime.FromOADate(Convert.ToInt32(timeDesT));
+                    DateTime outValue = DateTime.FromOADate(Convert.ToDouble(timeDesT));
                     timeDes = outValue.ToString("yyyy年M月");
                 }
 
@@ -1607,7 +1607,7 @@ namespace RALRAVIA.Service
                 string timeDes = timeDesT;
                 if (!string.IsNullOrEmpty(timeDesT) && Regex.IsMatch(timeDesT, @"^-?[0-9.]+$"))
                 {
-                    DateTime outValue = DateTime.FromOADate(Convert.ToInt32(timeDesT));
+                    DateTime outValue = DateTime.FromOADate(Convert.ToDouble(timeDesT));
                     timeDes = outValue.ToString("yyyy年M月");
                 }
 
@@ -1765,7 +1765,7 @@ namespace RALRAVIA.Service
                         string timeDes = times;
                         if (!string.IsNullOrEmpty(times) && Regex.IsMatch(times, @"^-?[0-9.]+$"))
                         {
-                            DateTime outValue = DateTime.FromOADate(Convert.ToInt32(times));
+                            DateTime outValue = DateTime.FromOADate(Convert.ToDouble(times));
                             timeDes = outValue.ToString("yyyy年M月");
                         }
 
@@ -1887,7 +1887,7 @@ namespace RALRAVIA.Service
                         timeDes = times;
                         if (!string.IsNullOrEmpty(times) && Regex.IsMatch(times, @"^-?[0-9.]+$"))
                         {
-                            DateTime outValue = DateTime.FromOADate(Convert.ToInt32(times));
+                            DateTime outValue = DateTime.FromOADate(Convert.ToDouble(times));
                             timeDes = outValue.ToString("yyyy年M月");
                         }
                         sql += "('" + EscapeSqlValue(Iorder) + "','" + EscapeSqlValue(rid) + "','" + EscapeSqlValue(indexName) + "','" + EscapeSqlValue(iData) + "','" + EscapeSqlValue(city) + "','" + EscapeSqlValue(SDIName) + "','" + EscapeSqlValue(timeDes) + "','" + EscapeSqlValue(busiID) + "','" + EscapeSqlValue(order) + "','" + EscapeSqlValue(busiScore) + "','" + EscapeSqlValue(thisScore) + "','" + EscapeSqlValue(thisRank) + "','" + EscapeSqlValue(lastScore) + "','" + EscapeSqlValue(lastIdata) + "','" + EscapeSqlValue(lastBestIdata) + "','" + EscapeSqlValue(change1) + "','" + EscapeSqlValue(change2) + "','" + EscapeSqlValue(busiNam) + "','" + EscapeSqlValue(NieBorder) + "','" + EscapeSqlValue(BorderN) + "','" + EscapeSqlValue(timeDesT) + "'),";
@@ -2221,7 +2221,7 @@ namespace RALRAVIA.Service
             DateString = valueIndex;
             if (!string.IsNullOrEmpty(valueIndex) && Regex.IsMatch(valueIndex, @"^-?[0-9.]+$"))
             {
-                DateString = DateTime.FromOADate(Convert.ToInt32(valueIndex)).ToString("yyyy年M月");
+                DateString = DateTime.FromOADate(Convert.ToDouble(valueIndex)).ToString("yyyy年M月");
             }
             int flag = 0;
             int num = 6;

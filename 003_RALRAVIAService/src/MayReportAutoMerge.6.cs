@@ -743,7 +743,7 @@ namespace RALRAVIA.Service
                     PERIODNAME = excelNPOITool.getCellValue(sheetName, row, 10);
                     if (!string.IsNullOrEmpty(PERIODNAME) && Regex.IsMatch(PERIODNAME, "^-?[0-9.]+$"))
                     {
-                        var tempDate = DateTime.FromOADate(Convert.ToInt32(PERIODNAME));
+                        var tempDate = DateTime.FromOADate(Convert.ToDouble(PERIODNAME));
                         PERIODNAME = tempDate.ToString("yyyy年M月");
                     }
 
@@ -972,7 +972,7 @@ namespace RALRAVIA.Service
                     PERIODNAME = excelNPOITool.getCellValue(sheetName1, sheetOne_row, 13);
                     if (!string.IsNullOrEmpty(PERIODNAME) && Regex.IsMatch(PERIODNAME, "^-?[0-9.]+$"))
                     {
-                        var tempDate = DateTime.FromOADate(Convert.ToInt32(PERIODNAME));
+                        var tempDate = DateTime.FromOADate(Convert.ToDouble(PERIODNAME));
                         PERIODNAME = tempDate.ToString("yyyy年M月");
                     }
 

@@ -236,7 +236,7 @@ namespace RALRAVIA.Service
                         string adjustTime1 = cellId;
                         if (!string.IsNullOrEmpty(cellId) && Regex.IsMatch(cellId, "^-?[0-9.]+$"))
                         {
-                            DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToInt32(cellId));
+                            DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToDouble(cellId));
                             adjustTime1 = dtFrom1900.ToString("yyyy年M月");
                         }
 
@@ -599,7 +599,7 @@ namespace RALRAVIA.Service
             string topicDate1 = topicDate;
             if (!string.IsNullOrEmpty(topicDate) && Regex.IsMatch(topicDate, "^-?[0-9.]+$"))
             {
-                DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToInt32(topicDate));
+                DateTime dtFrom1900 = DateTime.FromOADate(Convert.ToDouble(topicDate));
                 topicDate1 = dtFrom1900.ToString("yyyy年M月");
             }
             int rowSha = 0;
