@@ -849,10 +849,8 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
 
                     }
 
-                    // Both ranks are parsed as integers, so an empty overall RANK throws here. The
-                    // rank check in the If_Worse block below guards against that; this one
-                    // doesn't.
-                    if (Convert.ToInt32(busiScore[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit)) {
+                    // An empty overall RANK skips this line, as in the If_Worse block below.
+                    if (!string.IsNullOrEmpty(busiScore[0]["RANK"].ToString()) && Convert.ToInt32(busiScore[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit)) {
                         // The rank limit is turned into a "bottom N" count out of 31 provinces. A
                         // limit of 21 reads as 后10名.
                         beginStr = "网络与业务质量综合指数位于全网后" + Convert.ToString(31 - Convert.ToInt32(qrPart1.TotalRanklimit)) + "名";

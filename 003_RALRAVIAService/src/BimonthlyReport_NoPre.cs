@@ -791,9 +791,9 @@ namespace RALRAVIA.Service
                         sb.Clear();
                     }
 
-                    // RANK is converted to an integer here, so an empty overall rank throws. The
-                    // "last N" figure assumes 31 provinces: a limit of 25 gives "后6名".
-                    if (Convert.ToInt32(row_all[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
+                    // An empty overall rank skips this line. The "last N" figure assumes 31
+                    // provinces: a limit of 25 gives "后6名".
+                    if (!String.IsNullOrEmpty(row_all[0]["RANK"].ToString()) && Convert.ToInt32(row_all[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
                     {
                         constr = "网络与业务质量综合指数位于全网后" + Convert.ToString((31 - Convert.ToInt32(qrPart1.TotalRanklimit))) + "名";
                         oneProvinceWord.ExportTxt(constr,

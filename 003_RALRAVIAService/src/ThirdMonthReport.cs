@@ -678,7 +678,7 @@ namespace RALRAVIA.Service
                         firstField.Clear();
                     }
 
-                    if (Convert.ToInt32(xr[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
+                    if (!string.IsNullOrEmpty(xr[0]["RANK"].ToString()) && Convert.ToInt32(xr[0]["RANK"]) > Convert.ToInt32(qrPart1.TotalRanklimit))
                     {
                         str_mid = "网络与业务质量综合指数位于全网后" + Convert.ToString(31 - Convert.ToInt32(qrPart1.TotalRanklimit)) + "名";
                         oneProvinceWord.ExportTxt(str_mid, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
