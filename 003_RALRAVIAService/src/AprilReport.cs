@@ -1099,9 +1099,10 @@ namespace RALRAVIA.Service
                 sql = GetCityBusiInsertSql(excelNPOITool, rid, sheetName);
                 service.RunSQL(service.getSQL("Insert_APP_CITY_BUSI", sql));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                FileLog.WriteLog("Exception：" + rid + ex.Message.ToString());
+                throw;
             }
             finally
             {
