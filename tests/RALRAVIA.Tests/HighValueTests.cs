@@ -78,7 +78,7 @@ namespace RALRAVIA.Tests
                 "a,b,c,d,e,f,g,h,100,j,2001,l,m,n,116.1234567,39.7654321\n" +
                 "a,b,c,d,e,f,g,h,101,j,2002,l,m,n,116.2,39.8\n" +
                 "a,b,c,d,e,f,g,h,109,j,2002,l,m,n,117,40\n" +
-                "a,b,c,d,e,f,g,h,102,j,2003,l,m,n,116.3,39.9\n");
+                "a,b,c,d,e,f,g,h,102,j,2003,l,m,n,116.3,39.9\n合计,4\n");
             File.WriteAllText(dir + "score.csv", "ECI,SCORE\n2002,95.5\n2009,90\n2001,88.123456789\n2003,70\n");
             var job = new HighValueCellInputExport(dir + "out" + Path.DirectorySeparatorChar, dir + "score.csv", dir + "info.csv", "top.csv", limit, way);
             job.dCellInfo = job.ReadCellInfoCSV();
@@ -91,7 +91,8 @@ namespace RALRAVIA.Tests
         public void CellInputExport_WritesTheTopScoredCellsWithTheirSite()
         {
             // 3 cells by count: 2009 has no parameters and is skipped but uses up a place;
-            // the first row of a repeated ECI wins; coordinates keep 6 decimals, scores 8.
+            // the first row of a repeated ECI wins; coordinates keep 6 decimals, scores 8; the short
+            // closing row is skipped.
             Assert.Equal("2002,101,116.2,39.8,95.5|2001,100,116.123457,39.765432,88.12345679", InputExport(3, 1));
         }
 
@@ -182,6 +183,7 @@ namespace RALRAVIA.Tests
         [InlineData("0.9", "0.93", "0.94", "2000", 1, "中", "中")]
         [InlineData("0.96", "0", "0.9", "2000", 2, "好", "好")]
         [InlineData("0.79", "0", "0", "999", 1, "无", "无")]
+        [InlineData("0.79", "0", "", "999", 1, "无", "无")]
         public void HighValueAnalyze_CoverageRatings(string yd, string lt, string dx, string mr, int scene, string own, string competitor)
         {
             IWorkbook wb = Analyze(j => j == 100 ? new[] { yd, lt, dx, mr } : new[] { "0.95", "", "", "2000" }, scene, out string result);

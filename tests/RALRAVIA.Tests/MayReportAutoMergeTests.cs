@@ -90,6 +90,18 @@ namespace RALRAVIA.Tests
                 "ShortboardBusiNum", "WorserDimNum", "WorserDimNames", "WorserBusiNum", "WorserBusiNames" }.Select(c => row.Rows[0][c].ToString())));
         }
 
+        /// <summary>综合排名为空：报告照常生成，只略去“综合指数位于全网后”一句</summary>
+        [Fact]
+        public void Province_WithoutOverallRank_LeavesOutTheOverallBottomLine()
+        {
+            MySqlHelpers.ExecuteNonQuery("UPDATE TB_BUSI_SCORE SET `RANK` = NULL WHERE RID = '" + Rid + "' AND CITY_NO = '广东' AND SBUSIID = '0000'");
+            Assert.Null(Job(5, 2, 0).ExportAllWord(Rid, "广东", Limits(), Qid));
+
+            var text = Doc(dir + "word" + Sep + "集团数据-中国移动四轮十维网络质量评估报告-广东册-绝对.docx");
+            Assert.Contains("移动网络、家宽业务、政企业务、新业务4轮业务全网排名位于后29名", text);
+            Assert.DoesNotContain("网络与业务质量综合指数位于全网后29名", text);
+        }
+
         [Fact]
         public void Country_WritesBelowStandardTable_AndOneChartPerDimension()
         {
@@ -118,6 +130,18 @@ namespace RALRAVIA.Tests
             // 四轮展开描述取配对的分省报告，以“总部及省报数据”开头
             Assert.Contains("总部及省报数据中，移动网络速率1维度全网排名位于后10名。", text);
             Assert.Equal(1, MySqlHelpers.GetDataTable("SELECT * FROM TB_QREPORT_FeedbackCollect WHERE QId = '" + LastRid + "' AND RID = '" + LastRid + "'").Rows.Count);
+        }
+
+        /// <summary>混合数据中总部数据缺某一轮的得分：该轮两张表都不出，其余照常</summary>
+        [Fact]
+        public void MixedReport_BusinessWithoutHeadquartersScore_LeavesOutItsTables()
+        {
+            MySqlHelpers.ExecuteNonQuery("DELETE FROM TB_BUSI_SCORE WHERE RID = '" + Rid + "' AND CITY_NO = '广东' AND SBUSIID = 'B08'");
+            Assert.Null(Job(5, 2, 2).ExportAllWord(Rid, "广东", Limits(), Qid));
+
+            var text = Doc(dir + "word" + Sep + "中国移动四轮十维网络质量评估报告-广东册-绝对.docx");
+            Assert.Contains("2、移动网络（总部及省报数据）", text);
+            Assert.DoesNotContain(text, t => t.Contains("新业务（总部"));
         }
 
         [Theory]
