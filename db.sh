@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts MariaDB on this machine (127.0.0.1:3306), creates the database and the user that the
-# App.config connection string names, and loads 002_RALRAVIADataAccess/QcData/schema.sql.
+# App.config connection string names, and loads RALRAVIADataAccess/QcData/schema.sql.
 set -euo pipefail
 cd "$(dirname "$0")"
 if ! mysqladmin ping --silent 2>/dev/null; then
@@ -21,6 +21,6 @@ FLUSH PRIVILEGES;
 -- connection string) is made to mean utf8mb4 by leaving UTF8_IS_UTF8MB3 out.
 SET GLOBAL old_mode = 'NO_NULL_COLLATION_IDS';
 SQL
-if [ -f 002_RALRAVIADataAccess/QcData/schema.sql ]; then
-  mysql -uroot ralravia < 002_RALRAVIADataAccess/QcData/schema.sql
+if [ -f RALRAVIADataAccess/QcData/schema.sql ]; then
+  mysql -uroot ralravia < RALRAVIADataAccess/QcData/schema.sql
 fi

@@ -55,12 +55,12 @@ namespace RALRAVIA.Tests
             return Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N")) + Sep;
         }
 
-        /// <summary>随主代码提供的模板目录（003_RALRAVIAService/template/，以分隔符结尾），以其中的 file 认出</summary>
+        /// <summary>随主代码提供的模板目录（RALRAVIAService/template/，以分隔符结尾），以其中的 file 认出</summary>
         public static string TemplateDir(string file = "Radar.xlsx")
         {
             for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
             {
-                string path = Path.Combine(d.FullName, "003_RALRAVIAService", "template");
+                string path = Path.Combine(d.FullName, "RALRAVIAService", "template");
                 if (File.Exists(Path.Combine(path, file)))
                 {
                     return path + Sep;

@@ -1,15 +1,15 @@
 -- Schema of the report service's MySQL database (MariaDB 10.11, utf8mb4), loaded by ./db.sh into a
 -- freshly created database. Table names are case-sensitive on this server: they are spelled as the
--- SQL in 003_RALRAVIAService names them.
+-- SQL in RALRAVIAService names them.
 --
--- Organised in sections, one per issue. A later section adds its own tables with CREATE TABLE and
+-- Organised in sections, one per job. A later section adds its own tables with CREATE TABLE and
 -- the columns its named SQL needs on an existing table with ALTER TABLE ... ADD COLUMN; it does not
 -- edit an earlier section. Scores and data values are text (the SQL compares them with '' and tests
 -- them with REGEXP, and MySQL turns them into numbers in arithmetic); ranks, counts, flags and
 -- statuses are signed integers (the SQL subtracts ranks from each other).
 
 -- =====================================================================================
--- Section: data access (the tables and columns that the inline SQL in 003 names)
+-- Section: data access (the tables and columns that the inline SQL in RALRAVIAService names)
 -- =====================================================================================
 
 -- Report rounds: a round and the round it is compared with.
