@@ -421,18 +421,17 @@ namespace RALRAVIA.Service
                       SecondLevelFontStyle.Underline, SecondLevelFontStyle.Delline,
                       SecondLevelFontStyle.Font_Bold, SecondLevelFontStyle.Font_italic, SecondLevelFontStyle.FontSize, 2, false);
 
-                    foreach (string CityRow in lBusiOrder)
+                    foreach (string busiId in lBusiOrder)
                     {
-                        // Despite the variable name, lBusiOrder holds business ids here. Each
-                        // business that has rows in the province set is described, in the
+                        // Each business that has rows in the province set is described, in the
                         // configured order.
-                        DataRow[] realWireRow = dtBusiDimScore_Last.Select("SBusiId='" + CityRow + "'");
-                        if (realWireRow.Length != 0)
+                        DataRow[] busiDimRows = dtBusiDimScore_Last.Select("SBusiId='" + busiId + "'");
+                        if (busiDimRows.Length != 0)
                         {
-                            DataRow[] realWireRow_GroupByDimScore = dtBusiScore_Last.Select("SBUSIID='" + CityRow + "'");
+                            DataRow[] busiScoreRows = dtBusiScore_Last.Select("SBUSIID='" + busiId + "'");
                             // Passes the business's overall rank and previous rank taken from the
                             // province-set score table.
-                            FourField2(helper, realWireRow, qrPart1, proRid, province, realWireRow_GroupByDimScore[0]["RANK"].ToString(), realWireRow_GroupByDimScore[0]["LASTRANK"].ToString());
+                            FourField2(helper, busiDimRows, qrPart1, proRid, province, busiScoreRows[0]["RANK"].ToString(), busiScoreRows[0]["LASTRANK"].ToString());
                         }
                     }
                     GetCompINDes(proRid, province, helper);
