@@ -121,8 +121,8 @@ namespace RALRAVIA.Service
 
             lSatiSDIIds1.Add(NetSatiSDIId);
             lSatiSDIIds1.Add(NetSatiSDIId1);
-            lSatiSDIIds1.Add("B05D02S002I00400");
-            lSatiSDIIds1.Add("B05D02S002I00400");
+            lSatiSDIIds1.Add(NetSatiSDIId2);
+            lSatiSDIIds1.Add(NetSatiSDIId3);
 
 
             lBusiOrder.Add("B05");
@@ -537,7 +537,7 @@ namespace RALRAVIA.Service
             #region
 
             string descStr = string.Empty;
-            Dictionary<string, List<string>> dRankBetterDim = new Dictionary<string, List<string>>();
+            Dictionary<string, List<string>> dShortBoardDim = new Dictionary<string, List<string>>();
             Dictionary<string, List<string>> dRankWorseDim = new Dictionary<string, List<string>>();
             int shorterNum = 0;
             int worserNum = 0;
@@ -650,7 +650,7 @@ namespace RALRAVIA.Service
                         List<string> tempResult = new List<string>();
                         tempResult.Add(dimScore);
                         tempResult.Add(dimLastScore);
-                        dRankBetterDim.Add(tableStr[i + 4, 0], tempResult);
+                        dShortBoardDim.Add(tableStr[i + 4, 0], tempResult);
                         shorterNum++;
                     }
                 }
@@ -745,7 +745,7 @@ namespace RALRAVIA.Service
                     {
                         isHaveshorter = true;
                         oneProvinceWord.ExportTxtWithoutChangeline(year + "年第" + quarter + "期", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
-                        foreach (KeyValuePair<string, List<string>> pair in dRankBetterDim)
+                        foreach (KeyValuePair<string, List<string>> pair in dShortBoardDim)
                         {
                             string dimName = pair.Key;
                             oneProvinceWord.ExportTxtWithoutChangeline(dimName, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -2392,9 +2392,7 @@ namespace RALRAVIA.Service
         /// <returns></returns>
         public string GetUnit(string unitName, string noUnitName)
         {
-            string noUnitNameT = noUnitName;
-            string ind = unitName.Replace(noUnitNameT, "");
-            return ind;
+            return unitName.Replace(noUnitName, "");
 
         }
 
@@ -2410,63 +2408,63 @@ namespace RALRAVIA.Service
         /// <returns></returns>
         private string CHANGE_DIS(string sdiName, string changE_LIMIT, double score, double lasT_SCORE, string IISPositive, int rankChangeFlag)
         {
-            double a1 = 0;
-            string i = "";
-            string m = rankChangeFlag == 1 ? "劣化明显" : "劣化";
-            string n = rankChangeFlag == 1 ? "改善明显" : "提升";
-            string j = rankChangeFlag == 1 ? "变化不大" : "持平";
+            double changeLimit = 0;
+            string changeDes = "";
+            string worseText = rankChangeFlag == 1 ? "劣化明显" : "劣化";
+            string betterText = rankChangeFlag == 1 ? "改善明显" : "提升";
+            string stableText = rankChangeFlag == 1 ? "变化不大" : "持平";
             if (sdiName.Contains("%") | sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
             {
                 if (sdiName.Contains("满意度") | sdiName.Contains("万用户投诉比") | sdiName.Contains("万投比"))
                 {
                     if (changE_LIMIT == string.Empty)
                     {
-                        a1 = 0.01;
+                        changeLimit = 0.01;
                     }
                     else
                     {
-                        a1 = Convert.ToDouble(changE_LIMIT);
+                        changeLimit = Convert.ToDouble(changE_LIMIT);
                     }
                 }
                 else
                 {
                     if (changE_LIMIT == string.Empty)
                     {
-                        a1 = 1;
+                        changeLimit = 1;
                     }
                     else
                     {
-                        a1 = Convert.ToDouble(changE_LIMIT) * 100;
+                        changeLimit = Convert.ToDouble(changE_LIMIT) * 100;
                     }
                 }
                 if (IISPositive == "0")
                 {
-                    if (score - lasT_SCORE <= -a1)
+                    if (score - lasT_SCORE <= -changeLimit)
                     {
-                        i = m;
+                        changeDes = worseText;
                     }
-                    else if (score - lasT_SCORE >= a1)
+                    else if (score - lasT_SCORE >= changeLimit)
                     {
-                        i = n;
+                        changeDes = betterText;
                     }
                     else
                     {
-                        i = j;
+                        changeDes = stableText;
                     }
                 }
                 else if (IISPositive == "1")
                 {
-                    if (score - lasT_SCORE <= -a1)
+                    if (score - lasT_SCORE <= -changeLimit)
                     {
-                        i = n;
+                        changeDes = betterText;
                     }
-                    else if (score - lasT_SCORE >= a1)
+                    else if (score - lasT_SCORE >= changeLimit)
                     {
-                        i = m;
+                        changeDes = worseText;
                     }
                     else
                     {
-                        i = j;
+                        changeDes = stableText;
                     }
                 }
             }
@@ -2474,43 +2472,43 @@ namespace RALRAVIA.Service
             {
                 if (changE_LIMIT == string.Empty)
                 {
-                    a1 = 0.01;
+                    changeLimit = 0.01;
                 }
                 else
                 {
-                    a1 = Convert.ToDouble(changE_LIMIT);
+                    changeLimit = Convert.ToDouble(changE_LIMIT);
                 }
                 if (IISPositive == "0")
                 {
                     if (lasT_SCORE != 0)
                     {
-                        if (score / lasT_SCORE - 1 <= -a1)
+                        if (score / lasT_SCORE - 1 <= -changeLimit)
                         {
-                            i = m;
+                            changeDes = worseText;
                         }
-                        else if (score / lasT_SCORE - 1 >= a1)
+                        else if (score / lasT_SCORE - 1 >= changeLimit)
                         {
-                            i = n;
+                            changeDes = betterText;
                         }
                         else
                         {
-                            i = j;
+                            changeDes = stableText;
                         }
                     }
 
                     else
                     {
-                        if (score - lasT_SCORE <= -a1)
+                        if (score - lasT_SCORE <= -changeLimit)
                         {
-                            i = m;
+                            changeDes = worseText;
                         }
-                        else if (score - lasT_SCORE >= a1)
+                        else if (score - lasT_SCORE >= changeLimit)
                         {
-                            i = n;
+                            changeDes = betterText;
                         }
                         else
                         {
-                            i = j;
+                            changeDes = stableText;
                         }
                     }
                 }
@@ -2518,40 +2516,40 @@ namespace RALRAVIA.Service
                 {
                     if (lasT_SCORE != 0)
                     {
-                        if (score / lasT_SCORE - 1 <= -a1)
+                        if (score / lasT_SCORE - 1 <= -changeLimit)
                         {
-                            i = n;
+                            changeDes = betterText;
                         }
-                        else if (score / lasT_SCORE - 1 >= a1)
+                        else if (score / lasT_SCORE - 1 >= changeLimit)
                         {
-                            i = m;
+                            changeDes = worseText;
                         }
                         else
                         {
-                            i = j;
+                            changeDes = stableText;
                         }
                     }
 
                     else
                     {
-                        if (score - lasT_SCORE <= -a1)
+                        if (score - lasT_SCORE <= -changeLimit)
                         {
-                            i = n;
+                            changeDes = betterText;
                         }
-                        else if (score - lasT_SCORE >= a1)
+                        else if (score - lasT_SCORE >= changeLimit)
                         {
-                            i = m;
+                            changeDes = worseText;
                         }
                         else
                         {
-                            i = j;
+                            changeDes = stableText;
                         }
                     }
                 }
 
 
             }
-            return i;
+            return changeDes;
         }
 
         /// <summary>
@@ -2893,14 +2891,14 @@ namespace RALRAVIA.Service
             int limnum = 0;
             int worsenum = 0;
             //全国地市业务排名超过10名
-            bool noeed = busiRank != "" && Convert.ToInt32(busiRank) > Convert.ToInt32(qrPart1.DimRanklimit);
-            if (noeed)
+            bool busiRankOverLimit = busiRank != "" && Convert.ToInt32(busiRank) > Convert.ToInt32(qrPart1.DimRanklimit);
+            if (busiRankOverLimit)
             {
                 dimLimit += dataOriginTxt + "中，" + busiName + "全网排名位于后10名";
             }
             if (busiRank != "" && busiLastRank != "" && Convert.ToInt32(busiRank) - Convert.ToInt32(busiLastRank) > Convert.ToInt32(qrPart1.DimRankWorselimit))
             {
-                dimLimit += (noeed ? "，" : dataOriginTxt + "中，" + busiName) + "相比上期劣化明显，超过5名。";
+                dimLimit += (busiRankOverLimit ? "，" : dataOriginTxt + "中，" + busiName) + "相比上期劣化明显，超过5名。";
             }
             bool isHave = false;
             for (int i = 0; i < row.Length; i++)//找到维度里劣化的指标
