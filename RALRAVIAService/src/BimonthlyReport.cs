@@ -261,7 +261,7 @@ namespace RALRAVIA.Service
                     List<string> rowData = new List<string>();
                     for (int j = 0; j < totCols; j++)
                     {
-                        rowData.Add(excelNPOITool.getCellValue(sheetName, i, j).ToString());
+                        rowData.Add(excelNPOITool.getCellValue(sheetName, i, j));
                     }
                     container.Add(cityName, rowData);
                 }
@@ -516,9 +516,9 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
                     {
                         if (IsNumber(indRow["iData"].ToString()) && IsNumber(indRow["lasT_SCORE"].ToString()))
                         {
-                            string lt_rankChange = CHANGE_DIS(indRow["sdiName"].ToString(), indRow["changE_LIMIT"].ToString(), Convert.ToDouble(HandleDecimal(indRow["iData"].ToString())),
+                            string valueChange = CHANGE_DIS(indRow["sdiName"].ToString(), indRow["changE_LIMIT"].ToString(), Convert.ToDouble(HandleDecimal(indRow["iData"].ToString())),
 Convert.ToDouble(HandleDecimal(indRow["lasT_SCORE"].ToString())), indRow["iISPositive"].ToString(), 0);
-                            switch (lt_rankChange)
+                            switch (valueChange)
                             {
                                 case "劣化":
                                     worseCount++;
@@ -653,12 +653,12 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, Paragr
                                 // better, the weaker competitor value is taken as the comparison
                                 // point. Otherwise the stronger one is. The opponent named is the
                                 // one whose value is kept.
-                                bool isMore4g=lSatiSDIIds1.Contains(comp_defeats[i]["sdiid"].ToString())||(comp_defeats[i]["iISPositive"].ToString() == "1");
+                                bool lowerIsStronger=lSatiSDIIds1.Contains(comp_defeats[i]["sdiid"].ToString())||(comp_defeats[i]["iISPositive"].ToString() == "1");
                                 if (comp_defeats[i]["iDataLT"].ToString() != "" && comp_defeats[i]["iDataDX"].ToString() != "") {
                                     lt_data = Convert.ToDouble(comp_defeats[i]["iDataLT"]);
                                     dx_data = Convert.ToDouble(comp_defeats[i]["iDataDX"]);
 
-                                    if ((isMore4g?lt_data:dx_data) <= (isMore4g?dx_data:lt_data)) {
+                                    if ((lowerIsStronger?lt_data:dx_data) <= (lowerIsStronger?dx_data:lt_data)) {
                                         opp_data = lt_data;
                                         opp_Name = "联通";
                                     } else {
@@ -1214,7 +1214,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
         /// <param name="oneProvinceWord"></param>
         private void GenerateBusiDimTable(DataRow[] row_dim, DataRow row_busiRank, string SBusiId, WordHelper oneProvinceWord, string province, QRPart1 qrPart1)
         {
-            string blankString = row_dim[0]["BusinessName"].ToString().Replace(busiNamePrefix, "");
+            string busiName = row_dim[0]["BusinessName"].ToString().Replace(busiNamePrefix, "");
             string overRankString = string.Empty;
             string downRankString = string.Empty;
             int overRankCount = 0;
@@ -1226,7 +1226,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             //设置表格头
             oneProvinceTable[0, 0] = "四轮驱动";
             oneProvinceTable[0, 1] = "维度";
-            oneProvinceTable[0, 2] = province + blankString + "各维度全国排名情况";
+            oneProvinceTable[0, 2] = province + busiName + "各维度全国排名情况";
             oneProvinceTable[0, 3] = "";
             oneProvinceTable[0, 4] = "";
             oneProvinceTable[0, 4] = "";
@@ -1256,7 +1256,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             oneProvinceTable[2, 8] = "";
             oneProvinceTable[2, 9] = "";
 
-            oneProvinceTable[3, 0] = blankString;
+            oneProvinceTable[3, 0] = busiName;
             oneProvinceTable[3, 1] = "汇总";
             string currRank = row_busiRank["RANK"].ToString();
             string lastRank = row_busiRank["LASTRANK"].ToString();
@@ -1285,7 +1285,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             if (type == 2)
             {
                 // The 新业务 business has no HQ-only ranking, so those cells always show "-".
-                if (blankString == "新业务")
+                if (busiName == "新业务")
                 {
                     oneProvinceTable[3, 2] = "-";
                     oneProvinceTable[3, 3] = "-";
@@ -1307,7 +1307,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             }
             else
             {
-                if (blankString == "新业务")
+                if (busiName == "新业务")
                 {
                     oneProvinceTable[3, 2] = "-";
                     oneProvinceTable[3, 3] = "-";
@@ -1373,7 +1373,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
                 if (type == 2)
                 {
                     // These dimensions have no HQ-only ranking and always show "-" in columns 2–4.
-                    if ((blankString == "新业务") || "B05D04" == row_dim[i]["SDimID"].ToString() || "B05D09" == row_dim[i]["SDimID"].ToString() ||
+                    if ((busiName == "新业务") || "B05D04" == row_dim[i]["SDimID"].ToString() || "B05D09" == row_dim[i]["SDimID"].ToString() ||
                         "B06D07" == row_dim[i]["SDimID"].ToString() || "B06D10" == row_dim[i]["SDimID"].ToString() ||
                         "B07D02" == row_dim[i]["SDimID"].ToString() || "B07D03" == row_dim[i]["SDimID"].ToString()
                         || "B07D05" == row_dim[i]["SDimID"].ToString() || "B07D08" == row_dim[i]["SDimID"].ToString()
@@ -1416,7 +1416,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
                         oneProvinceTable[i + 4, 3] = blnYiD ? currDisc : "";
                     }
 
-                    if ((blankString == "新业务") || "B05D04" == row_dim[i]["SDimID"].ToString() || "B05D09" == row_dim[i]["SDimID"].ToString() || 
+                    if ((busiName == "新业务") || "B05D04" == row_dim[i]["SDimID"].ToString() || "B05D09" == row_dim[i]["SDimID"].ToString() || 
                         "B06D07" == row_dim[i]["SDimID"].ToString() || "B06D10" == row_dim[i]["SDimID"].ToString() || 
                         "B07D02" == row_dim[i]["SDimID"].ToString() || "B07D03" == row_dim[i]["SDimID"].ToString() 
                         || "B07D05" == row_dim[i]["SDimID"].ToString() || "B07D08" == row_dim[i]["SDimID"].ToString()
@@ -1449,7 +1449,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
                     oneProvinceTable[i + 4, 9] = lastRank;
                 }
             }
-            if (blankString == "新业务")
+            if (busiName == "新业务")
             {
                 oneProvinceWord.ExportTxt(year + "年第" + quarter + "期新业务数据暂缺。",
                 ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
@@ -1458,13 +1458,13 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             else if (overRankCount == 0 && wellDownCount == 0)
             {
 
-                oneProvinceWord.ExportTxt(year + "年第" + quarter + "期" + blankString + province + "排名" +
+                oneProvinceWord.ExportTxt(year + "年第" + quarter + "期" + busiName + province + "排名" +
                     (type == 2 ? row_busiRank["RANK"].ToString() : Rank_Disc(Convert.ToInt32(row_busiRank["RANK"]))) + "。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                     ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
             }
             else
             {
-                oneProvinceWord.ExportTxtWithoutChangeline(year + "年第" + quarter + "期" + blankString + province + "排名" +
+                oneProvinceWord.ExportTxtWithoutChangeline(year + "年第" + quarter + "期" + busiName + province + "排名" +
                     (type == 2 ? row_busiRank["RANK"].ToString() : Rank_Disc(Convert.ToInt32(row_busiRank["RANK"]))) + "，其中，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                     ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 if (overRankCount != 0)
@@ -1708,13 +1708,11 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
                 if (absData == Convert.ToDouble(100) || absData == Convert.ToDouble(0))
                 {
 
-                    decimal tmpRst = Math.Round((decimal)origDataDouble, 0, MidpointRounding.AwayFromZero);
-                    finalString = tmpRst.ToString();
+                    finalString = Math.Round((decimal)origDataDouble, 0, MidpointRounding.AwayFromZero).ToString();
                 }
                 else if (absData < 0.005 || (absData > 99.995 && absData < 100))
                 {
-                    decimal tmpRst = Math.Round((decimal)origDataDouble, 4, MidpointRounding.AwayFromZero);
-                    finalString = tmpRst.ToString();
+                    finalString = Math.Round((decimal)origDataDouble, 4, MidpointRounding.AwayFromZero).ToString();
                 }
                 else
                 {
@@ -2093,8 +2091,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
         /// </summary>
         public string GetUnit(string unitName, string noUnitName)
         {
-            string indName = noUnitName;
-            string unit = unitName.Replace(indName, "");
+            string unit = unitName.Replace(noUnitName, "");
             return unit;
         }
 

@@ -399,13 +399,13 @@ namespace RALRAVIA.Service
                     // These filters compare RANK against the string '20'. When RANK is a string
                     // column the comparison is lexical, so '3' >= '20' is true; it only behaves
                     // numerically if the column is numeric.
-                    DataRow[] row_Busi_overLimit = tb_score.Select(" SDimID<>'0000' AND RANK >= '20'");
-                    DataRow[] row_Dim_overLimit = tb_busiscore.Select(" SBUSIID<>'0000' AND RANK >= '20'");
-                    var dimOverString = string.Empty;
+                    DataRow[] row_Dim_overLimit = tb_score.Select(" SDimID<>'0000' AND RANK >= '20'");
+                    DataRow[] row_Busi_overLimit = tb_busiscore.Select(" SBUSIID<>'0000' AND RANK >= '20'");
+                    var busiOverString = string.Empty;
                     // When no business ranks 20th or lower, the lowest-scoring business is named
                     // as having room to improve instead. That is skipped only when every business
                     // sits at the full 100 points.
-                    if (row_Dim_overLimit.Length == 0)
+                    if (row_Busi_overLimit.Length == 0)
                     {
                         var minRow = tb_busiscore.Select("SBUSIID<>'0000'", "doubleScore ASC");
                         var busipossible = 100.0;
@@ -427,12 +427,12 @@ namespace RALRAVIA.Service
                         oneProvinceWord.ExportTxtWithoutChangeline("四轮业务中：",
                         ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                         ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
-                        for (int i = 0; i < row_Dim_overLimit.Length; i++)
+                        for (int i = 0; i < row_Busi_overLimit.Length; i++)
                         {
-                            dimOverString += row_Dim_overLimit[i]["BUSIName"].ToString().Replace("NEI", "") + "、";
+                            busiOverString += row_Busi_overLimit[i]["BUSIName"].ToString().Replace("NEI", "") + "、";
                         }
-                        dimOverString = DeleteLastCharacter(dimOverString);
-                        oneProvinceWord.ExportTxtWithoutChangeline(dimOverString,
+                        busiOverString = DeleteLastCharacter(busiOverString);
+                        oneProvinceWord.ExportTxtWithoutChangeline(busiOverString,
                         ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                         true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                         oneProvinceWord.ExportTxtWithoutChangeline("有一定提升空间。",
@@ -440,8 +440,8 @@ namespace RALRAVIA.Service
                          ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     }
 
-                    var busiOverString = string.Empty;
-                    if (row_Busi_overLimit.Length == 0)
+                    var dimOverString = string.Empty;
+                    if (row_Dim_overLimit.Length == 0)
                     {
                         var minRow = tb_score.Select("SDimID<>'0000'", "doubleScore ASC");
                         var dimPossible = 100.0;
@@ -463,12 +463,12 @@ namespace RALRAVIA.Service
                         oneProvinceWord.ExportTxtWithoutChangeline("十维度中：",
                         ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                         ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
-                        for (int i = 0; i < row_Busi_overLimit.Length; i++)
+                        for (int i = 0; i < row_Dim_overLimit.Length; i++)
                         {
-                            busiOverString += row_Busi_overLimit[i]["DimName"].ToString() + "、";
+                            dimOverString += row_Dim_overLimit[i]["DimName"].ToString() + "、";
                         }
-                        busiOverString = DeleteLastCharacter(busiOverString);
-                        oneProvinceWord.ExportTxtWithoutChangeline(busiOverString,
+                        dimOverString = DeleteLastCharacter(dimOverString);
+                        oneProvinceWord.ExportTxtWithoutChangeline(dimOverString,
                         ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                         true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                         oneProvinceWord.ExportTxtWithoutChangeline("有一定提升空间。",
@@ -480,7 +480,7 @@ namespace RALRAVIA.Service
 
                 #region 输出分别下降、不变、上升的指标数量
                 int down = 0, same = 0, up = 0;
-                int better = 0, bad = 0, worse = 0;
+                int better = 0, bad = 0, flat = 0;
                 // A LAST_RANK of 0 means there was no rank last period. Those rows are left out of
                 // all three ranking counts.
                 up = tablelist.Select("LAST_RANK <> '0' AND RANK - LAST_RANK < 0").Length;
@@ -501,9 +501,7 @@ namespace RALRAVIA.Service
                         }
                         else if (changeDis == "持平")
                         {
-                            // The variable named worse counts the "持平" (unchanged) results, not
-                            // worsening ones. Worsening results are counted in bad.
-                            worse++;
+                            flat++;
                         }
                     }
                 }
@@ -511,10 +509,10 @@ namespace RALRAVIA.Service
                 string same1 = same == 0 ? "" : same + "个指标排名持平，";
                 string down1 = down == 0 ? "" : down + "个指标排名下降，";
                 string better1 = better == 0 ? "" : better + "个指标提升，";
-                string worse1 = worse == 0 ? "" : worse + "个指标持平，";
+                string flat1 = flat == 0 ? "" : flat + "个指标持平，";
                 string bad1 = bad == 0 ? "" : bad + "个指标劣化，";
 
-                string change = better1 + worse1 + bad1;
+                string change = better1 + flat1 + bad1;
                 string ranking = up1 + same1 + down1;
                 change = DeleteLastCharacter(change);
                 ranking = DeleteLastCharacter(ranking);
@@ -1570,14 +1568,14 @@ namespace RALRAVIA.Service
          */
         private string GetfourFieldScoreDes(DataRow[] scoreRows, string province)
         {
-            int msgLength = scoreRows.Length;
+            int rowCount = scoreRows.Length;
             string prefixDesc = string.Empty;
             List<string> scorerow = new List<string>();
             List<string> wrostrow = new List<string>();
             scorerow.Add(scoreRows[0][0].ToString());
-            wrostrow.Add(scoreRows[msgLength - 1][0].ToString());
+            wrostrow.Add(scoreRows[rowCount - 1][0].ToString());
             double scorescore_tmp = Convert.ToDouble(scoreRows[0][1].ToString());
-            double wrostscore_tmp = Convert.ToDouble(scoreRows[msgLength - 1][1].ToString());
+            double wrostscore_tmp = Convert.ToDouble(scoreRows[rowCount - 1][1].ToString());
             // When the highest and lowest scores are equal, every aspect has the same score and
             // all are listed together. scoreRows must be sorted by score descending and must not
             // be empty.
@@ -1589,21 +1587,21 @@ namespace RALRAVIA.Service
                     tempstring = tempstring + rowtemp[0].ToString() + "、";
                 }
                 tempstring = DeleteLastCharacter(tempstring);
-                prefixDesc = tempstring + NumericToChinese1(msgLength) + "方面指数均为" + scorescore_tmp.ToString() + "分，";
+                prefixDesc = tempstring + NumericToChinese1(rowCount) + "方面指数均为" + scorescore_tmp.ToString() + "分，";
             }
             //少于三个直接添加
-            else if (msgLength < 3)
+            else if (rowCount < 3)
             {
                 prefixDesc = scoreRows[0][0].ToString() + "方面指数最高" + scorescore_tmp.ToString() + "分，"
                             + scoreRows[1][0].ToString() + "方面指数最低" + wrostscore_tmp.ToString() + "分，";
             }
-            else if (msgLength >= 3)
+            else if (rowCount >= 3)
             {
                 prefixDesc = scorerow[0] + "、";
                 string wrostprefixDesc = wrostrow[0] + "、";
                 // Middle rows that tie the highest or the lowest score join that group. For
                 // example, scores 90, 90, 80 give two at the top and one at the bottom.
-                for (int i = 1; i < msgLength - 1; i++)
+                for (int i = 1; i < rowCount - 1; i++)
                 {
                     double tempscore = Convert.ToDouble(scoreRows[i][1].ToString());
                     if (scorescore_tmp == tempscore)
@@ -1622,7 +1620,7 @@ namespace RALRAVIA.Service
                 wrostprefixDesc = DeleteLastCharacter(wrostprefixDesc);
                 prefixDesc = prefixDesc + wrostprefixDesc + NumericToChinese1(wrostrow.Count) + "方面指数最低" + wrostscore_tmp + "分，";
             }
-            prefixDesc = prefixDesc + province + NumericToChinese(msgLength) + "方面及综合指数情况如下：";
+            prefixDesc = prefixDesc + province + NumericToChinese(rowCount) + "方面及综合指数情况如下：";
             return prefixDesc;
         }
 
@@ -1835,9 +1833,7 @@ namespace RALRAVIA.Service
 
         public string GetUnit(string unitName, string noUnitName)
         {
-            string par1 = noUnitName;
-            string par2 = unitName.Replace(par1, "");
-            return par2;
+            return unitName.Replace(noUnitName, "");
         }
 
 
