@@ -166,20 +166,20 @@ namespace RALRAVIA.Service
                 }
                 string lastDimRank = row_dim[i]["LASTRANK"].ToString();
                 string lastDimRank_Disc = "";
-                int curRankLocalInt = 0, lastRankLocalInt = 0;
+                int lastDimRankInt = 0, rankGain = 0;
                 if (!string.IsNullOrEmpty(lastDimRank))
                 {
-                    curRankLocalInt = Convert.ToInt32(lastDimRank);
-                    lastDimRank_Disc = WordOutputUtil.Rank_Disc(curRankLocalInt);
+                    lastDimRankInt = Convert.ToInt32(lastDimRank);
+                    lastDimRank_Disc = WordOutputUtil.Rank_Disc(lastDimRankInt);
                     // This holds previous rank minus current rank, so a worsening gives a negative
                     // value.
-                    lastRankLocalInt = curRankLocalInt - dimRankInt;
+                    rankGain = lastDimRankInt - dimRankInt;
 
                     // The condition flags a dimension whose rank fell by more than
                     // DimRankWorselimit places. For example, with previous 3, current 10 and limit
                     // 5: 3 − 10 + 5 = −2 < 0, so it is flagged. A fall of exactly 5 gives 0 and is
                     // not flagged.
-                    if (dType == 1 && (lastRankLocalInt + Convert.ToInt32(qrPart1.DimRankWorselimit)) < 0)
+                    if (dType == 1 && (rankGain + Convert.ToInt32(qrPart1.DimRankWorselimit)) < 0)
                     {
                         if (dType != 1
                             || (!string.Equals("B07D05", row_dim[i]["SDimID"].ToString())))
@@ -496,16 +496,16 @@ namespace RALRAVIA.Service
                 
                 string lastDimRank = row_dim[i]["LASTRANK"].ToString();
                 string lastDimRank_Disc = "";
-                int curRankLocalInt = 0, lastRankLocalInt = 0;
+                int lastDimRankInt = 0, rankGain = 0;
                 if (!string.IsNullOrEmpty(lastDimRank))
                 {
-                    curRankLocalInt = Convert.ToInt32(lastDimRank);
-                    lastDimRank_Disc = WordOutputUtil.Rank_Disc(curRankLocalInt);
-                    lastRankLocalInt = curRankLocalInt - dimRankInt;
+                    lastDimRankInt = Convert.ToInt32(lastDimRank);
+                    lastDimRank_Disc = WordOutputUtil.Rank_Disc(lastDimRankInt);
+                    rankGain = lastDimRankInt - dimRankInt;
 
                     // This flags a fall of more than DimRankWorselimit places. For example,
                     // previous 8, current 15 and limit 5: 8 − 15 + 5 = −2, so it is flagged.
-                    if (lastRankLocalInt + Convert.ToInt32(qrPart1.DimRankWorselimit) < 0)
+                    if (rankGain + Convert.ToInt32(qrPart1.DimRankWorselimit) < 0)
                     {
                         if (reportType != 1
                             || (!string.Equals("B07D05", row_dim[i]["SDimID"].ToString())))

@@ -158,7 +158,7 @@ namespace RALRAVIA.Service
 
             string cityNoChin = string.Empty;
             string cityNoE = string.Empty;
-            string lastCityNoChin = string.Empty;
+            string lastParamName = string.Empty;
             string lastCityNoE = string.Empty;
 
             string last_downAdjTopNumber = string.Empty;
@@ -181,14 +181,14 @@ namespace RALRAVIA.Service
                 //区域名称为空与地市同行，否则为空与前一样，将前一个赋值给当前；如果区域名称有内容，将上次的值存储起来
                 if (string.IsNullOrEmpty(paramName))
                 {
-                    paramName = lastCityNoChin;
+                    paramName = lastParamName;
                     cityNoE = lastCityNoE;
                 }
                 else
                 {
                     cityNoE = excelNPOITool.getCellValue(sheetName1, rowC, 1);
                     //取本次区域名称存储
-                    lastCityNoChin = paramName;
+                    lastParamName = paramName;
                     lastCityNoE = cityNoE;
                 }
 
@@ -342,9 +342,9 @@ namespace RALRAVIA.Service
 
             DataTable tb_ReportData_NHGraph = null;
             //ProvinceWithoutAll  全网除外
-            foreach (var tpye in Enum.GetNames(typeof(Constant.ProvinceWithoutAll)))
+            foreach (var province in Enum.GetNames(typeof(Constant.ProvinceWithoutAll)))
             {
-                tb_ReportData_NHGraph = _ser.GetResult(_ser.getSQL("Select_COMP_IN_DETAIL", new object[] { rid, tpye }));
+                tb_ReportData_NHGraph = _ser.GetResult(_ser.getSQL("Select_COMP_IN_DETAIL", new object[] { rid, province }));
                 foreach (DataRow dr_CompData in tb_ReportData_NHGraph.Rows)
                 {
                     sdiId = dr_CompData["SDIId"].ToString();
@@ -449,9 +449,9 @@ namespace RALRAVIA.Service
                                     tagValue = "1";
                                 }
                             }
-                            strSql = strSql + "('" + rid + "','" + tpye + "','" + sdiId + "','" + sdiName + "','" + tagValue + "','" + idata + "','" + filterString + "','" + dbzg + "'),";
-                            strSql = strSql + "('" + rid + "','" + tpye + "','" + indicatorid + "','" + indicatorname + "','','" + compIdata + "','',''),";
-                            strSql = strSql + "('" + rid + "','" + tpye + "','" + lastindicatorid + "','" + lastindicatorname + "','','" + lastCompIdata + "','',''),";
+                            strSql = strSql + "('" + rid + "','" + province + "','" + sdiId + "','" + sdiName + "','" + tagValue + "','" + idata + "','" + filterString + "','" + dbzg + "'),";
+                            strSql = strSql + "('" + rid + "','" + province + "','" + indicatorid + "','" + indicatorname + "','','" + compIdata + "','',''),";
+                            strSql = strSql + "('" + rid + "','" + province + "','" + lastindicatorid + "','" + lastindicatorname + "','','" + lastCompIdata + "','',''),";
 
 
                         }
@@ -488,7 +488,7 @@ namespace RALRAVIA.Service
             string lastSdiId = string.Empty;
             string lastCompIdata = string.Empty;
             string compIdata = string.Empty;
-            string corrcity_noChin = string.Empty;
+            string unitText = string.Empty;
             string sdiName = string.Empty;
             string ifIsPositive = string.Empty;
             string indicatorIdata = string.Empty;
@@ -547,12 +547,12 @@ namespace RALRAVIA.Service
                         }
 
                         //去掉指标名称中的数量级限制（速率[A时间隔/AB时间隔曲线(下行)-CMCC])(kbps)
-                        corrcity_noChin = sdiName.Replace(indicatorNameUnit, "");
+                        unitText = sdiName.Replace(indicatorNameUnit, "");
                         //去掉括号 
-                        corrcity_noChin = corrcity_noChin.Replace("(", "").Replace(")", "").Replace("（", "").Replace("）", "");
+                        unitText = unitText.Replace("(", "").Replace(")", "").Replace("（", "").Replace("）", "");
                         if ((is_pol ? dbmy : dbcomp1) > (is_pol ? dbcomp1 : dbmy))
                         {                        
-                            res.Append( "移动" + indicatorNameUnit + WordOutputUtil.HandleDecimal(dbmy.ToString()) + corrcity_noChin).Append("，劣于强势竞对（").Append(filterString).Append(WordOutputUtil.HandleDecimal(dbcomp1.ToString()) + corrcity_noChin).Append("）。");
+                            res.Append( "移动" + indicatorNameUnit + WordOutputUtil.HandleDecimal(dbmy.ToString()) + unitText).Append("，劣于强势竞对（").Append(filterString).Append(WordOutputUtil.HandleDecimal(dbcomp1.ToString()) + unitText).Append("）。");
                         }
                     }
                 }
@@ -663,7 +663,7 @@ namespace RALRAVIA.Service
 
             string tempVariable = upFlag ? "综合排名进步5名以上的省份包括：" : "综合排名退步5名以上的省份包括：";
             string compareByRank =upFlag ? "上升" : "下降";
-            string lastDimRank = upFlag ? "提升" : "下降";
+            string changeVerb = upFlag ? "提升" : "下降";
             string compareByScore = upFlag ? "改善" : "劣化";
             oneProvinceWord.ExportTxtWithoutChangeline(tempVariable, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
 
@@ -679,7 +679,7 @@ namespace RALRAVIA.Service
             string worserIndsSql;
             string betterIndsSql;
             DataTable worserTbForChange;
-            string compareByScore1;
+            string sdiName;
             string indicatorNameUnit;
             string indDataWithoutUnit;
             string indFromLastRid;
@@ -720,7 +720,7 @@ namespace RALRAVIA.Service
                 filterString = "CITY_NO = '" + cityNo + "'";
                 oneProvinceWord.ExportTxtWithoutChangeline(Constant.BeforeFifthChnStr[i] + cityNo, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
 
-                tempVariable = "本期综合排名第" + worserTb[i]["RANK"].ToString() + "，相比上期第" + worserTb[i]["LAST_RANK"].ToString() + "，" + lastDimRank + worserTb[i]["orderChange"].ToString().Replace("-", "") + "名。";
+                tempVariable = "本期综合排名第" + worserTb[i]["RANK"].ToString() + "，相比上期第" + worserTb[i]["LAST_RANK"].ToString() + "，" + changeVerb + worserTb[i]["orderChange"].ToString().Replace("-", "") + "名。";
                 worserDim = upFlag ? worserOrBetterDimTb.Select(filterString + " AND lastRank - RANK - " + worseLimit + " > 0  ", "rankChange ASC") : worserOrBetterDimTb.Select(filterString + " AND RANK - lastRank - " + worseLimit + " > 0  ", "rankChange DESC");
                 dimNames = "";
                 lastDimRanks = "";
@@ -731,7 +731,7 @@ namespace RALRAVIA.Service
                 }
                 dimNames = WordOutputUtil.DeleteLastCharacter(dimNames);
                 lastDimRanks = WordOutputUtil.DeleteLastCharacter(lastDimRanks).Replace("-", "");
-                tempVariable = tempVariable + dimNames + lastDimRank + "较多，排名" + (worserDim.Length > 1 ? "分别" : "") + lastDimRank + lastDimRanks + "名。";
+                tempVariable = tempVariable + dimNames + changeVerb + "较多，排名" + (worserDim.Length > 1 ? "分别" : "") + changeVerb + lastDimRanks + "名。";
 
                 oneProvinceWord.ExportTxt(tempVariable, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 foreach (DataRow dr in worserDim)
@@ -746,14 +746,14 @@ namespace RALRAVIA.Service
                         tempVariable = dr["DimName"].ToString() + "评分排名第" + dr["RANK"].ToString() + "。";
                         foreach (DataRow drr in worserTbForChange.Rows)
                         {
-                            compareByScore1 = drr["SDIName"].ToString();
+                            sdiName = drr["SDIName"].ToString();
                             //获取后面的单位
                             indUnit = "";
                             indicatorNameUnit = drr["Indicatorname_noneunit"].ToString();
                             indDataWithoutUnit = WordOutputUtil.HandleDecimal(drr["IData"].ToString());
                             indFromLastRid = WordOutputUtil.HandleDecimal(drr["LAST_SCORE"].ToString());
                             indUnit = drr["unit"].ToString().Trim().Replace("\r", "").Replace("\n", "");
-                            tempVariable = tempVariable + indicatorNameUnit + indDataWithoutUnit + indUnit + "，排名第" + drr["RANK"].ToString() + (indFromLastRid != "" ? "，相比上期" + indFromLastRid + indUnit + compareByScore + WordOutputUtil.CHANGE_MARGIN1(compareByScore1, Convert.ToDouble(indDataWithoutUnit), Convert.ToDouble(indFromLastRid), indUnit) + "；" : "；");
+                            tempVariable = tempVariable + indicatorNameUnit + indDataWithoutUnit + indUnit + "，排名第" + drr["RANK"].ToString() + (indFromLastRid != "" ? "，相比上期" + indFromLastRid + indUnit + compareByScore + WordOutputUtil.CHANGE_MARGIN1(sdiName, Convert.ToDouble(indDataWithoutUnit), Convert.ToDouble(indFromLastRid), indUnit) + "；" : "；");
                         }
                         tempVariable = WordOutputUtil.DeleteLastCharacter(tempVariable) + "。";
                         oneProvinceWord.ExportTxt(tempVariable, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);

@@ -749,7 +749,7 @@ namespace RALRAVIA.Service
             string subDimWeight = string.Empty;
             string dimWeight = string.Empty;
 
-            string mergeDimName = string.Empty;
+            string mergeBusiWeight = string.Empty;
             string mergeBusiName = string.Empty;
             string mergeDimWeight = string.Empty;
 
@@ -794,11 +794,11 @@ namespace RALRAVIA.Service
                     busiWeight = excelNPOITool.getCellValue(sheetName, r, 4);
                     if (string.IsNullOrEmpty(busiWeight))
                     {
-                        busiWeight = mergeDimName;
+                        busiWeight = mergeBusiWeight;
                     }
                     else
                     {
-                        mergeDimName = busiWeight;
+                        mergeBusiWeight = busiWeight;
                     }
 
                     dimWeight = excelNPOITool.getCellValue(sheetName, r, 1);

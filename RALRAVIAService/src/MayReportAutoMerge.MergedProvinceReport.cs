@@ -513,9 +513,9 @@ namespace RALRAVIA.Service
                 }
                 FileLog.WriteLog("（1）相关问题后续督导及省内指标填报情况固定文字输出结束");
 
-                // CopiedNum numbers the subsections that are actually printed. Short and worsening
+                // sectionNo numbers the subsections that are actually printed. Short and worsening
                 // are optional, so the filing and staffing items can come out as 1–2, 2–3 or 3–4.
-                int CopiedNum = 0;
+                int sectionNo = 0;
                 ServiceDescribe = "";
                 bool IfAnyShortFlag = false;
                 DataRow[] rowResult_Sum = null;
@@ -530,8 +530,8 @@ namespace RALRAVIA.Service
                 FileLog.WriteLog("（2）质量短板输出开始");
                 if (qrPart1.If_Short)
                 {
-                    CopiedNum++;
-                    ServiceDescribe = Convert.ToString(CopiedNum) + "、质量短板";
+                    sectionNo++;
+                    ServiceDescribe = Convert.ToString(sectionNo) + "、质量短板";
                     helper.ExportTxt(ServiceDescribe,
                            ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                            ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
@@ -679,8 +679,8 @@ namespace RALRAVIA.Service
                 IfAnyShortFlag = false;
                 if (qrPart1.If_Worse)
                 {
-                    CopiedNum++;
-                    ServiceDescribe = Convert.ToString(CopiedNum) + "、质量劣化";
+                    sectionNo++;
+                    ServiceDescribe = Convert.ToString(sectionNo) + "、质量劣化";
                     helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                            ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                            ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -752,8 +752,8 @@ namespace RALRAVIA.Service
                 #endregion
                 #region 指标填报情况、班组建设
 
-                CopiedNum++;
-                ServiceDescribe = Convert.ToString(CopiedNum) + "、指标填报情况";
+                sectionNo++;
+                ServiceDescribe = Convert.ToString(sectionNo) + "、指标填报情况";
                 helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
                                   ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 // DIndCompleteDetail is indexed per province. Element 1 holds the completion rate
@@ -766,8 +766,8 @@ namespace RALRAVIA.Service
                 ServiceDescribe = line1;
                 helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
                                   ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
-                CopiedNum++;
-                ServiceDescribe = Convert.ToString(CopiedNum) + "、班组建设";
+                sectionNo++;
+                ServiceDescribe = Convert.ToString(sectionNo) + "、班组建设";
                 helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                                   ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline,
                                   ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);

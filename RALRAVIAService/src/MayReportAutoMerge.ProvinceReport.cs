@@ -172,8 +172,8 @@ namespace RALRAVIA.Service
                         // doubleScore ascending) is named instead. If every business scores 100,
                         // nothing is written for the businesses.
                         DataRow[] drBusiScoreLowest = dtBusiScore.Select("SBUSIID<>'0000'", "doubleScore ASC");
-                        double rankDouble = 100;
-                        if (drBusiScoreLowest.Length != 0 && (Convert.ToDouble(drBusiScoreLowest[0]["SCORE100"]) != rankDouble || Convert.ToDouble(drBusiScoreLowest[drBusiScoreLowest.Length - 1]["SCORE100"]) != rankDouble))
+                        double fullScore = 100;
+                        if (drBusiScoreLowest.Length != 0 && (Convert.ToDouble(drBusiScoreLowest[0]["SCORE100"]) != fullScore || Convert.ToDouble(drBusiScoreLowest[drBusiScoreLowest.Length - 1]["SCORE100"]) != fullScore))
                         {
                             wordHelper.ExportTxtWithoutChangeline("四轮业务，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                             wordHelper.ExportTxtWithoutChangeline(drBusiScoreLowest[0]["BUSIName"].ToString().Replace(busiNamePrefix, ""), ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -199,8 +199,8 @@ namespace RALRAVIA.Service
                         // This follows the same fallback as the businesses. The lowest dimension
                         // is named unless all dimensions score 100.
                         DataRow[] drDimScoreLowest = dtDimScore.Select("SDimID<>'0000'", "doubleScore ASC");
-                        double rankDouble = 100;
-                        if (drDimScoreLowest.Length != 0 && (Convert.ToDouble(drDimScoreLowest[0]["SCORE100"]) != rankDouble || Convert.ToDouble(drDimScoreLowest[drDimScoreLowest.Length - 1]["SCORE100"]) != rankDouble))
+                        double fullScore = 100;
+                        if (drDimScoreLowest.Length != 0 && (Convert.ToDouble(drDimScoreLowest[0]["SCORE100"]) != fullScore || Convert.ToDouble(drDimScoreLowest[drDimScoreLowest.Length - 1]["SCORE100"]) != fullScore))
                         {
                             wordHelper.ExportTxtWithoutChangeline("十维度，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                             wordHelper.ExportTxtWithoutChangeline(drDimScoreLowest[0]["DimName"].ToString(), ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -220,18 +220,18 @@ namespace RALRAVIA.Service
                         wordHelper.ExportTxtWithoutChangeline("有一定提升空间。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     }
                 }
-                int count232907general = 0;
-                int count232907General_Improve = 0;
-                int count232907General_Keep = 0;
+                int rankUpCount = 0;
+                int rankDownCount = 0;
+                int rankSameCount = 0;
                 int CHANGE_promote = 0;
                 int CHANGE_keep = 0;
                 int CHANGE_worse = 0;
                 // Per indicator, the first count is rank going down in number (for example 12 →
                 // 9), reported as 排名上升. The second count is rank going up in number, reported as
                 // 排名下降. Rows where either rank is 0 are left out.
-                count232907general = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK < 0").Length;
-                count232907General_Improve = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK > 0").Length;
-                count232907General_Keep = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK = 0").Length;
+                rankUpCount = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK < 0").Length;
+                rankDownCount = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK > 0").Length;
+                rankSameCount = dtAllCity.Select("LAST_RANK <> '0' AND RANK <> '0' AND RANK - LAST_RANK = 0").Length;
                 foreach (DataRow dataRow in dtAllCity.Rows)
                 {
                     // Both values must be present and numeric before CHANGE_DIS compares them.
@@ -270,9 +270,9 @@ namespace RALRAVIA.Service
 
                 // Zero counts give an empty fragment, so only non-zero parts appear.
                 // DeleteLastCharacter then drops the trailing "，" of each group.
-                string jsgsph = count232907general == 0 ? "" : count232907general + @"个指标排名上升，";
-                string jsgsbd = count232907General_Keep == 0 ? "" : count232907General_Keep + @"个指标排名持平，";
-                string jsgsxj = count232907General_Improve == 0 ? "" : count232907General_Improve + @"个指标排名下降，";
+                string jsgsph = rankUpCount == 0 ? "" : rankUpCount + @"个指标排名上升，";
+                string jsgsbd = rankSameCount == 0 ? "" : rankSameCount + @"个指标排名持平，";
+                string jsgsxj = rankDownCount == 0 ? "" : rankDownCount + @"个指标排名下降，";
                 string textpro = CHANGE_promote == 0 ? "" : CHANGE_promote + "个指标提升，";
                 string textkeep = CHANGE_keep == 0 ? "" : CHANGE_keep + "个指标持平，";
                 string textbad = CHANGE_worse == 0 ? "" : CHANGE_worse + "个指标劣化，";
@@ -344,11 +344,11 @@ namespace RALRAVIA.Service
                 if (qrPart1.If_Short || qrPart1.If_Worse || qrPart1.If_Depart)
                 {
                     wordHelper.InsertTitle(Constant.BeforeSecondStr[2] + "相关问题后续督导及省内指标填报情况", SecondLevelFontStyle.Color, SecondLevelFontStyle.Font, SecondLevelFontStyle.Underline, SecondLevelFontStyle.Delline, SecondLevelFontStyle.Font_Bold, SecondLevelFontStyle.Font_italic, SecondLevelFontStyle.FontSize);
-                    string lastMonth = qrPart1.Monthlimit;
+                    string monthLimit = qrPart1.Monthlimit;
                     sTemp = "请你省公司根据评估结果，认真分析问题，制定切实改进措施、计划并付诸实施。";
                     wordHelper.ExportTxtWithoutChangeline(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     // Monthlimit is printed as the month by which the province must report back.
-                    sTemp = "请你省公司对问题分析、整改措施、计划推进等相关情况于" + lastMonth + "月下旬之前通过OA报总部。";
+                    sTemp = "请你省公司对问题分析、整改措施、计划推进等相关情况于" + monthLimit + "月下旬之前通过OA报总部。";
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     sTemp = "各项网络与业务质量问题具体包括如下：";
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -387,10 +387,10 @@ namespace RALRAVIA.Service
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 }
                 FileLog.WriteLog("（1）相关问题后续督导及省内指标填报情况固定文字输出结束");
-                // SHOUBLE numbers the subsections in the order they are written. Disabling
+                // sectionNo numbers the subsections in the order they are written. Disabling
                 // short-board or worsening shifts the numbers of the later items, for example
                 // reporting becomes 1 when both are off.
-                int SHOUBLE = 0;
+                int sectionNo = 0;
                 sTemp = "";
                 bool ISyou = false;
                 List<string> listBusiness = new List<string>();
@@ -404,8 +404,8 @@ namespace RALRAVIA.Service
                 FileLog.WriteLog("（2）质量短板输出开始");
                 if (qrPart1.If_Short)
                 {
-                    SHOUBLE++;
-                    sTemp = (Convert.ToString(SHOUBLE) + "、质量短板");
+                    sectionNo++;
+                    sTemp = (Convert.ToString(sectionNo) + "、质量短板");
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
 
                     DataTable dtIndStandardDetail = null;
@@ -519,8 +519,8 @@ namespace RALRAVIA.Service
                 FileLog.WriteLog("（3）质量劣化输出开始");
                 if (qrPart1.If_Worse)
                 {
-                    SHOUBLE++;
-                    sTemp = (Convert.ToString(SHOUBLE) + "、" + "质量劣化");
+                    sectionNo++;
+                    sTemp = (Convert.ToString(sectionNo) + "、" + "质量劣化");
                     wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     // Worsening means the rank number grows. For example, last rank 5 and current
                     // rank 12 give 7, which is flagged when TotalRankWorselimit is below 7.
@@ -575,8 +575,8 @@ namespace RALRAVIA.Service
                     }
                 }                
                 FileLog.WriteLog("（3）质量劣化输出结束");
-                SHOUBLE++;
-                sTemp = (Convert.ToString(SHOUBLE) + "、" + "指标填报情况");
+                sectionNo++;
+                sTemp = (Convert.ToString(sectionNo) + "、" + "指标填报情况");
                 wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 // DIndCompleteDetail[province] index 1 holds the completion ratio and index 2 the
                 // abnormal count. The ratio is scaled to a percentage, for example 0.9532 gives
@@ -585,8 +585,8 @@ namespace RALRAVIA.Service
                 indicatorCompliteRate = WordOutputUtil.HandleDecimal(Convert.ToString(Convert.ToDouble(indicatorCompliteRate) * 100.0), 2) + "%";
                 sTemp = (province + "指标完成率" + indicatorCompliteRate + "，异常指标个数" + DIndCompleteDetail[province][2] + "个。");
                 wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
-                SHOUBLE++;
-                sTemp = (Convert.ToString(SHOUBLE) + "、" + "班组建设");
+                sectionNo++;
+                sTemp = (Convert.ToString(sectionNo) + "、" + "班组建设");
                 wordHelper.ExportTxt(sTemp, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 // Only the exact value "是" produces 已. Anything else prints 未. Index 3 holds the
                 // staff count.

@@ -179,7 +179,7 @@ namespace RALRAVIA.Service
                 String hqQid = String.Empty;
                 String proQid = String.Empty;
                 string description = String.Empty;
-                string shortDescription = String.Empty;
+                string counterpartRid = String.Empty;
                 string aboveQid = String.Empty;
                 string aboveId = String.Empty;
                 string aboveType = String.Empty;
@@ -205,7 +205,7 @@ namespace RALRAVIA.Service
                     // mixed report (reportType 2) for a region is then skipped.
                     if (tablelist != null && tablelist.Rows.Count == 1)
                     {
-                        shortDescription = tablelist.Rows[0]["RID"].ToString();
+                        counterpartRid = tablelist.Rows[0]["RID"].ToString();
                         aboveQid = tablelist.Rows[0]["QID"].ToString();
                     }
 
@@ -214,14 +214,14 @@ namespace RALRAVIA.Service
                     if (handle_type == "0")
                     {
                         rid_hq = rid;
-                        rid_pro = shortDescription;
+                        rid_pro = counterpartRid;
                         hqQid = qid;
                         proQid = aboveQid;
                     }
                     else
                     {
                         rid_pro = rid;
-                        rid_hq = shortDescription;
+                        rid_hq = counterpartRid;
                         hqQid = aboveQid;
                         proQid = qid;
                     }
