@@ -53,7 +53,7 @@ namespace RALRAVIA.Service
             // Rows 1 and 2 hold the two-row header, so data starts at row 3 because i is
             // incremented before each write. After all five blocks, i is the last row written and
             // is handed to the styling call.
-            int i = 2;
+            int i = headRow;
             if (lTotalLessInd.Count > 0)
             {
                 foreach (string strProName in lTotalLessInd)
@@ -698,7 +698,7 @@ namespace RALRAVIA.Service
                             subDimName = excelNPOITool.getCellValue(sheetName, 0, 1 + (c - 1) * 2).Trim();
                             if (subDimName.Contains("、"))
                             {
-                                subDimName = subDimName.Split('、')[1].ToString();
+                                subDimName = subDimName.Split('、')[1];
                             }
                         }
 
@@ -788,7 +788,7 @@ namespace RALRAVIA.Service
                     // prefix; with no "、" the name is kept whole.
                     if (busiName.Contains("、"))
                     {
-                        busiName = busiName.Split('、')[1].ToString();
+                        busiName = busiName.Split('、')[1];
                     }
 
                     busiWeight = excelNPOITool.getCellValue(sheetName, r, 4);

@@ -542,8 +542,7 @@ namespace RALRAVIA.Service
                     var dtLowIndCount = new DataTable();
                     #region "指标未达标输出"
 
-                    string spider_sql = service.getSQL("IndStandard", proRid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4);
-                    dtLowIndJianYi = service.GetResult(spider_sql);
+                    dtLowIndJianYi = service.GetResult(service.getSQL("IndStandard", proRid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4));
                     dtLowIndCount = service.GetResult(service.getSQL("IndStandardCount", proRid, province, specialFilterOfInd107));
                     dtLowIndJianYi_Qujian = service.GetResult(service.getSQL("IndStandard_Qujian", proRid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4));
                     // The count row decides whether the under-baseline block prints at all. The
@@ -762,8 +761,7 @@ namespace RALRAVIA.Service
                 // Converts the fraction to a percentage with two decimals; for example, 0.9567
                 // becomes "95.67%".
                 rate = WordOutputUtil.HandleDecimal(Convert.ToString(Convert.ToDouble(rate) * 100), 2) + "%";
-                var line1 = province + "指标完成率" + rate + "，异常指标个数" + DIndCompleteDetail[province][2] + "个。";
-                ServiceDescribe = line1;
+                ServiceDescribe = province + "指标完成率" + rate + "，异常指标个数" + DIndCompleteDetail[province][2] + "个。";
                 helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
                                   ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 sectionNo++;
@@ -774,8 +772,7 @@ namespace RALRAVIA.Service
                 // Only the exact value "是" reads as established. Any other value prints "未".
                 // Element 3 holds the staff count.
                 string hasQua = DPersonManageDetail[province][1] == "是" ? "已" : "未";
-                line1 = province + hasQua + "建立质量管理室，质量管理专职人员数量" + DPersonManageDetail[province][3] + "位。";
-                ServiceDescribe = line1;
+                ServiceDescribe = province + hasQua + "建立质量管理室，质量管理专职人员数量" + DPersonManageDetail[province][3] + "位。";
                 helper.ExportTxt(ServiceDescribe, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline,
                                   ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 FileLog.WriteLog("（4）班组建设输出结束");
@@ -887,8 +884,7 @@ namespace RALRAVIA.Service
 
                         string ORDER_CHANGE = string.Empty; // 指标补报速度
 
-                        String spian_sql = service.getSQL("notUpdateInd", RidOfCompQR, proRid, dataTable_SelectRow[iStrsRow]["SDIId"].ToString());
-                        DataTable dt_notUpdate = service.GetResult(spian_sql);
+                        DataTable dt_notUpdate = service.GetResult(service.getSQL("notUpdateInd", RidOfCompQR, proRid, dataTable_SelectRow[iStrsRow]["SDIId"].ToString()));
                         // The supplement order is shown when there is no previous-period record,
                         // or when the count or the data source changed. It is left blank when both
                         // are unchanged.

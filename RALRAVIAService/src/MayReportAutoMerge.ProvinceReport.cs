@@ -238,8 +238,7 @@ namespace RALRAVIA.Service
                     // Rows that fail this check are not counted in any bucket.
                     if (dataRow["iData"].ToString() != string.Empty && dataRow["lasT_SCORE"].ToString() != string.Empty && (WordOutputUtil.IsNumber(dataRow["iData"].ToString()) == true && WordOutputUtil.IsNumber(dataRow["lasT_SCORE"].ToString()) == true))
                     {
-                        string text = WordOutputUtil.CHANGE_DIS(dataRow["sdiName"].ToString(), dataRow["changE_LIMIT"].ToString(), Convert.ToDouble(WordOutputUtil.HandleDecimal(dataRow["iData"].ToString())), Convert.ToDouble(WordOutputUtil.HandleDecimal(dataRow["lasT_SCORE"].ToString())), dataRow["iISPositive"].ToString(), 0);
-                        string value = text;
+                        string value = WordOutputUtil.CHANGE_DIS(dataRow["sdiName"].ToString(), dataRow["changE_LIMIT"].ToString(), Convert.ToDouble(WordOutputUtil.HandleDecimal(dataRow["iData"].ToString())), Convert.ToDouble(WordOutputUtil.HandleDecimal(dataRow["lasT_SCORE"].ToString())), dataRow["iISPositive"].ToString(), 0);
                         // Only the results 劣化, 提升 and 持平 are counted. A null result or any other
                         // text is skipped.
                         if (value != null)
@@ -413,8 +412,7 @@ namespace RALRAVIA.Service
                     DataTable qujianDataTable = null;
                     // The range indicators (QuJianFaSDIId0–4) are queried separately. They are
                     // reported as "不在达标区间" rather than as below baseline.
-                    string textIndStandard = baseService.getSQL("IndStandard", new object[] { rid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4 });
-                    dtIndStandardDetail = baseService.GetResult(textIndStandard);
+                    dtIndStandardDetail = baseService.GetResult(baseService.getSQL("IndStandard", new object[] { rid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4 }));
                     dtStandardCount = baseService.GetResult(baseService.getSQL("IndStandardCount", new object[] { rid, province, specialFilterOfInd107 }));
                     qujianDataTable = baseService.GetResult(baseService.getSQL("IndStandard_Qujian", new object[] { rid, province, specialFilterOfInd107, QuJianFaSDIId0, QuJianFaSDIId1, QuJianFaSDIId2, QuJianFaSDIId3, QuJianFaSDIId4 }));
                     if (dtStandardCount != null && dtStandardCount.Rows.Count != 0)
@@ -682,11 +680,9 @@ namespace RALRAVIA.Service
                             Convert.ToInt16(drNameOfBusi[i]["lasT_RANK"].ToString());
                         }
                         string PaiMingBianHua = string.Empty;
-                        string text_time1 = string.Empty;
                         // This compares the indicator between the last report and this one by
                         // NOP_NUMBER and SOURCENAME.
-                        text_time1 = baseService.getSQL("notUpdateInd", new object[] { LastRid, rid, drNameOfBusi[i]["SDIId"].ToString() });
-                        DataTable d = baseService.GetResult(text_time1);
+                        DataTable d = baseService.GetResult(baseService.getSQL("notUpdateInd", new object[] { LastRid, rid, drNameOfBusi[i]["SDIId"].ToString() }));
                         if (d.Rows.Count == 0 || d.Rows[0]["NOP_NUMBER"].ToString() != d.Rows[0]["LAST_NOP_NUMBER"].ToString() || d.Rows[0]["SOURCENAME"].ToString() != d.Rows[0]["LAST_SOURCENAME"].ToString())
                         {
                             drNameOfBusi[i]["ORDER_CHANGE"].ToString();
