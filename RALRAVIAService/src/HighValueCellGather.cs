@@ -94,8 +94,8 @@ namespace RALRAVIA.Service
 
                     Cell_Info cell = new Cell_Info();
 
-                    cell.eci = aryLine[0].ToString();
-                    cell.nodeid = aryLine[1].ToString();
+                    cell.eci = aryLine[0];
+                    cell.nodeid = aryLine[1];
                     // Rows whose coordinates or score fail to parse are dropped, as are rows
                     // scoring below the threshold; a score equal to the threshold is kept.
                     if (Double.TryParse(aryLine[2], out cell.lon) && Double.TryParse(aryLine[3], out cell.lat) &&

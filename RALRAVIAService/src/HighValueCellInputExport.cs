@@ -103,8 +103,8 @@ namespace RALRAVIA.Service
                     }
 
                     CellGatherInput_Info cellinfo = new CellGatherInput_Info();
-                    cellinfo.eci = aryLine[ECICOL].ToString();
-                    cellinfo.nodeid = aryLine[NODEIDCOL].ToString();
+                    cellinfo.eci = aryLine[ECICOL];
+                    cellinfo.nodeid = aryLine[NODEIDCOL];
 
                     if (double.TryParse(aryLine[LONCOL], out cellinfo.lon) && double.TryParse(aryLine[LATCOL], out cellinfo.lat))
                     {
@@ -157,7 +157,7 @@ namespace RALRAVIA.Service
                 aryLine = strLine.Split(',');
 
                 CellScore_Info cellinfo = new CellScore_Info();
-                cellinfo.eci = aryLine[0].ToString();
+                cellinfo.eci = aryLine[0];
                 if (double.TryParse(aryLine[1], out cellinfo.score))
                 {
                     cellinfo.score = Math.Round(cellinfo.score, 8);

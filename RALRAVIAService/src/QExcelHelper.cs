@@ -465,9 +465,9 @@ namespace RALRAVIA.Service
                 // values.
                 for (int i = 2; i <= radarLen; i++)
                 {
-                    worksheet1.Cells[1, i] = Convert.ToString(worksheet.Cells[radarBeginARow - 1, radarBeginCol + i - 2].Text.ToString());
-                    worksheet1.Cells[2, i] = Convert.ToString(worksheet.Cells[radarBeginARow, radarBeginCol + i - 2].Text.ToString());
-                    worksheet1.Cells[3, i] = Convert.ToString(worksheet.Cells[radarBeginARow + 1, radarBeginCol + i - 2].Text.ToString());
+                    worksheet1.Cells[1, i] = worksheet.Cells[radarBeginARow - 1, radarBeginCol + i - 2].Text.ToString();
+                    worksheet1.Cells[2, i] = worksheet.Cells[radarBeginARow, radarBeginCol + i - 2].Text.ToString();
+                    worksheet1.Cells[3, i] = worksheet.Cells[radarBeginARow + 1, radarBeginCol + i - 2].Text.ToString();
                 }
                 #endregion
 

@@ -198,12 +198,12 @@ namespace RALRAVIA.Service
                             excelTool.setWorksheetCellValue(worksheet2, ShortboardBusiNum, row2Num, col2Num++);
                             if (ShortboardBusiNum != "0")
                             {
-                                string ShortboardCountNames = dt.Rows[0]["ShortboardBusiNames"].ToString();
-                                string[] namesIND = ShortboardCountNames.Split('，');
+                                string ShortboardBusiNames = dt.Rows[0]["ShortboardBusiNames"].ToString();
+                                string[] namesIND = ShortboardBusiNames.Split('，');
                                 listReported = othersNames.ContainsKey(shortboard) ? othersNames[shortboard] : new List<string>();
                                 listNotReported = namesIND.ToList().Except(listReported).ToList();
                                 NotReportedNames = string.Join("，", listNotReported.ToArray());
-                                excelTool.setWorksheetCellValue(worksheet2, ShortboardCountNames, row2Num, col2Num++);
+                                excelTool.setWorksheetCellValue(worksheet2, ShortboardBusiNames, row2Num, col2Num++);
                                 upcoming = Convert.ToInt32(ShortboardBusiNum) - (others.ContainsKey(shortboard) ? others[shortboard] : 0);
                                 excelTool.setWorksheetCellValue(worksheet2, upcoming.ToString(), row2Num, col2Num++);
                                 excelTool.setWorksheetCellValue(worksheet2, NotReportedNames, row2Num, col2Num++);
@@ -274,8 +274,7 @@ namespace RALRAVIA.Service
             }
             catch (Exception e)
             {
-                string errMsg = e.Message;
-                return errMsg;
+                return e.Message;
             }
             finally
             {
@@ -457,8 +456,7 @@ namespace RALRAVIA.Service
             }
             catch (Exception e)
             {
-                string errMsg = e.Message;
-                return errMsg;
+                return e.Message;
             }
             finally
             {

@@ -192,8 +192,7 @@ namespace RALRAVIA.Service
             }
             catch (Exception ex)
             {
-                string Exception = ex.Message;
-                return Exception;
+                return ex.Message;
             }
             finally
             {
@@ -283,8 +282,7 @@ namespace RALRAVIA.Service
                          dt = bs.GetResult(sql1);
                          if (dt != null && dt.Rows.Count != 0)
                          {
-                             int rowsNum = dt.Rows.Count;
-                             var56 = rowsNum.ToString();
+                             var56 = dt.Rows.Count.ToString();
                          }
 
 
@@ -359,8 +357,8 @@ namespace RALRAVIA.Service
                         }
                         foreach (string ind in lBusiOrder)
                         {
-                            string full_busi_short = string.Empty;
-                            string sql_short = string.Empty;
+                            string worseDimNames = string.Empty;
+                            string shortDimNames = string.Empty;
                             int rank_rowsNum = 0,dwk_rowsnum=0;
                             System.Data.DataRow[] drsHomeBusiShort_DimScore = fp.Select(" SDimID<>'0000' AND SBusiId='" + ind + "'");
                             if (drsHomeBusiShort_DimScore.Length != 0)
@@ -374,7 +372,7 @@ namespace RALRAVIA.Service
                                     int renk=Convert.ToInt32(rank);
                                     if (renk> 20)
                                     {
-                                        sql_short = sql_short + DimName + "、";
+                                        shortDimNames = shortDimNames + DimName + "、";
                                         rank_rowsNum++;
 
                                     }
@@ -388,36 +386,36 @@ namespace RALRAVIA.Service
                                     }
                                     if (dwk + 5 < 0)
                                     {
-                                        full_busi_short = full_busi_short + DimName + "、";
+                                        worseDimNames = worseDimNames + DimName + "、";
                                         dwk_rowsnum++;
                                     }
                                 }
 
-                                sql_short = WordOutputUtil.DeleteLastCharacter(sql_short);
-                                full_busi_short = WordOutputUtil.DeleteLastCharacter(full_busi_short);
+                                shortDimNames = WordOutputUtil.DeleteLastCharacter(shortDimNames);
+                                worseDimNames = WordOutputUtil.DeleteLastCharacter(worseDimNames);
                                 string worser_1 = rank_rowsNum != 0 ? (dwk_rowsnum == 0 ? rank_rowsNum + "维度为相对短板，排名靠后。" : rank_rowsNum + "维度为相对短板，排名靠后，") : "";
                                 string worser_2 = dwk_rowsnum != 0 ? dwk_rowsnum + "维度排名劣化超过5名。" : "";
 
                                 switch (ind)
                                 {
-                                    case "B05": PROVINCEAVIL_B05DIM = sql_short;
+                                    case "B05": PROVINCEAVIL_B05DIM = shortDimNames;
                                         PROVINCEAVIL_B05DIM1 = worser_1;
-                                        PROVINCEAVIL_B05DIM2 = full_busi_short;
+                                        PROVINCEAVIL_B05DIM2 = worseDimNames;
                                         PROVINCEAVIL_B05DIM3 = worser_2;
                                         break;
-                                    case "B06": PROVINCEAVIL_B06DIM = sql_short;
+                                    case "B06": PROVINCEAVIL_B06DIM = shortDimNames;
                                         PROVINCEAVIL_B06DIM1 = worser_1;
-                                        PROVINCEAVIL_B06DIM2 = full_busi_short;
+                                        PROVINCEAVIL_B06DIM2 = worseDimNames;
                                         PROVINCEAVIL_B06DIM3 = worser_2;
                                         break;
-                                    case "B07": PROVINCEAVIL_B07DIM = sql_short;
+                                    case "B07": PROVINCEAVIL_B07DIM = shortDimNames;
                                         PROVINCEAVIL_B07DIM1 = worser_1;
-                                        PROVINCEAVIL_B07DIM2 = full_busi_short;
+                                        PROVINCEAVIL_B07DIM2 = worseDimNames;
                                         PROVINCEAVIL_B07DIM3 = worser_2;
                                         break;
-                                    case "B08": PROVINCEAVIL_B08DIM = sql_short;
+                                    case "B08": PROVINCEAVIL_B08DIM = shortDimNames;
                                         PROVINCEAVIL_B08DIM1 = worser_1;
-                                        PROVINCEAVIL_B08DIM2 = full_busi_short;
+                                        PROVINCEAVIL_B08DIM2 = worseDimNames;
                                         PROVINCEAVIL_B08DIM3 = worser_2;
                                         break;
                                 }
@@ -465,8 +463,7 @@ namespace RALRAVIA.Service
             }
             catch (Exception ex)
             {
-                string Exception = ex.Message;
-                return Exception;
+                return ex.Message;
             }
             finally
             {
@@ -647,8 +644,8 @@ namespace RALRAVIA.Service
                         //循环四轮，取每轮的短板维度
                         foreach (string ind in lBusiOrder)
                         {
-                            string full_busi_short = string.Empty;
-                            string sql_short = string.Empty;
+                            string worseDimNames = string.Empty;
+                            string shortDimNames = string.Empty;
                             int rank_rowsNum = 0, dwk_rowsnum = 0;
                             System.Data.DataRow[] drsHomeBusiShort_DimScore = dtCurrentProV_Short.Select(" SDimID<>'0000' AND SBusiId='" + ind + "'");
                             if (drsHomeBusiShort_DimScore.Length != 0)
@@ -662,7 +659,7 @@ namespace RALRAVIA.Service
                                     int renk = Convert.ToInt32(rank);
                                     if (renk > 26)
                                     {
-                                        sql_short = sql_short + DimName + "、";
+                                        shortDimNames = shortDimNames + DimName + "、";
                                         rank_rowsNum++;
 
                                     }
@@ -677,40 +674,40 @@ namespace RALRAVIA.Service
 
                                     if (dwk + 5 < 0)
                                     {
-                                        full_busi_short = full_busi_short + DimName + "、";
+                                        worseDimNames = worseDimNames + DimName + "、";
                                         dwk_rowsnum++;
                                     }
                                 }
 
-                                sql_short = WordOutputUtil.DeleteLastCharacter(sql_short);
-                                full_busi_short = WordOutputUtil.DeleteLastCharacter(full_busi_short);
+                                shortDimNames = WordOutputUtil.DeleteLastCharacter(shortDimNames);
+                                worseDimNames = WordOutputUtil.DeleteLastCharacter(worseDimNames);
                                 string worser_1 = rank_rowsNum != 0 ? (dwk_rowsnum == 0 ? (rank_rowsNum == 1 ? "" : rank_rowsNum + "") + "维度为相对短板，排名靠后。" : (rank_rowsNum == 1 ? "" : (rank_rowsNum + "")) + "维度为相对短板，排名靠后，") : "";
                                 string worser_2 = dwk_rowsnum != 0 ? (dwk_rowsnum == 1 ? "" : dwk_rowsnum + "") + "维度排名劣化超过5名。" : "";
 
                                 switch (ind)
                                 {
                                     case "B05": 
-                                        var17 = sql_short;
+                                        var17 = shortDimNames;
                                         var18 = worser_1;
-                                        var19 = full_busi_short;
+                                        var19 = worseDimNames;
                                         var20 = worser_2;
                                         break;
                                     case "B06": 
-                                        var21 = sql_short;
+                                        var21 = shortDimNames;
                                         var22 = worser_1;
-                                        var23 = full_busi_short;
+                                        var23 = worseDimNames;
                                         var24 = worser_2;
                                         break;
                                     case "B07":
-                                        var25 = sql_short;
+                                        var25 = shortDimNames;
                                         var26 = worser_1;
-                                        var27 = full_busi_short;
+                                        var27 = worseDimNames;
                                         var28 = worser_2;
                                         break;
                                     case "B08":
-                                        var29 = sql_short;
+                                        var29 = shortDimNames;
                                         var30 = worser_1;
-                                        var31 = full_busi_short;
+                                        var31 = worseDimNames;
                                         var32 = worser_2;
                                         break;
                                 }
@@ -759,8 +756,7 @@ namespace RALRAVIA.Service
             }
             catch (Exception ex)
             {
-                string Exception = ex.Message;
-                return Exception;
+                return ex.Message;
             }
             finally
             {
