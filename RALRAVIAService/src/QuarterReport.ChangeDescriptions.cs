@@ -155,14 +155,14 @@ namespace RALRAVIA.Service
                             string indicatorName = row["SDIName"].ToString();
                             string unitAbb = "";//单位缩写
                             string sdiName = row["Indicatorname_noneunit"].ToString();
-                            string changemargin = HandleDecimal(row["IData"].ToString());
-                            string changemargin2 = HandleDecimal(row["LAST_SCORE"].ToString());
+                            string currentValue = HandleDecimal(row["IData"].ToString());
+                            string lastValue = HandleDecimal(row["LAST_SCORE"].ToString());
                             // The unit is what is left of the full indicator name once the
                             // unit-free name is removed, with brackets stripped.
                             unitAbb = GetUnit(indicatorName, sdiName).Replace("(", "").Replace(")", "");
                             // The change clause is added only when a previous value exists;
                             // otherwise the indicator ends with just its rank.
-                            des_district += sdiName + HandleDecimal(row["IData"].ToString()) + unitAbb + "，排名第" + row["RANK"].ToString() + (changemargin2 != "" ? "，相比上期" + changemargin2 + unitAbb + better_worse + CHANGE_MARGIN1(indicatorName, Convert.ToDouble(changemargin), Convert.ToDouble(changemargin2), unitAbb) + "；" : "；");
+                            des_district += sdiName + HandleDecimal(row["IData"].ToString()) + unitAbb + "，排名第" + row["RANK"].ToString() + (lastValue != "" ? "，相比上期" + lastValue + unitAbb + better_worse + CHANGE_MARGIN1(indicatorName, Convert.ToDouble(currentValue), Convert.ToDouble(lastValue), unitAbb) + "；" : "；");
                         }
                         des_district = DeleteLastCharacter(des_district) + "。";
                         oneProvinceWord.ExportTxt(des_district, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -183,11 +183,9 @@ namespace RALRAVIA.Service
         /// <returns></returns>
         public string GetUnit(string unitName, string noUnitName)
         {
-            string noUnit = noUnitName;
             // Every occurrence of the unit-free name is removed, not only a prefix; if it is
             // absent the full name comes back.
-            string unit = unitName.Replace(noUnit, "");
-            return unit;
+            return unitName.Replace(noUnitName, "");
         }
 
         /// <summary>
@@ -586,11 +584,11 @@ namespace RALRAVIA.Service
             for (int i = 0; i < row.Length; i++)                                            //描述下降明细
             {
                 // A positive value here means the rank number grew, i.e. the dimension fell.
-                int worseLimit = Convert.ToInt32(row[i]["RANK"]) - Convert.ToInt32(row[i]["LASTRANK"]);
+                int rankDrop = Convert.ToInt32(row[i]["RANK"]) - Convert.ToInt32(row[i]["LASTRANK"]);
                 // Only falls strictly beyond DimRankWorselimit are listed.
-                if (worseLimit > Convert.ToInt32(qrPart1.DimRankWorselimit))
+                if (rankDrop > Convert.ToInt32(qrPart1.DimRankWorselimit))
                 {
-                    strbDim.Append(row[i]["DimName"]).Append("维度，相比上季度排名下降").Append(Convert.ToString(worseLimit)).Append("名；");      //排名下降描述结束
+                    strbDim.Append(row[i]["DimName"]).Append("维度，相比上季度排名下降").Append(Convert.ToString(rankDrop)).Append("名；");      //排名下降描述结束
                 }
             }
             if (strbDim.Length != 0)

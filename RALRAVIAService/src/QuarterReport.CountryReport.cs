@@ -138,7 +138,7 @@ namespace RALRAVIA.Service
                     StringBuilder strDim = new StringBuilder();
                     //取齐对应的指标
                     DataRow[] rows =
-                        ((System.Data.DataTable)tableSend).Select("sDimID = '" + dimRows[i]["SDimID"].ToString() + "'");
+                        tableSend.Select("sDimID = '" + dimRows[i]["SDimID"].ToString() + "'");
                     int iZBCount = 0;
                     foreach (DataRow item in rows)
                     {
@@ -317,7 +317,7 @@ namespace RALRAVIA.Service
                     ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic,
                     ParagraphLevelFontStyle.FontSize, false);
                 //表二
-                int rowTemp = ((System.Data.DataTable)tableSend).Rows.Count + 2;
+                int rowTemp = tableSend.Rows.Count + 2;
                 int columnTemp = 8;
                 string[,] tableTemp = new string[rowTemp, columnTemp];
                 tableTemp[0, 0] = quarter + "季度全网指标变化及达标情况一览表";
@@ -339,15 +339,15 @@ namespace RALRAVIA.Service
 
                 Dictionary<string, List<string>> dic = new Dictionary<string, List<string>>();
                 string strChange = "";
-                for (int i = 0; i < ((System.Data.DataTable)tableSend).Rows.Count; i++)
+                for (int i = 0; i < tableSend.Rows.Count; i++)
                 {
-                    string s = ((System.Data.DataTable)tableSend).Rows[i]["iISPositive"].ToString();
-                    string r = ((System.Data.DataTable)tableSend).Rows[i]["isRatio"].ToString();
+                    string s = tableSend.Rows[i]["iISPositive"].ToString();
+                    string r = tableSend.Rows[i]["isRatio"].ToString();
 
-                    tableTemp[i + 2, 0] = ((System.Data.DataTable)tableSend).Rows[i]["DimName"].ToString();
-                    tableTemp[i + 2, 1] = ((System.Data.DataTable)tableSend).Rows[i]["sdiName"].ToString();
-                    tableTemp[i + 2, 2] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["iData"].ToString());
-                    tableTemp[i + 2, 3] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["lasT_SCORE"].ToString());
+                    tableTemp[i + 2, 0] = tableSend.Rows[i]["DimName"].ToString();
+                    tableTemp[i + 2, 1] = tableSend.Rows[i]["sdiName"].ToString();
+                    tableTemp[i + 2, 2] = HandleDecimal(tableSend.Rows[i]["iData"].ToString());
+                    tableTemp[i + 2, 3] = HandleDecimal(tableSend.Rows[i]["lasT_SCORE"].ToString());
 
                     string reachLastCount = "";
                     string reachCount = "";
@@ -355,15 +355,15 @@ namespace RALRAVIA.Service
                     string strWhere = "";
 
                     //忙音故障类指标做了特殊处理
-                    if (((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() == "B01D01I00300" || ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() == "B01D01I00200")
+                    if (tableSend.Rows[i]["sdiId"].ToString() == "B01D01I00300" || tableSend.Rows[i]["sdiId"].ToString() == "B01D01I00200")
                     {
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - 0 < 0 AND CITY_NO<>'" + "全网" + "'";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - 0 < 0 AND CITY_NO<>'" + "全网" + "'";
                         DataTable dtReachLast = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
 
                         reachLastCount = dtReachLast.Rows[0]["num"].ToString();
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -0 >= 0 AND CITY_NO<>'" + "全网" + "' ";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -0 >= 0 AND CITY_NO<>'" + "全网" + "' ";
                         DataTable dtReach = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                         reachCount = dtReach.Rows[0]["num"].ToString();
 
@@ -371,31 +371,31 @@ namespace RALRAVIA.Service
                     //判断是否正向指标
                     else if (s == "0")
                     {
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - SDIStandardScore < 0 AND CITY_NO<>'" + "全网" + "'";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - SDIStandardScore < 0 AND CITY_NO<>'" + "全网" + "'";
                         DataTable dtReachLast = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                         reachLastCount = dtReachLast.Rows[0]["num"].ToString();
 
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -SDIChallengeScore >= 0 AND CITY_NO<>'" + "全网" + "' ";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -SDIChallengeScore >= 0 AND CITY_NO<>'" + "全网" + "' ";
                         DataTable dtReach = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                         reachCount = dtReach.Rows[0]["num"].ToString();
                     }
                     else
                     {
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - SDIStandardScore > 0 AND CITY_NO<>'" + "全网" + "' ";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - SDIStandardScore > 0 AND CITY_NO<>'" + "全网" + "' ";
                         DataTable dtReachLast = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                         reachLastCount = dtReachLast.Rows[0]["num"].ToString();
 
-                        strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -SDIChallengeScore <= 0 AND CITY_NO<>'" + "全网" + "'  ";
+                        strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND IData -SDIChallengeScore <= 0 AND CITY_NO<>'" + "全网" + "'  ";
                         DataTable dtReach = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                         reachCount = dtReach.Rows[0]["num"].ToString();
                     }
 
-                    strWhere = "WHERE RID = '" + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                    + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND CITY_NO<>'" + "全网" + "' ";
+                    strWhere = "WHERE RID = '" + tableSend.Rows[i]["rid"].ToString()
+                                    + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "' AND IData REGEXP '^-?[0-9.]+$' AND CITY_NO<>'" + "全网" + "' ";
                     DataTable dtCount = bs.GetDataTableToIDWhere("Connt_S_C", strWhere);
                     if (dtCount.Rows[0]["num"] != null)
                     {
@@ -406,10 +406,10 @@ namespace RALRAVIA.Service
                     dimList.Add(reachLastCount);
                     dimList.Add(reachCount);
                     dimList.Add(notReachCount);
-                    dic[((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString()] = dimList;
+                    dic[tableSend.Rows[i]["sdiId"].ToString()] = dimList;
 
                     //变化
-                    if (tableTemp[i + 2, 2] == "" || tableTemp[i + 2, 3] == "" || ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString().ToUpper() == "B01D07I00100")
+                    if (tableTemp[i + 2, 2] == "" || tableTemp[i + 2, 3] == "" || tableSend.Rows[i]["sdiId"].ToString().ToUpper() == "B01D07I00100")
                     {
                         tableTemp[i + 2, 4] = "";
                     }
@@ -421,22 +421,22 @@ namespace RALRAVIA.Service
                             {
                                 double dou = (s == "0" ? Convert.ToDouble(tableTemp[i + 2, 2]) : Convert.ToDouble(tableTemp[i + 2, 3])) - (s == "0" ? Convert.ToDouble(tableTemp[i + 2, 3]) : Convert.ToDouble(tableTemp[i + 2, 2]));
                                 string dou1 = HandleDecimal(dou.ToString());//保证两位小数
-                                ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"] = dou1 + (((System.Data.DataTable)tableSend).Rows[i]["sdiName"].ToString().Contains("满意度") || ((System.Data.DataTable)tableSend).Rows[i]["sdiName"].ToString().Contains("万用户投诉比") || ((System.Data.DataTable)tableSend).Rows[i]["sdiName"].ToString().Contains("万投比") ? "" : "pp");
+                                tableSend.Rows[i]["changE_DIS"] = dou1 + (tableSend.Rows[i]["sdiName"].ToString().Contains("满意度") || tableSend.Rows[i]["sdiName"].ToString().Contains("万用户投诉比") || tableSend.Rows[i]["sdiName"].ToString().Contains("万投比") ? "" : "pp");
                             }
                         }
                         else
                         {
                             double dbl = 0;
-                            if (((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() == "B01D07I00100")
+                            if (tableSend.Rows[i]["sdiId"].ToString() == "B01D07I00100")
                             {
-                                if (tableTemp[i + 2, 2] != string.Empty && tableTemp[i + 2, 3] != string.Empty && ((System.Data.DataTable)tableSend).Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
+                                if (tableTemp[i + 2, 2] != string.Empty && tableTemp[i + 2, 3] != string.Empty && tableSend.Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
                                 {
                                     double dou = 0;
                                     double dou1 = 0;
 
                                     double dou2 = (Convert.ToDouble(tableTemp[i + 2, 2]) - Convert.ToDouble(tableTemp[i + 2, 3]));
                                     dou1 = Convert.ToDouble(HandleDecimal(dou2.ToString()));
-                                    dou2 = (Convert.ToDouble(tableTemp[i + 2, 3]) - Convert.ToDouble(HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["prE_LAST_SCORE"].ToString())));
+                                    dou2 = (Convert.ToDouble(tableTemp[i + 2, 3]) - Convert.ToDouble(HandleDecimal(tableSend.Rows[i]["prE_LAST_SCORE"].ToString())));
                                     dou = Convert.ToDouble(HandleDecimal(dou2.ToString()));
 
                                     if (dou == dbl)
@@ -444,13 +444,13 @@ namespace RALRAVIA.Service
                                     {
                                         double dou3 = dou - dou1;
                                         string dou4 = HandleDecimal(dou3.ToString());
-                                        ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"] = dou4 + "%";
+                                        tableSend.Rows[i]["changE_DIS"] = dou4 + "%";
                                     }
                                     else
                                     {
                                         double dou3 = (1 - dou1 / dou) * 100;
                                         string dou4 = HandleDecimal(dou3.ToString());
-                                        ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"] = dou4 + "%";
+                                        tableSend.Rows[i]["changE_DIS"] = dou4 + "%";
                                     }
 
                                 }
@@ -461,28 +461,28 @@ namespace RALRAVIA.Service
                                 {
                                     double dou = (s == "0" ? Convert.ToDouble(tableTemp[i + 2, 2]) : Convert.ToDouble(tableTemp[i + 2, 3])) - (s == "0" ? Convert.ToDouble(tableTemp[i + 2, 3]) : Convert.ToDouble(tableTemp[i + 2, 2]));
                                     string dou1 = HandleDecimal(dou.ToString());
-                                    ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"] = dou1 + "%";
+                                    tableSend.Rows[i]["changE_DIS"] = dou1 + "%";
                                 }
                                 else
                                 {
                                     double dou = s == "0" ? ((Convert.ToDouble(tableTemp[i + 2, 2]) / Convert.ToDouble(tableTemp[i + 2, 3])) - 1) * 100 : (1 - (Convert.ToDouble(tableTemp[i + 2, 2]) / Convert.ToDouble(tableTemp[i + 2, 3]))) * 100;
                                     string dou1 = HandleDecimal(dou.ToString());
-                                    ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"] = dou1 + "%";
+                                    tableSend.Rows[i]["changE_DIS"] = dou1 + "%";
                                 }
 
                             }
                         }
 
-                        if (((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString() == "0" || ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString() == "0pp" || ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString() == "0%")
+                        if (tableSend.Rows[i]["changE_DIS"].ToString() == "0" || tableSend.Rows[i]["changE_DIS"].ToString() == "0pp" || tableSend.Rows[i]["changE_DIS"].ToString() == "0%")
                         {
                             tableTemp[i + 2, 4] = "持平";
                         }
                         else
                         {
-                            bool isMinus = ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString().Contains("-");
-                            strChange = s == "0" ? (isMinus ? "劣化" + ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString().Replace("-", "")
-                                : "提升" + ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString()) : (isMinus ? "劣化" + ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString().Replace("-", "")
-                                : "提升" + ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString());
+                            bool isMinus = tableSend.Rows[i]["changE_DIS"].ToString().Contains("-");
+                            strChange = s == "0" ? (isMinus ? "劣化" + tableSend.Rows[i]["changE_DIS"].ToString().Replace("-", "")
+                                : "提升" + tableSend.Rows[i]["changE_DIS"].ToString()) : (isMinus ? "劣化" + tableSend.Rows[i]["changE_DIS"].ToString().Replace("-", "")
+                                : "提升" + tableSend.Rows[i]["changE_DIS"].ToString());
                             tableTemp[i + 2, 4] = HandleDecimal(strChange);
                         }
 
@@ -915,25 +915,25 @@ namespace RALRAVIA.Service
               "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE2_COUNT != 0 OR T1.RULE3_COUNT != 0)";
                dtFeedback = MySqlHelpers.GetDataTable(f3StrSql);
                //指标背离
-               string g3StrSql = "";
+               string deviateText = "";
                if (dtFeedback.Rows.Count > 0)
                {
                    foreach (DataRow dr in dtFeedback.Rows)
                    {
-                       g3StrSql = g3StrSql + dr["CITY_NO"].ToString() + "、";
+                       deviateText = deviateText + dr["CITY_NO"].ToString() + "、";
                    }
-                   g3StrSql = DeleteLastCharacter(g3StrSql);
-                   g3StrSql = g3StrSql + dtFeedback.Rows.Count + "省存在指标背离情况，";
-                   wordTool.ExportTxtWithoutChangeline(g3StrSql, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
+                   deviateText = DeleteLastCharacter(deviateText);
+                   deviateText = deviateText + dtFeedback.Rows.Count + "省存在指标背离情况，";
+                   wordTool.ExportTxtWithoutChangeline(deviateText, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                        ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic,
                        ParagraphLevelFontStyle.FontSize, false);
-                   g3StrSql = "其他各省不存在指标背离情况。";
+                   deviateText = "其他各省不存在指标背离情况。";
                }
                else
                {
-                   g3StrSql = "各省不存在指标背离情况。";
+                   deviateText = "各省不存在指标背离情况。";
                }
-               wordTool.ExportTxt(g3StrSql, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
+               wordTool.ExportTxt(deviateText, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
                    ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic,
                    ParagraphLevelFontStyle.FontSize, false);
 
@@ -1132,32 +1132,32 @@ namespace RALRAVIA.Service
                int iCount = 0;
                int i2 = 1;
                string strTitle9 = "";
-               for (int i = 0; i < ((System.Data.DataTable)tableIn).Rows.Count; i++)
+               for (int i = 0; i < tableIn.Rows.Count; i++)
                {
 
                    RALRAVIA.Utils.FileLog.WriteLog("QuarterReport wjTest：" + province);
                    StringBuilder sbCotent = new StringBuilder();
-                   string avgValue, lastScore;
-                   avgValue = "";
+                   string changeDesc, lastScore;
+                   changeDesc = "";
                    lastScore = "";
-                   string s = ((System.Data.DataTable)tableIn).Rows[i]["iISPositive"].ToString();
-                   string r = ((System.Data.DataTable)tableIn).Rows[i]["isRatio"].ToString();
+                   string s = tableIn.Rows[i]["iISPositive"].ToString();
+                   string r = tableIn.Rows[i]["isRatio"].ToString();
 
-                   if (strTitle9 != ((System.Data.DataTable)tableIn).Rows[i]["dimName"].ToString())
+                   if (strTitle9 != tableIn.Rows[i]["dimName"].ToString())
                    {
-                       wordTool.InsertTitle(Constant.BeforeSecondStr[iCount] + ((System.Data.DataTable)tableIn).Rows[i]["dimName"].ToString(), SecondLevelFontStyle.Color, SecondLevelFontStyle.Font,
+                       wordTool.InsertTitle(Constant.BeforeSecondStr[iCount] + tableIn.Rows[i]["dimName"].ToString(), SecondLevelFontStyle.Color, SecondLevelFontStyle.Font,
                 SecondLevelFontStyle.Underline, SecondLevelFontStyle.Delline, SecondLevelFontStyle.Font_Bold, SecondLevelFontStyle.Font_italic,
                 SecondLevelFontStyle.FontSize, 2, false);
-                       strTitle9 = ((System.Data.DataTable)tableIn).Rows[i]["dimName"].ToString();
+                       strTitle9 = tableIn.Rows[i]["dimName"].ToString();
                        iCount++;
                        i2 = 1;
                    }
-                   wordTool.InsertTitle(i2 + ". " + ((System.Data.DataTable)tableIn).Rows[i]["sdiName"].ToString(), ThirdLevelFontStyle.Color, ThirdLevelFontStyle.Font,
+                   wordTool.InsertTitle(i2 + ". " + tableIn.Rows[i]["sdiName"].ToString(), ThirdLevelFontStyle.Color, ThirdLevelFontStyle.Font,
                 ThirdLevelFontStyle.Underline, ThirdLevelFontStyle.Delline, ThirdLevelFontStyle.Font_Bold, ThirdLevelFontStyle.Font_italic,
                 ThirdLevelFontStyle.FontSize, 3, false);
                    i2++;
                    int iWhere = 0;
-                   string strIScene = ((System.Data.DataTable)tableIn).Rows[i]["sdiId"].ToString().ToUpper();
+                   string strIScene = tableIn.Rows[i]["sdiId"].ToString().ToUpper();
 
                    bool boolSdiId = false;
                    string sqlFirNo = "";
@@ -1169,12 +1169,12 @@ namespace RALRAVIA.Service
                    {
                        boolSdiId = true;
                    }
-                   if (((System.Data.DataTable)tableIn).Rows[i]["iF_CHN_LASTAVG"].ToString() == "1" && ((System.Data.DataTable)tableIn).Rows[i]["lasT_SCORE"].ToString() != "")
+                   if (tableIn.Rows[i]["iF_CHN_LASTAVG"].ToString() == "1" && tableIn.Rows[i]["lasT_SCORE"].ToString() != "")
                    {
                        if (boolSdiId == true)
                        {
-                           strSqlFirNo = "SELECT CITY_NO FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + lastRid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + ((System.Data.DataTable)tableIn).Rows[i]["standarD_SCORE"].ToString() + " <0 GROUP BY CITY_NO";
-                           strSqlSecNo = "SELECT COUNT(*) as num FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + lastRid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + ((System.Data.DataTable)tableIn).Rows[i]["standarD_SCORE"].ToString() + " >=0";
+                           strSqlFirNo = "SELECT CITY_NO FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + lastRid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + tableIn.Rows[i]["standarD_SCORE"].ToString() + " <0 GROUP BY CITY_NO";
+                           strSqlSecNo = "SELECT COUNT(*) as num FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + lastRid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + tableIn.Rows[i]["standarD_SCORE"].ToString() + " >=0";
                            firArea = "";
                            sqlFirNo = DBHelper.MySqlHelpers.GetDataTable(strSqlSecNo).Rows[0]["num"].ToString();
                            dtArea = DBHelper.MySqlHelpers.GetDataTable(strSqlFirNo);
@@ -1191,16 +1191,16 @@ namespace RALRAVIA.Service
                        }
                        else
                        {
-                           sbCotent.Append("◆上季情况全网均值").Append(HandleDecimal(((System.Data.DataTable)tableIn).Rows[i]["lasT_SCORE"].ToString())).Append("。\n");
+                           sbCotent.Append("◆上季情况全网均值").Append(HandleDecimal(tableIn.Rows[i]["lasT_SCORE"].ToString())).Append("。\n");
                        }
                    }
-                   if (((System.Data.DataTable)tableIn).Rows[i]["iF_CHN_AVG"].ToString() == "1" && ((System.Data.DataTable)tableIn).Rows[i]["iData"].ToString() != "")
+                   if (tableIn.Rows[i]["iF_CHN_AVG"].ToString() == "1" && tableIn.Rows[i]["iData"].ToString() != "")
                    {
                        if (boolSdiId == true)
                        {
                            firArea = "";
-                           strSqlFirNo = "SELECT CITY_NO FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + rid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + ((System.Data.DataTable)tableIn).Rows[i]["standarD_SCORE"].ToString() + " <0 GROUP BY CITY_NO";
-                           strSqlSecNo = "SELECT COUNT(*) as num FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + rid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + ((System.Data.DataTable)tableIn).Rows[i]["standarD_SCORE"].ToString() + " >=0";
+                           strSqlFirNo = "SELECT CITY_NO FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + rid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + tableIn.Rows[i]["standarD_SCORE"].ToString() + " <0 GROUP BY CITY_NO";
+                           strSqlSecNo = "SELECT COUNT(*) as num FROM TB_IN_SCORE WHERE SDIId = 'B01D08I00300' AND RID='" + rid + "' AND CITY_NO<>'" + "全网" + "' AND IData REGEXP '^-?[0-9.]+$' AND IData - " + tableIn.Rows[i]["standarD_SCORE"].ToString() + " >=0";
                            sqlFirNo = DBHelper.MySqlHelpers.GetDataTable(strSqlSecNo).Rows[0]["num"].ToString();
                            dtArea = DBHelper.MySqlHelpers.GetDataTable(strSqlFirNo);
                            if (dtArea.Rows.Count != 0)
@@ -1216,12 +1216,12 @@ namespace RALRAVIA.Service
                        }
                        else
                        {
-                           sbCotent.Append("◆本季情况全网均值").Append(HandleDecimal(((System.Data.DataTable)tableIn).Rows[i]["iData"].ToString())).Append("。\n");
+                           sbCotent.Append("◆本季情况全网均值").Append(HandleDecimal(tableIn.Rows[i]["iData"].ToString())).Append("。\n");
                        }
                    }
                    if (strIScene == "B01D01I00200" || strIScene == "B01D01I00300")
                    {
-                       string strBadCity200 = "SELECT CITY_NO, IData FROM TB_IN_SCORE WHERE SDIId = '" + strIScene + "' AND IData < 0 AND RID='" + ((System.Data.DataTable)tableIn).Rows[i]["rid"].ToString() + "' AND CITY_NO <> '全网" + "' ORDER BY IData DESC";
+                       string strBadCity200 = "SELECT CITY_NO, IData FROM TB_IN_SCORE WHERE SDIId = '" + strIScene + "' AND IData < 0 AND RID='" + tableIn.Rows[i]["rid"].ToString() + "' AND CITY_NO <> '全网" + "' ORDER BY IData DESC";
                        DataTable dtBadCity200 = MySqlHelpers.GetDataTable(strBadCity200);
                        if (dtBadCity200.Rows.Count > 0)
                        {
@@ -1237,8 +1237,8 @@ namespace RALRAVIA.Service
                    if (!boolSdiId)
                    {
                        //取5个省份
-                       string strWhere = " WHERE IData REGEXP '^-?[0-9.]+$' AND IData IS NOT NULL AND RID = '" + ((System.Data.DataTable)tableIn).Rows[i]["rid"].ToString()
-                            + "'  AND SDIId = '" + ((System.Data.DataTable)tableIn).Rows[i]["sdiId"].ToString() + "' AND CITY_NO<>'" + "全网" + "' ORDER BY RANK ASC LIMIT 5 ";
+                       string strWhere = " WHERE IData REGEXP '^-?[0-9.]+$' AND IData IS NOT NULL AND RID = '" + tableIn.Rows[i]["rid"].ToString()
+                            + "'  AND SDIId = '" + tableIn.Rows[i]["sdiId"].ToString() + "' AND CITY_NO<>'" + "全网" + "' ORDER BY RANK ASC LIMIT 5 ";
                        DataTable dt_9City5 = bs.GetDataTableToIDWhere("Select_Five", strWhere);
                        double doub = 0;
                        if (dt_9City5.Rows.Count != 0)
@@ -1246,7 +1246,7 @@ namespace RALRAVIA.Service
                            doub = Convert.ToDouble(dt_9City5.Rows[dt_9City5.Rows.Count - 1]["IData"].ToString());
                        }
 
-                       if (((System.Data.DataTable)tableIn).Rows[i]["iF_CHN_BEST5"].ToString() == "1" && iWhere == 0)
+                       if (tableIn.Rows[i]["iF_CHN_BEST5"].ToString() == "1" && iWhere == 0)
                        {
                            sbCotent.Append("最优5省：");
                            for (int k = 0; k < 5; k++)
@@ -1258,10 +1258,10 @@ namespace RALRAVIA.Service
                                sbCotent.Append(dt_9City5.Rows[k]["CITY_NO"].ToString()).Append("(").Append(HandleDecimal(dt_9City5.Rows[k]["IData"].ToString())).Append(")");
                            }
                        }
-                       if (((System.Data.DataTable)tableIn).Rows[i]["iF_CHN_WORST5"].ToString() == "1" && iWhere == 0)
+                       if (tableIn.Rows[i]["iF_CHN_WORST5"].ToString() == "1" && iWhere == 0)
                        {
-                           strWhere = " WHERE IData REGEXP '^-?[0-9.]+$' AND IData IS NOT NULL AND RID = '" + ((System.Data.DataTable)tableIn).Rows[i]["rid"].ToString()
-                              + "'  AND SDIId = '" + ((System.Data.DataTable)tableIn).Rows[i]["sdiId"].ToString() + "' AND CITY_NO<>'" + "全网" + "' ORDER BY RANK DESC LIMIT 5 ";
+                           strWhere = " WHERE IData REGEXP '^-?[0-9.]+$' AND IData IS NOT NULL AND RID = '" + tableIn.Rows[i]["rid"].ToString()
+                              + "'  AND SDIId = '" + tableIn.Rows[i]["sdiId"].ToString() + "' AND CITY_NO<>'" + "全网" + "' ORDER BY RANK DESC LIMIT 5 ";
                            DataTable dt_9Worst = bs.GetDataTableToIDWhere("Select_Five", strWhere);
                            string strTemp = "";
                            int ff = 0;
@@ -1281,13 +1281,13 @@ namespace RALRAVIA.Service
                            sbCotent.Append("\n");
                        }
 
-                        if (((System.Data.DataTable)tableIn).Rows[i]["iF_STANDARDCHALLANGE"].ToString() == "1")
+                        if (tableIn.Rows[i]["iF_STANDARDCHALLANGE"].ToString() == "1")
                         {
                             if (strIScene == "B01D01I00200" || strIScene == "B01D01I00300")
                             {
                                 if (iWhere == 0)
                                 {
-                                    string strNum = "SELECT COUNT(*) FROM TB_IN_SCORE WHERE SDIId = '" + strIScene + "' AND IData > 0 AND RID='" + ((System.Data.DataTable)tableIn).Rows[i]["rid"].ToString() + "' AND CITY_NO <> '全网'";
+                                    string strNum = "SELECT COUNT(*) FROM TB_IN_SCORE WHERE SDIId = '" + strIScene + "' AND IData > 0 AND RID='" + tableIn.Rows[i]["rid"].ToString() + "' AND CITY_NO <> '全网'";
                                     sbCotent.Append("基准值" + "0" + "，挑战值" + "0" + "，超过挑战值" + MySqlHelpers.ExecuteScalar(strNum).ToString() + "个省。");
                                 }
                             }
@@ -1343,21 +1343,21 @@ namespace RALRAVIA.Service
                             }
                         }
                        int iLev = 1;
-                       if (((System.Data.DataTable)tableIn).Rows[i]["iF_CHN_CHANGE"].ToString() == "1"
-                           && ((System.Data.DataTable)tableIn).Rows[i]["iData"].ToString() != string.Empty
-                           && ((System.Data.DataTable)tableIn).Rows[i]["lasT_SCORE"].ToString() != string.Empty)
+                       if (tableIn.Rows[i]["iF_CHN_CHANGE"].ToString() == "1"
+                           && tableIn.Rows[i]["iData"].ToString() != string.Empty
+                           && tableIn.Rows[i]["lasT_SCORE"].ToString() != string.Empty)
                        {
                            sbCotent.Append("\n").Append("◆小结\n");
-                           double iIData = Convert.ToDouble(((System.Data.DataTable)tableIn).Rows[i]["iData"].ToString());
-                           double iLast = Convert.ToDouble(((System.Data.DataTable)tableIn).Rows[i]["lasT_SCORE"].ToString());
-                           string strSdiName = ((System.Data.DataTable)tableIn).Rows[i]["sdiName"].ToString();
-                           string strInsId = ((System.Data.DataTable)tableIn).Rows[i]["sdiId"].ToString();
+                           double iIData = Convert.ToDouble(tableIn.Rows[i]["iData"].ToString());
+                           double iLast = Convert.ToDouble(tableIn.Rows[i]["lasT_SCORE"].ToString());
+                           string strSdiName = tableIn.Rows[i]["sdiName"].ToString();
+                           string strInsId = tableIn.Rows[i]["sdiId"].ToString();
                            double iPre_Last = 0;
-                           if (strInsId == specialSDIId && ((System.Data.DataTable)tableIn).Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
+                           if (strInsId == specialSDIId && tableIn.Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
                            {
-                               iPre_Last = Convert.ToDouble(((System.Data.DataTable)tableIn).Rows[i]["prE_LAST_SCORE"].ToString());
+                               iPre_Last = Convert.ToDouble(tableIn.Rows[i]["prE_LAST_SCORE"].ToString());
                            }
-                           string iChange_Limit = ((System.Data.DataTable)tableIn).Rows[i]["changE_LIMIT"].ToString();
+                           string iChange_Limit = tableIn.Rows[i]["changE_LIMIT"].ToString();
                            double iIData1 = 0;
                            double iPreLastScore = 0;
                            double iData = 0;
@@ -1373,28 +1373,28 @@ namespace RALRAVIA.Service
 
                            if (strInsId == specialSDIId)
                            {
-                               if (((System.Data.DataTable)tableIn).Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
+                               if (tableIn.Rows[i]["prE_LAST_SCORE"].ToString() != string.Empty)
                                {
-                                   avgValue = CHANGE_DIS(strSdiName, iChange_Limit, iIData1, iPreLastScore, s, iLev);
+                                   changeDesc = CHANGE_DIS(strSdiName, iChange_Limit, iIData1, iPreLastScore, s, iLev);
                                }
                            }
                            else
                            {
-                               avgValue = CHANGE_DIS(strSdiName, iChange_Limit, iData, iLastScore, s, iLev);
+                               changeDesc = CHANGE_DIS(strSdiName, iChange_Limit, iData, iLastScore, s, iLev);
                            }
-                           string strRatio = ((System.Data.DataTable)tableSend).Select("sdiId = '" + strInsId + "'")[0]["changE_DIS"].ToString().Replace("-", "");
-                           sbCotent.Append("相比上季").Append(avgValue + "，幅度" + strRatio + "。");
+                           string strRatio = tableSend.Select("sdiId = '" + strInsId + "'")[0]["changE_DIS"].ToString().Replace("-", "");
+                           sbCotent.Append("相比上季").Append(changeDesc + "，幅度" + strRatio + "。");
                            string str08 = "";
-                           if (((System.Data.DataTable)tableIn).Rows[i]["changE_LIMIT"].ToString() == string.Empty)
+                           if (tableIn.Rows[i]["changE_LIMIT"].ToString() == string.Empty)
                            {
                                str08 = "0.01";
                            }
                            else
                            {
-                               str08 = ((System.Data.DataTable)tableIn).Rows[i]["changE_LIMIT"].ToString();
+                               str08 = tableIn.Rows[i]["changE_LIMIT"].ToString();
                            }
-                           string[] strChangeCount = bs.GetOutRunProcedure("SP_CHANGE", ((System.Data.DataTable)tableIn).Rows[i]["rid"].ToString(),
-                               ((System.Data.DataTable)tableIn).Rows[i]["sdiId"].ToString(), str08);
+                           string[] strChangeCount = bs.GetOutRunProcedure("SP_CHANGE", tableIn.Rows[i]["rid"].ToString(),
+                               tableIn.Rows[i]["sdiId"].ToString(), str08);
 
                            if (strChangeCount[2] != "0")
                            {
@@ -1428,7 +1428,7 @@ namespace RALRAVIA.Service
                    ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic,
                    ParagraphLevelFontStyle.FontSize, false);
 
-               int rowTemp3 = ((System.Data.DataTable)tableSend).Rows.Count + 1;
+               int rowTemp3 = tableSend.Rows.Count + 1;
                int columnTemp3 = 8;
                #region 存储数据
                string[,] tableTemp3 = new string[rowTemp3, columnTemp3];
@@ -1440,21 +1440,21 @@ namespace RALRAVIA.Service
                tableTemp3[0, 5] = "最差";
                tableTemp3[0, 6] = "上季";
                tableTemp3[0, 7] = "变化";
-               for (int i = 0; i < ((System.Data.DataTable)tableSend).Rows.Count; i++)
+               for (int i = 0; i < tableSend.Rows.Count; i++)
                {
-                   if (((System.Data.DataTable)tableSend).Rows[i]["SDIId"].ToString().ToUpper() == "B01D08I00300"
-                       && ((System.Data.DataTable)tableSend).Rows[i]["standarD_SCORE"].ToString() != "")
+                   if (tableSend.Rows[i]["SDIId"].ToString().ToUpper() == "B01D08I00300"
+                       && tableSend.Rows[i]["standarD_SCORE"].ToString() != "")
                    {
                        string strFira = "SELECT  COUNT(CITY_NO)  FROM TB_IN_SCORE WHERE  RANK != 100 AND IData REGEXP '^-?[0-9.]+$' AND RID = '"
-                                + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "'  AND IData - " + ((System.Data.DataTable)tableSend).Rows[i]["standarD_SCORE"].ToString() + ">= 0";
+                                + tableSend.Rows[i]["rid"].ToString()
+                                + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "'  AND IData - " + tableSend.Rows[i]["standarD_SCORE"].ToString() + ">= 0";
                        string strFirNo = MySqlHelpers.ExecuteScalar(strFira).ToString();
                        string strSecd = " AND RID = '"
-                                + ((System.Data.DataTable)tableSend).Rows[i]["rid"].ToString()
-                                + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "'  AND IData -" + ((System.Data.DataTable)tableSend).Rows[i]["standarD_SCORE"].ToString() + " < 0";
+                                + tableSend.Rows[i]["rid"].ToString()
+                                + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "'  AND IData -" + tableSend.Rows[i]["standarD_SCORE"].ToString() + " < 0";
                        string strSecdLast = " AND RID = '"
-                                + ((System.Data.DataTable)tableSend).Rows[i]["lasT_RID"].ToString()
-                                + "'  AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "'  AND IData -" + ((System.Data.DataTable)tableSend).Rows[i]["standarD_SCORE"].ToString() + "< 0";
+                                + tableSend.Rows[i]["lasT_RID"].ToString()
+                                + "'  AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "'  AND IData -" + tableSend.Rows[i]["standarD_SCORE"].ToString() + "< 0";
                        DataTable dtFir = bs.GetDataTableToIDWhere("Select_noreach", strSecd);
                        DataTable dtFirNo = bs.GetDataTableToIDWhere("Select_noreach", strSecdLast);
                        string firArea = "达标省份" + strFirNo + "省";
@@ -1472,8 +1472,8 @@ namespace RALRAVIA.Service
                        }
 
                        string strFirLast = "SELECT  COUNT(CITY_NO)  FROM TB_IN_SCORE WHERE  RANK != 100 AND IData REGEXP '^-?[0-9.]+$' AND RID = '"
-                                + ((System.Data.DataTable)tableSend).Rows[i]["lasT_RID"].ToString()
-                                + "' AND SDIId = '" + ((System.Data.DataTable)tableSend).Rows[i]["sdiId"].ToString() + "'  AND IData - " + ((System.Data.DataTable)tableSend).Rows[i]["standarD_SCORE"].ToString() + ">=0";
+                                + tableSend.Rows[i]["lasT_RID"].ToString()
+                                + "' AND SDIId = '" + tableSend.Rows[i]["sdiId"].ToString() + "'  AND IData - " + tableSend.Rows[i]["standarD_SCORE"].ToString() + ">=0";
                        string strFirNoLast = MySqlHelpers.ExecuteScalar(strFirLast).ToString();
                        string lastArea = "达标省份" + strFirNoLast + "省";
                        if (dtFirNo.Rows.Count != 0)
@@ -1489,9 +1489,9 @@ namespace RALRAVIA.Service
                            }
                        }
 
-                       tableTemp3[i + 1, 0] = ((System.Data.DataTable)tableSend).Rows[i]["DimName"].ToString();
-                       tableTemp3[i + 1, 1] = ((System.Data.DataTable)tableSend).Rows[i]["SDIName"].ToString();
-                       tableTemp3[i + 1, 2] = ((System.Data.DataTable)tableSend).Rows[i]["NOP_NUMBER"].ToString();
+                       tableTemp3[i + 1, 0] = tableSend.Rows[i]["DimName"].ToString();
+                       tableTemp3[i + 1, 1] = tableSend.Rows[i]["SDIName"].ToString();
+                       tableTemp3[i + 1, 2] = tableSend.Rows[i]["NOP_NUMBER"].ToString();
                        tableTemp3[i + 1, 3] = firArea;
                        tableTemp3[i + 1, 4] = "";
                        tableTemp3[i + 1, 5] = "";
@@ -1500,20 +1500,20 @@ namespace RALRAVIA.Service
                    }
                    else
                    {
-                       tableTemp3[i + 1, 0] = ((System.Data.DataTable)tableSend).Rows[i]["DimName"].ToString();
-                       tableTemp3[i + 1, 1] = ((System.Data.DataTable)tableSend).Rows[i]["SDIName"].ToString();
-                       tableTemp3[i + 1, 2] = ((System.Data.DataTable)tableSend).Rows[i]["NOP_NUMBER"].ToString();
-                       tableTemp3[i + 1, 3] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["iData"].ToString());
-                       tableTemp3[i + 1, 4] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["besT_SCORE"].ToString());
-                       tableTemp3[i + 1, 5] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["worsT_SCORE"].ToString());
-                       tableTemp3[i + 1, 6] = HandleDecimal(((System.Data.DataTable)tableSend).Rows[i]["lasT_SCORE"].ToString());
-                       if (((System.Data.DataTable)tableSend).Rows[i]["SDIId"].ToString().ToUpper() == "B01D07I00100")
+                       tableTemp3[i + 1, 0] = tableSend.Rows[i]["DimName"].ToString();
+                       tableTemp3[i + 1, 1] = tableSend.Rows[i]["SDIName"].ToString();
+                       tableTemp3[i + 1, 2] = tableSend.Rows[i]["NOP_NUMBER"].ToString();
+                       tableTemp3[i + 1, 3] = HandleDecimal(tableSend.Rows[i]["iData"].ToString());
+                       tableTemp3[i + 1, 4] = HandleDecimal(tableSend.Rows[i]["besT_SCORE"].ToString());
+                       tableTemp3[i + 1, 5] = HandleDecimal(tableSend.Rows[i]["worsT_SCORE"].ToString());
+                       tableTemp3[i + 1, 6] = HandleDecimal(tableSend.Rows[i]["lasT_SCORE"].ToString());
+                       if (tableSend.Rows[i]["SDIId"].ToString().ToUpper() == "B01D07I00100")
                        {
                            tableTemp3[i + 1, 7] = "";
                        }
                        else
                        {
-                           tableTemp3[i + 1, 7] = ((System.Data.DataTable)tableSend).Rows[i]["changE_DIS"].ToString();
+                           tableTemp3[i + 1, 7] = tableSend.Rows[i]["changE_DIS"].ToString();
                        }
                    }
 
@@ -1532,7 +1532,7 @@ namespace RALRAVIA.Service
                    ParagraphLevelFontStyle.FontSize, false);
 
 
-               int rowTemp4 = ((System.Data.DataTable)tableSend).Rows.Count;
+               int rowTemp4 = tableSend.Rows.Count;
                int columnTemp4 = 5;
                #region 存储数据
                string[,] tableTemp4 = new string[rowTemp4 + 1, columnTemp4];
@@ -1543,11 +1543,11 @@ namespace RALRAVIA.Service
                tableTemp4[0, 4] = "数据来源";
                for (int i = 0; i < rowTemp4; i++)
                {
-                   tableTemp4[i + 1, 0] = ((System.Data.DataTable)tableSend).Rows[i]["DimName"].ToString();
-                   tableTemp4[i + 1, 1] = ((System.Data.DataTable)tableSend).Rows[i]["IScene"].ToString();
-                   tableTemp4[i + 1, 2] = ((System.Data.DataTable)tableSend).Rows[i]["SDIName"].ToString();
-                   tableTemp4[i + 1, 3] = ((System.Data.DataTable)tableSend).Rows[i]["Indicator_definition"].ToString();
-                   tableTemp4[i + 1, 4] = ((System.Data.DataTable)tableSend).Rows[i]["dataOrigin"].ToString();
+                   tableTemp4[i + 1, 0] = tableSend.Rows[i]["DimName"].ToString();
+                   tableTemp4[i + 1, 1] = tableSend.Rows[i]["IScene"].ToString();
+                   tableTemp4[i + 1, 2] = tableSend.Rows[i]["SDIName"].ToString();
+                   tableTemp4[i + 1, 3] = tableSend.Rows[i]["Indicator_definition"].ToString();
+                   tableTemp4[i + 1, 4] = tableSend.Rows[i]["dataOrigin"].ToString();
                }
 
                #endregion

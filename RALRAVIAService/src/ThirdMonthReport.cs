@@ -963,11 +963,11 @@ namespace RALRAVIA.Service
         private void GenerateBusiDimTable(DataRow[] row_dim, DataRow row_busiRank, string SBusiId, WordHelper oneProvinceWord, string province, QRPart1 qrPart1)
         {
             string busiName = row_dim[0]["BusinessName"].ToString().Replace(busiNamePrefix, "");
-            string goodDimName = string.Empty;
+            string weakDimName = string.Empty;
             string badDimName = string.Empty;
 
 
-            int goodDimNum = 0;
+            int weakDimNum = 0;
             int badDimNum = 0;
 
             int tableRowNum5 = row_dim.Length + 4;
@@ -1090,8 +1090,8 @@ namespace RALRAVIA.Service
                     //lisha短视频 因上季度暂时不评估，数据全为空
                     if (dataOriginType != 1 || !("B07D05" == row_dim[i]["SDimID"].ToString()))
                     {
-                        goodDimName = goodDimName + data5_3[i + 4, 1] + "、";
-                        goodDimNum = goodDimNum + 1;
+                        weakDimName = weakDimName + data5_3[i + 4, 1] + "、";
+                        weakDimNum = weakDimNum + 1;
                     }
                 }
 
@@ -1194,7 +1194,7 @@ namespace RALRAVIA.Service
             }
             else
             {
-                if (goodDimNum == 0 && badDimNum == 0)
+                if (weakDimNum == 0 && badDimNum == 0)
                 {
                     oneProvinceWord.ExportTxt(year + "年第" + quarter + "期" + busiName + province + "排名" + (type == 2 ? dispective_rank :dispective_rank_discri )+ "。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 }
@@ -1203,18 +1203,18 @@ namespace RALRAVIA.Service
                     oneProvinceWord.ExportTxtWithoutChangeline(year + "年第" + quarter + "期" + busiName + province + "排名" + (type == 2 ? dispective_rank : dispective_rank_discri )+ "，其中，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                     //描述avg段
 
-                    if (goodDimNum != 0)
+                    if (weakDimNum != 0)
                     {
-                        goodDimName = DeleteLastCharacter(goodDimName);
-                        oneProvinceWord.ExportTxtWithoutChangeline(goodDimName, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
+                        weakDimName = DeleteLastCharacter(weakDimName);
+                        oneProvinceWord.ExportTxtWithoutChangeline(weakDimName, ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, true, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
 
                         if (badDimNum == 0)
                         {
-                            oneProvinceWord.ExportTxt(goodDimNum + "维度为相对短板，排名靠后。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
+                            oneProvinceWord.ExportTxt(weakDimNum + "维度为相对短板，排名靠后。", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                         }
                         else
                         {
-                            oneProvinceWord.ExportTxtWithoutChangeline(goodDimNum + "维度为相对短板，排名靠后，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
+                            oneProvinceWord.ExportTxtWithoutChangeline(weakDimNum + "维度为相对短板，排名靠后，", ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                         }
 
                     }
@@ -1684,9 +1684,7 @@ namespace RALRAVIA.Service
         /// <returns></returns>
         public string GetUnit(string unitName, string noUnitName)
         {
-            string noUnitNameTemp = noUnitName;
-            string unit = unitName.Replace(noUnitNameTemp, "");
-            return unit;
+            return unitName.Replace(noUnitName, "");
         }
 
         /// <summary>
