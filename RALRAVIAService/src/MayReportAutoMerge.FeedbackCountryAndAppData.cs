@@ -831,15 +831,10 @@ namespace RALRAVIA.Service
                     // replaced too.
                     strFillalSQL += "('" + EscapeSqlValue(rid) + "','" + EscapeSqlValue(busiName) + "','" + EscapeSqlValue(dimWeight) + "','" + EscapeSqlValue(subDimName) + "','"
                         + EscapeSqlValue(busiWeight) + "','SubDimWeight','" + EscapeSqlValue(subDimWeight) + "'),";
-                    // The last row has no following group change to flush its subtotal, so the
-                    // remaining placeholders are filled here. If the last sheet row is blank, the
-                    // continue above skips this step and the fill after the loop covers it.
-                    if (r == rowCount)
-                    {
-                        strFillalSQL = strFillalSQL.Replace("SubDimWeight", thisSubDimWeight.ToString());
-                    }
                 }
             }
+            // The last group has no following group change to flush its subtotal, so the
+            // remaining placeholders are filled here, also when the last sheet rows are blank.
             strFillalSQL = strFillalSQL.Replace("SubDimWeight", thisSubDimWeight.ToString());
 
             return DeleteLastCharacter(strFillalSQL);
