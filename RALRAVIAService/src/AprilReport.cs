@@ -501,7 +501,7 @@ namespace RALRAVIA.Service
             catch (Exception e)
             {
                 FileLog.WriteLog("Exception：" + province + e.Message.ToString());
-                if (wordHelper.myWordDoc != null)
+                if (wordHelper != null && wordHelper.myWordDoc != null)
                 {
                     wordHelper.CloseWithoutSave();
                 }
@@ -964,7 +964,7 @@ namespace RALRAVIA.Service
         {
             if (!string.IsNullOrEmpty(origData))
             {
-                return Convert.ToInt32(origData).ToString();
+                return Convert.ToInt32(Convert.ToDouble(origData)).ToString();
             }
             return "";
         }
@@ -1050,7 +1050,7 @@ namespace RALRAVIA.Service
             catch (Exception e)
             {
                 FileLog.WriteLog("Exception：" + province + e.Message.ToString());
-                if (wordHelper.myWordDoc != null)
+                if (wordHelper != null && wordHelper.myWordDoc != null)
                 {
                     wordHelper.CloseWithoutSave();
                 }
@@ -1925,7 +1925,7 @@ namespace RALRAVIA.Service
 
             int rowNum = excelNPOITool.getRowNum(sheetName);
             int colNum = excelNPOITool.getColNum(sheetName);
-            YEAR = "201803";
+            YEAR = year + month.ToString("00");
             for (int rowLoop = 2; rowLoop <= rowNum; rowLoop++)
             {
                 province = excelNPOITool.getCellValue(sheetName, rowLoop, 0);

@@ -550,7 +550,7 @@ Convert.ToDouble(HandleDecimal(indRow["lasT_SCORE"].ToString())), indRow["iISPos
                 // only when both parts are empty.
                 totalDesSb.Append(totalDisRank1 == "" && totalDisRank == "" ? "" : "全部参评指标中，" + totalDisRank + "；" + totalDisRank1 + "。");
                 #endregion
-                totalDesSb.Append("2018年" + province + "1月-3月无重大安全、人为导致并造成重大影响及舆情的事件发生，重大事件感知维度无扣分内容。"
+                totalDesSb.Append(year + "年" + province + "1月-" + month + "月无重大安全、人为导致并造成重大影响及舆情的事件发生，重大事件感知维度无扣分内容。"
                     + province + "四轮总体情况和十维度情况表现分布图如下：");
                 oneProvinceWord.ExportTxt(totalDesSb.ToString(), ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font,
 ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
@@ -1182,9 +1182,8 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             catch (Exception ex)
             {
                 RALRAVIA.Utils.FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
-                // Assumes the WordHelper was constructed. A failure before that line leaves
-                // oneProvinceWord null, and this check then throws.
-                if (oneProvinceWord.myWordDoc != null)
+                // A failure before the WordHelper was constructed leaves oneProvinceWord null.
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                 {
                     oneProvinceWord.CloseWithoutSave();
                 }
@@ -1677,7 +1676,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
         {
             if (!string.IsNullOrEmpty(origData))
             {
-                return Convert.ToInt32(origData).ToString();
+                return Convert.ToInt32(Convert.ToDouble(origData)).ToString();
             }
             else
             {
@@ -1949,7 +1948,7 @@ ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLev
             catch (Exception ex)
             {
                 RALRAVIA.Utils.FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
-                if (oneProvinceWord.myWordDoc != null)
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                 {
                     oneProvinceWord.CloseWithoutSave();
                 }

@@ -1152,9 +1152,8 @@ namespace RALRAVIA.Service
             catch (Exception e)
             {
                 FileLog.WriteLog("Exception：" + province + e.Message.ToString());
-                // oneProvinceWord is null if the WordHelper constructor threw. In that case this
-                // check itself throws NullReferenceException, and the original error is lost.
-                if (oneProvinceWord.myWordDoc != null)
+                // oneProvinceWord is null if the WordHelper constructor threw.
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                 {
                     oneProvinceWord.CloseWithoutSave();
                 }
@@ -1509,7 +1508,7 @@ namespace RALRAVIA.Service
         {
             if (!string.IsNullOrEmpty(origData))
             {
-                return Convert.ToInt32(origData).ToString();
+                return Convert.ToInt32(Convert.ToDouble(origData)).ToString();
             }
             return "";
         }
@@ -1701,7 +1700,7 @@ namespace RALRAVIA.Service
             catch (Exception e)
             {
                 FileLog.WriteLog("Exception：" + province + e.Message.ToString());
-                if (oneProvinceWord.myWordDoc != null)
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                 {
                     oneProvinceWord.CloseWithoutSave();
                 }

@@ -223,7 +223,7 @@ namespace RALRAVIA.Service
                                     lastRidSDIVALUE = string.Empty;
                                     sdichange = string.Empty;
 
-                                    var saveBaseInfo = wordTableService.GetResult(wordTableService.getSQL("Select_IndInfo_CityIndSet", indName));
+                                    var saveBaseInfo = wordTableService.GetResult(wordTableService.getSQL("Select_IndInfo_CityIndSet", EscapeSqlValue(indName)));
 
                                     if (saveBaseInfo != null)
                                     {
@@ -242,7 +242,7 @@ namespace RALRAVIA.Service
 
                                     if (!string.IsNullOrEmpty(lastRid))
                                     {
-                                        var lastRidSaveInfo = wordTableService.GetResult(wordTableService.getSQL("Select_lastRidData_CityBusi", lastRid, CITYNAME, provincename, DINAME));
+                                        var lastRidSaveInfo = wordTableService.GetResult(wordTableService.getSQL("Select_lastRidData_CityBusi", lastRid, EscapeSqlValue(CITYNAME), EscapeSqlValue(provincename), EscapeSqlValue(DINAME)));
                                         if (lastRidSaveInfo.Rows.Count != 0)
                                         {
                                             lastRidSDIVALUE = lastRidSaveInfo.Rows[0]["SDIVALUE"].ToString();
@@ -757,7 +757,7 @@ namespace RALRAVIA.Service
 
                     if (!string.IsNullOrEmpty(lastRidStr))
                     {
-                        var lastRidInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_HOME_COMP", lastRidStr, INDEXNAME));
+                        var lastRidInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_HOME_COMP", lastRidStr, EscapeSqlValue(INDEXNAME)));
                         if (lastRidInfo.Rows.Count != 0)
                         {
                             DIMSCORE = lastRidInfo.Rows[0]["DimSCORE"].ToString();
@@ -1000,7 +1000,7 @@ namespace RALRAVIA.Service
                         ICHANGE = string.Empty;
                         RANGE = string.Empty;
 
-                        var lastRidSaveInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_INTER_COMP", lastRid, CITYNAME, INDEXNAME));
+                        var lastRidSaveInfo = baseInfoService.GetResult(baseInfoService.getSQL("Select_lastRidData_INTER_COMP", lastRid, EscapeSqlValue(CITYNAME), EscapeSqlValue(INDEXNAME)));
 
                         if (lastRidSaveInfo.Rows.Count != 0)
                         {

@@ -89,7 +89,7 @@ namespace RALRAVIA.Service
                     }
                     //查询历史数据
                     lastScore = lastIData = lastBEST_DI = scoreChange = string.Empty;
-                    DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_BUSI_COMP", new object[] { lastRid, cellNameValue, branchCompanyZb, "全网", dimName }));
+                    DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_BUSI_COMP", new object[] { lastRid, EscapeSqlValue(cellNameValue), EscapeSqlValue(branchCompanyZb), "全网", EscapeSqlValue(dimName) }));
                     if (lastData.Rows.Count != 0)
                     {
                         lastScore = lastData.Rows[0]["SCORE"].ToString();
@@ -207,7 +207,7 @@ namespace RALRAVIA.Service
 
                     //查询历史数据
                     last_IData = last_downAdjTopNumber = last_RankTemp = paramNumChange = rankChange = string.Empty;
-                    DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_INTER_NEI_IN_SCORE", new object[] { lastRid, paramName, cityName, cityNoChin }));
+                    DataTable lastData = _ser.GetResult(_ser.getSQL("Select_lastRidData_INTER_NEI_IN_SCORE", new object[] { lastRid, EscapeSqlValue(paramName), EscapeSqlValue(cityName), EscapeSqlValue(cityNoChin) }));
                     if (lastData.Rows.Count != 0)
                     {
                         last_IData = lastData.Rows[0]["SCORE"].ToString();
@@ -274,7 +274,7 @@ namespace RALRAVIA.Service
 
             int rowNum = excelNPOITool.getRowNum(sheetName);
             int colNum = excelNPOITool.getColNum(sheetName);
-            topicDate = "201803";
+            topicDate = year + month.ToString("00");
 
             for (int row = 2; row <= rowNum; row++)
             {
@@ -292,7 +292,7 @@ namespace RALRAVIA.Service
                     }
                     finishTime = excelNPOITool.getCellValue(sheetName, row, col);
                     //获取区域标记
-                    DataTable flagValue = _ser.GetResult(_ser.getSQL("Select_Flag_MAJOR_EVENT", new object[] { cityNo }));
+                    DataTable flagValue = _ser.GetResult(_ser.getSQL("Select_Flag_MAJOR_EVENT", new object[] { EscapeSqlValue(cityNo) }));
                     if (flagValue.Rows.Count != 0)
                     {
                         flag = flagValue.Rows[0]["Flag"].ToString();

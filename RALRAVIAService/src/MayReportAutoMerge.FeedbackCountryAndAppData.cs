@@ -712,7 +712,7 @@ namespace RALRAVIA.Service
                         dimRankChange = string.Empty;
                         if (!string.IsNullOrEmpty(lastRid))
                         {
-                            DataTable dtResult = bs.GetResult(bs.getSQL("Select_lastRidData_AbilityScore", new object[] { lastRid, cityNo, subDimName }));
+                            DataTable dtResult = bs.GetResult(bs.getSQL("Select_lastRidData_AbilityScore", new object[] { lastRid, EscapeSqlValue(cityNo), EscapeSqlValue(subDimName) }));
                             if (dtResult.Rows.Count != 0)
                             {
                                 lastRank = dtResult.Rows[0]["RANK"].ToString();
@@ -974,12 +974,12 @@ namespace RALRAVIA.Service
         }
 
         /// <summary>
-        /// Doubles single quotes so a value can sit inside a '...' SQL literal; null passes through
-        /// unchanged, and every row builder here relies on this for every quoted field.
+        /// Doubles backslashes, then single quotes, so a value can sit inside a '...' SQL literal; null
+        /// passes through unchanged, and every row builder here relies on this for every quoted field.
         /// </summary>
         private static string EscapeSqlValue(string value)
         {
-            return value == null ? null : value.Replace("'", "''");
+            return value == null ? null : value.Replace("\\", "\\\\").Replace("'", "''");
         }
 
         #endregion 报告自动上线

@@ -910,7 +910,7 @@ namespace RALRAVIA.Service
                #region 获取反馈第三季信息
                DataTable dtFeedback = null;
                string strTTask = "SELECT TASKID FROM DEVIATE_TASK WHERE RID ='" + rid + "' AND STATUS != 3";
-               string taskID = MySqlHelpers.ExecuteScalar(strTTask).ToString();
+               string taskID = Convert.ToString(MySqlHelpers.ExecuteScalar(strTTask));
                string f3StrSql = "SELECT T1.CITY_NO,T1.RULE1_COUNT,T1.RULE2_COUNT,T1.RULE3_COUNT,T1.RULEALL_COUNT,T1.RULE1_DETAIL,T1.RULE2_DETAIL, T1.RULE3_DETAIL, T1.RULEALL_DETAIL FROM DEVIATE_TASK_RESULTEXPORT T1 " +
               "WHERE T1.TASKID = '" + taskID + "' AND (T1.RULE1_COUNT != 0 OR T1.RULE2_COUNT != 0 OR T1.RULE3_COUNT != 0)";
                dtFeedback = MySqlHelpers.GetDataTable(f3StrSql);
@@ -1601,7 +1601,7 @@ namespace RALRAVIA.Service
            {
                RALRAVIA.Utils.FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
 
-               if (wordTool.myWordDoc != null)
+               if (wordTool != null && wordTool.myWordDoc != null)
                {
                    wordTool.CloseWithoutSave();
                }

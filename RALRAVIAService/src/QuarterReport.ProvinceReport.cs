@@ -1854,7 +1854,7 @@ namespace RALRAVIA.Service
                 FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
                 // Closes the document without saving so a failed province leaves no partial file
                 // from this run.
-                if (myword.myWordDoc != null)
+                if (myword != null && myword.myWordDoc != null)
                 {
                     myword.CloseWithoutSave();
                 }

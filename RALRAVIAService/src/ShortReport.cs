@@ -480,7 +480,7 @@ namespace RALRAVIA.Service
 
         private static string EscapeSqlValue(string value)
         {
-            return value == null ? value : value.Replace("'", "''");
+            return value == null ? value : value.Replace("\\", "\\\\").Replace("'", "''");
         }
 
         /// <summary>
@@ -972,7 +972,7 @@ namespace RALRAVIA.Service
             catch (Exception ex)
             {
                 FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
-                if (oneProvinceWord.myWordDoc != null)
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                 {
                     oneProvinceWord.CloseWithoutSave();
                 }

@@ -313,7 +313,7 @@ namespace RALRAVIA.Service
                 twoTable = DalBase.GetResult(DalBase.getSQL("Select_BusiScore_ByRid", province, rid));
                 threeTable = DalBase.GetResult(DalBase.getSQL("Select_Busi_DimScore_ByRid", province, rid));
 
-                string sqlwhere = " WHERE T1.RID = '" + rid + "'" + " AND T1.CITY_NO = '" + province + "'" + " AND T1.QId= '" + qid + "' AND T1.NOP_NUMBER <> '' ORDER BY T1.CITY_NO, T1.SDimID, T1.SDIId";
+                string sqlwhere = " WHERE T1.RID = '" + EscapeSqlValue(rid) + "'" + " AND T1.CITY_NO = '" + EscapeSqlValue(province) + "'" + " AND T1.QId= '" + EscapeSqlValue(qid) + "' AND T1.NOP_NUMBER <> '' ORDER BY T1.CITY_NO, T1.SDimID, T1.SDIId";
                 DataTable tableOverThree = DalBase.GetDataTableToIDWhere("Select_QR_Rid_CityNo", sqlwhere);//排序statistic
 
                 for (int i = 0; i < tableOverThree.Rows.Count; i++)
@@ -468,7 +468,7 @@ namespace RALRAVIA.Service
                 firstField.Clear();
                 firstField.Append(str4_5_6 == "" && str_up_down_suspend == "" ? "" : "全部参评指标中，" + str4_5_6 + "；" + str_up_down_suspend + "。");
 
-                firstField.Append("2018年" + province + "1月-3月无重大安全、人为导致并造成重大影响及舆情的事件发生，重大事件感知维度无扣分内容。" + province + "四轮总体情况和十维度情况表现分布图如下：");
+                firstField.Append(year + "年" + province + "1月-" + month + "月无重大安全、人为导致并造成重大影响及舆情的事件发生，重大事件感知维度无扣分内容。" + province + "四轮总体情况和十维度情况表现分布图如下：");
                 oneProvinceWord.ExportTxt(firstField.ToString(), ParagraphLevelFontStyle.Color, ParagraphLevelFontStyle.Font, ParagraphLevelFontStyle.Underline, ParagraphLevelFontStyle.Delline, ParagraphLevelFontStyle.Font_Bold, ParagraphLevelFontStyle.Font_italic, ParagraphLevelFontStyle.FontSize, false);
                 FileLog.WriteLog("***维度提升空间调用结束");
 
@@ -816,7 +816,7 @@ namespace RALRAVIA.Service
                 string erweiLastRid = string.Empty;
                 string getLastRidSql = string.Empty;
                 //获取上季度rid
-                getLastRidSql = "SELECT LASTRID FROM TB_REPORT WHERE RID = '" + rid + "'";
+                getLastRidSql = "SELECT LASTRID FROM TB_REPORT WHERE RID = '" + EscapeSqlValue(rid) + "'";
                 erweiLastRid = MySqlHelpers.GetDataTable(getLastRidSql).Rows[0][0].ToString();
 
                 oneProvinceWord.InsertTitle(Constant.BeforeTitleStr[MaxIndexLevel] + " 某运营商网络及业务质量指标分析", FirstLevelFontStyle.Color, FirstLevelFontStyle.Font, FirstLevelFontStyle.Underline, FirstLevelFontStyle.Delline, FirstLevelFontStyle.Font_Bold, FirstLevelFontStyle.Font_italic, FirstLevelFontStyle.FontSize, 1, true);
@@ -943,7 +943,7 @@ namespace RALRAVIA.Service
             catch (Exception ex)
             {
                 FileLog.WriteLog("Exception：" + province + ex.Message.ToString());
-                if (oneProvinceWord.myWordDoc != null)
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                     oneProvinceWord.CloseWithoutSave();
                 if (excelTool != null)
                     excelTool.CloseExcel();
@@ -1359,6 +1359,12 @@ namespace RALRAVIA.Service
             return strTemp;
         }
 
+        //SQL字符串值转义
+        private string EscapeSqlValue(string value)
+        {
+            return value == null ? "" : MySql.Data.MySqlClient.MySqlHelper.EscapeString(value);
+        }
+
         /// <summary>
         /// 处理偏离情况详细内容，考虑中间空格数目可能大于1个的情况
         /// 用于反馈材料
@@ -1397,7 +1403,7 @@ namespace RALRAVIA.Service
         {
             if (!string.IsNullOrEmpty(origData))
             {
-                return Convert.ToInt32(origData).ToString();
+                return Convert.ToInt32(Convert.ToDouble(origData)).ToString();
             }
             return "";
         }
@@ -1552,7 +1558,7 @@ namespace RALRAVIA.Service
             catch (Exception ex)
             {
                 FileLog.WriteLog("Exception：" + strCityName + ex.Message.ToString());
-                if (oneProvinceWord.myWordDoc != null)
+                if (oneProvinceWord != null && oneProvinceWord.myWordDoc != null)
                     oneProvinceWord.CloseWithoutSave();
                 if (excelTool != null)
                     excelTool.CloseExcel();
@@ -1763,8 +1769,8 @@ namespace RALRAVIA.Service
 
                 DataTable listbed = null;
                 string strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' " +
-                    "AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + rid + "' " +
-                    "AND T1.CITY_NO='" + province + "'" +
+                    "AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + EscapeSqlValue(rid) + "' " +
+                    "AND T1.CITY_NO='" + EscapeSqlValue(province) + "'" +
                     "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "'" +
                     "AND T1.RANK >=" + qrPart1.IndRanklimit + " ORDER BY T1.RANK ";
 
@@ -1796,8 +1802,8 @@ namespace RALRAVIA.Service
 
                 DataTable listworse = null;
 
-                strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + rid + "' " +
-                    "AND T1.CITY_NO='" + province + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
+                strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + EscapeSqlValue(rid) + "' " +
+                    "AND T1.CITY_NO='" + EscapeSqlValue(province) + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
                     "AND T1.RANK - T2.RANK >= " + qrPart1.IndRankWorselimit + " ORDER BY T1.RANK - T2.RANK DESC";
 
                 listworse = DalBase.GetDataTableToIDWhere("IndRankWorse", strSqlIndField);
@@ -1911,8 +1917,8 @@ namespace RALRAVIA.Service
                 DataTable listbed = null;
                 //onlyOneIndicator
                 string strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' " +
-                    "AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + rid + "' " +
-                    "AND T1.CITY_NO='" + province + "'" +
+                    "AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + EscapeSqlValue(rid) + "' " +
+                    "AND T1.CITY_NO='" + EscapeSqlValue(province) + "'" +
                     "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "'" +
                     "AND T1.RANK >=" + qrPart1.IndRanklimit + " ORDER BY T1.RANK ";
 
@@ -1942,8 +1948,8 @@ namespace RALRAVIA.Service
 
                 DataTable listworse = null;
 
-                strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + rid + "' " +
-                    "AND T1.CITY_NO='" + province + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
+                strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + EscapeSqlValue(rid) + "' " +
+                    "AND T1.CITY_NO='" + EscapeSqlValue(province) + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
                     "AND T1.RANK - T2.RANK >= " + qrPart1.IndRankWorselimit + " ORDER BY T1.RANK - T2.RANK DESC";
 
                 listworse = DalBase.GetDataTableToIDWhere("IndRankWorse", strSqlIndField);
@@ -2134,8 +2140,8 @@ namespace RALRAVIA.Service
 
                 DataTable listworse = null;
 
-                string strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + rid + "' " +
-                    "AND T1.CITY_NO='" + province + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
+                string strSqlIndField = "WHERE T1.NOP_NUMBER != '' AND T1.SDIWeights <> '0.00' AND T1.IData REGEXP '^-?[0-9.]+$' AND T1.RID = '" + EscapeSqlValue(rid) + "' " +
+                    "AND T1.CITY_NO='" + EscapeSqlValue(province) + "'" + "AND T1.SDimID='" + row[i]["SDimID"].ToString() + "' AND T2.RANK <> 0 AND T1.RANK <> 0 " +
                     "AND T1.RANK - T2.RANK >= " + qrPart1.IndRankWorselimit + " ORDER BY T1.RANK - T2.RANK DESC";
 
                 listworse = DalBase.GetDataTableToIDWhere("IndRankWorse", strSqlIndField);

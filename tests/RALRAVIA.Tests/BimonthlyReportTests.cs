@@ -70,6 +70,7 @@ namespace RALRAVIA.Tests
                 string text = string.Join("\n", doc.Paragraphs.Select(p => p.Text));
                 // 广东综合排名 3，上期 2
                 Assert.Contains("广东2024年第二期四轮十维网络质量评估结果全国排名3,上季度排名2，相比上季评分排名下降1名。", text);
+                Assert.Contains("2024年广东1月-4月无重大安全", text);
                 Assert.Contains("网络与业务质量综合指数位于全网后29名", text);
                 Assert.Contains("网络与业务质量综合指数劣化超过0名", text);
                 Assert.Contains("2个指标未达到基准值：", text);

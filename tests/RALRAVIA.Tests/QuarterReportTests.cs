@@ -178,6 +178,19 @@ namespace RALRAVIA.Tests
             Assert.True(File.Exists(dir + "第四季-广东.xlsx"));
         }
 
+        [Fact]
+        public void ExportAllWord_WholeNetwork_WithoutAnOpenDeviationTask_ListsNoDeviation()
+        {
+            LoadRound();
+            Exec("UPDATE DEVIATE_TASK SET STATUS = 3 WHERE TASKID = @p0", Task);
+            Exec("INSERT INTO TB_DIM_SCORE (RID, CITY_NO, SDimID, DimName, SCORE100, `RANK`) VALUES (@p0, '天津', '0000', '综合', '75', 4), (@p0, '河北', '0000', '综合', '70', 5), "
+                + "(@p1, '天津', '0000', '综合', '96', 1), (@p1, '河北', '0000', '综合', '60', 7)", Rid, LastRid);
+
+            Assert.Null(Report(6).ExportAllWord(Rid, "全网", Limits("2", "2", "0", "0"), Rid));
+
+            Assert.Contains("各省不存在指标背离情况。", Lines(dir + "2024年网络与业务质量季度报告-全国册.docx"));
+        }
+
         [Theory]
         [InlineData("2", "2", "0", "0", true)]
         [InlineData("3", "3", "1", "1", false)]

@@ -60,6 +60,7 @@ namespace RALRAVIA.Tests
             List<string> texts = Texts(doc);
             // 综合排名 3（上期 2）；覆盖维度 3（上期 2）
             Assert.Contains("广东2024年第三期四轮十维网络质量评估结果全国排名突出，相比上季评分排名下降1名。", texts.First(t => t.StartsWith("广东2024年")));
+            Assert.Contains("2024年广东1月-6月无重大安全", texts.First(t => t.StartsWith("广东2024年")));
             Assert.Contains("2024年第三期移动网络广东排名突出，其中，覆盖1维度劣化明显，超过5名。", texts);
             // 覆盖率 88 劣于联通 90（电信 89）
             Assert.Contains("广东移动覆盖率88%，劣于强势竞对（联通90%）。", texts);
