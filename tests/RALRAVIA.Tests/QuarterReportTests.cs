@@ -58,6 +58,13 @@ namespace RALRAVIA.Tests
                 + "VALUES (@p0, '广东', 1, 0, 0, 1, '覆盖率改善1pp,掉线率劣化0.3pp;', '0', '0', '0'), (@p0, '上海', 0, 1, 0, 1, '0', '下载速率改善2%,家宽时延劣化4%;', '0', '0')", Task);
         }
 
+        /// <summary>全国册列出综合排名前后各 5 省：另加两省的综合得分（天津 75 第4、上期 96 第1，河北 70 第5、上期 60 第7）</summary>
+        static void AddTwoProvinces()
+        {
+            Exec("INSERT INTO TB_DIM_SCORE (RID, CITY_NO, SDimID, DimName, SCORE100, `RANK`) VALUES (@p0, '天津', '0000', '综合', '75', 4), (@p0, '河北', '0000', '综合', '70', 5), "
+                + "(@p1, '天津', '0000', '综合', '96', 1), (@p1, '河北', '0000', '综合', '60', 7)", Rid, LastRid);
+        }
+
         /// <summary>
         /// 前端所做的：省份的指标表（Select_QR_Rid_Chn 的默认条件）放入缓存，键 qid + 省份
         /// </summary>
@@ -151,9 +158,7 @@ namespace RALRAVIA.Tests
         public void ExportAllWord_WholeNetwork_WritesNationalFiguresAndFeedbackRows()
         {
             LoadRound();
-            // 全国册列出综合排名前后各 5 省：另加两省的综合得分（天津 75 第4、上期 96 第1，河北 70 第5、上期 60 第7）
-            Exec("INSERT INTO TB_DIM_SCORE (RID, CITY_NO, SDimID, DimName, SCORE100, `RANK`) VALUES (@p0, '天津', '0000', '综合', '75', 4), (@p0, '河北', '0000', '综合', '70', 5), "
-                + "(@p1, '天津', '0000', '综合', '96', 1), (@p1, '河北', '0000', '综合', '60', 7)", Rid, LastRid);
+            AddTwoProvinces();
             QuarterReport report = Report(6);
 
             Assert.Null(report.ExportAllWord(Rid, "全网", Limits("2", "2", "0", "0"), Rid));
@@ -183,8 +188,7 @@ namespace RALRAVIA.Tests
         {
             LoadRound();
             Exec("UPDATE DEVIATE_TASK SET STATUS = 3 WHERE TASKID = @p0", Task);
-            Exec("INSERT INTO TB_DIM_SCORE (RID, CITY_NO, SDimID, DimName, SCORE100, `RANK`) VALUES (@p0, '天津', '0000', '综合', '75', 4), (@p0, '河北', '0000', '综合', '70', 5), "
-                + "(@p1, '天津', '0000', '综合', '96', 1), (@p1, '河北', '0000', '综合', '60', 7)", Rid, LastRid);
+            AddTwoProvinces();
 
             Assert.Null(Report(6).ExportAllWord(Rid, "全网", Limits("2", "2", "0", "0"), Rid));
 
